@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CharacterGeneratorDebug : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,7 @@
+using GameDataEditor;
+using UnityEngine;
+
+public class GDEDataHolder : MonoBehaviour 
+{
+    public IGDEData data;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IController : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using ch.sycoforge.Decal;
+using DG.Tweening;
+
+public class MinionManager : EMonoBehaviour
+{
+}
