@@ -80,7 +80,7 @@ public struct PoolItem {
 
 public enum PopUpType
 {
-	NORMAL, WARNING
+	NORMAL, WARNING, NOTIFICATION
 }
 
 public enum ButtonType
@@ -130,7 +130,9 @@ public enum TutorialState
 	UPGRADETWO,
 	UPGRADEPLAYER,
 	TAPCHEST,
-	NONE
+	NONE,
+	MAINSTAGE,
+	BEFOREFEED
 }
 
 #region struct

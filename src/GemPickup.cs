@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using ch.sycoforge.Decal;
 
 public class GemPickup : EMonoBehaviour, IPickup
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ch.sycoforge.Decal;
 using DG.Tweening;
 
 public class MinionManager : EMonoBehaviour

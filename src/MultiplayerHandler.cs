@@ -412,7 +412,7 @@ public class MultiplayerHandler : RealTimeMultiplayerListener
 	/// <param name="isReliable">Whether the message should be sent reliably. If false, message send attempts will not retry</param>
 	/// <param name="messageCode">3 character message code that identifies message content</param>
 	/// <param name="data">Byte array of data to be sent in the message</param>
-	public void SendToAll(bool isReliable, string messageCode, byte[] data)
+	public void SendToAll(bool isReliable, string messageCode, byte[] data = null)
 	{
 		// Package and override last stored message data
 		PackageData(messageCode, data);
@@ -428,7 +428,7 @@ public class MultiplayerHandler : RealTimeMultiplayerListener
 	/// <param name="isReliable">Whether the message should be sent reliably. If false, message send attempts will not retry</param>
 	/// <param name="messageCode">3 character message code that identifies message content</param>
 	/// <param name="data">Byte array of data to be sent in the message</param>
-	public void SendToServer(bool isReliable, string messageCode, byte[] data)
+	public void SendToServer(bool isReliable, string messageCode, byte[] data = null)
 	{
 		Send(isReliable, hostID, messageCode, data);
 	}

@@ -133,7 +133,7 @@ public class PController : MonoBehaviour
 
     }
 
-    public void PlayLoopAnimation(bool play, int index)
+    public void PlayLoopAnimation(bool play, int index = 0)
     {
         if(play)
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ExtensionMethods;
 
 [ExecuteInEditMode]
 public class SortingLayer : EMonoBehaviour

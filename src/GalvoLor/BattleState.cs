@@ -1,0 +1,10 @@
+namespace GalvoLor
+{
+	public enum BattleState
+	{
+		NotInBattle,
+		PreGame,
+		InGame,
+		PostGame
+	}
+}

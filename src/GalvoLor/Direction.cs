@@ -1,0 +1,8 @@
+namespace GalvoLor
+{
+	public enum Direction
+	{
+		Left,
+		Right
+	}
+}
