@@ -991,6 +991,139 @@ public class GDES_AccessoryData : IGDEData
 
 #endregion
 
+#region Monstermodel Scope
+
+/// <summary>
+/// A monster's body and leg sizes and the eye pattern record it refers to by key; resetting the
+/// eye pattern cascades into that record as the monster's model reset does.
+/// </summary>
+public class GDES_MonsterModelData : IGDEData
+{	
+	private Vector2 _body_size;
+	public Vector2 body_size { 
+		get { 
+			return _body_size; 
+		}
+		set { 
+			if (_body_size != value) 
+			{ 
+				_body_size = value; 
+				GDEDataManager.SetVector2(_key + "_" + body_sizeKey, _body_size);
+			}
+		} 
+	}
+	
+	private Vector2 _leg_size;
+	public Vector2 leg_size { 
+		get { 
+			return _leg_size; 
+		}
+		set { 
+			if (_leg_size != value) 
+			{ 
+				_leg_size = value; 
+				GDEDataManager.SetVector2(_key + "_" + leg_sizeKey, _leg_size);
+			}
+		} 
+	}
+	
+	private GDES_EyePatternData _eye_pattern;
+	public GDES_EyePatternData eye_pattern { 
+		get { 
+			return _eye_pattern; 
+		}
+		set { 
+			if (_eye_pattern != value) 
+			{ 
+				_eye_pattern = value; 
+				GDEDataManager.SetCustom<GDES_EyePatternData>(_key + "_" + eye_patternKey, _eye_pattern);
+			}
+		} 
+	}
+	
+	private static string body_sizeKey = "body_size";
+	private static string leg_sizeKey = "leg_size";
+	private static string eye_patternKey = "eye_pattern";
+	
+	public GDES_MonsterModelData()
+	{
+		this._key = string.Empty;
+	}
+	
+	public GDES_MonsterModelData(string key)
+	{
+		this._key = key;
+	}
+	
+	public override void LoadFromDict(string dataKey, Dictionary<string, object> dict)
+	{
+		this._key = dataKey;
+		if(dict == null)
+		{
+			this.LoadFromSavedData(dataKey);
+		}
+		else
+		{
+			dict.TryGetVector2(body_sizeKey, out this._body_size);
+			dict.TryGetVector2(leg_sizeKey, out this._leg_size);
+			string eye_patternKeyStr;
+			dict.TryGetString(eye_patternKey, out eye_patternKeyStr);
+			GDEDataManager.DataDictionary.TryGetCustom(eye_patternKeyStr, out _eye_pattern);
+			
+			this.LoadFromSavedData(dataKey);
+		}
+	}
+	
+	public override void LoadFromSavedData(string dataKey)
+	{
+		this._key = dataKey;
+		this._body_size = GDEDataManager.GetVector2(_key + "_" + body_sizeKey, _body_size);
+		this._leg_size = GDEDataManager.GetVector2(_key + "_" + leg_sizeKey, _leg_size);
+		this._eye_pattern = GDEDataManager.GetCustom<GDES_EyePatternData>(_key + "_" + eye_patternKey, _eye_pattern);
+	}
+	
+	public void Reset_body_size()
+	{
+		GDEDataManager.ResetToDefault(_key, body_sizeKey);
+		Dictionary<string, object> tempDict;
+		GDEDataManager.Get(_key, out tempDict);
+		tempDict.TryGetVector2(body_sizeKey, out _body_size);
+	}
+	
+	public void Reset_leg_size()
+	{
+		GDEDataManager.ResetToDefault(_key, leg_sizeKey);
+		Dictionary<string, object> tempDict;
+		GDEDataManager.Get(_key, out tempDict);
+		tempDict.TryGetVector2(leg_sizeKey, out _leg_size);
+	}
+	
+	public void Reset_eye_pattern()
+	{
+		GDEDataManager.ResetToDefault(_key, eye_patternKey);
+		Dictionary<string, object> tempDict;
+		GDEDataManager.Get(_key, out tempDict);
+		string eye_patternKeyStr;
+		tempDict.TryGetString(eye_patternKey, out eye_patternKeyStr);
+		GDEDataManager.DataDictionary.TryGetCustom(eye_patternKeyStr, out _eye_pattern);
+		this.eye_pattern = GDEDataManager.GetCustom<GDES_EyePatternData>(_key + "_" + eye_patternKey, _eye_pattern);
+		this.eye_pattern.ResetAll();
+	}
+	
+	public void ResetAll()
+	{
+		GDEDataManager.ResetToDefault(_key, body_sizeKey);
+		GDEDataManager.ResetToDefault(_key, leg_sizeKey);
+		GDEDataManager.ResetToDefault(_key, eye_patternKey);
+		this.Reset_eye_pattern();
+		Dictionary<string, object> tempDict;
+		GDEDataManager.Get(_key, out tempDict);
+		this.LoadFromDict(_key, tempDict);
+	}
+}
+
+#endregion
+
 #region Eyepattern Scope
 
 /// <summary>
