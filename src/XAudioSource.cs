@@ -1,6 +1,6 @@
 /*
  * Fades AudioSource volumes over time using extension methods that start coroutines on the
- * MonoBehaviourRunner singleton, since a static class cannot run coroutines itself. CrossFadeTo
+ * MonoRunner singleton, since a static class cannot run coroutines itself. CrossFadeTo
  * lowers one source while raising another at the same time. FadeTo lowers the first source, stops
  * it, fires a midpoint callback, then raises the second. FadeToStop reuses FadeTo with no second
  * source.
@@ -16,18 +16,18 @@ public static class XAudioSource {
     /// <param name="aSource">A source.</param>
     /// <param name="to">To.</param>
     public static void CrossFadeTo(this AudioSource aSource, AudioSource to, float duration = 1.0f, float volumeLimit = 1.0f, Action onDone = null) {
-        MonoSingleton<MonoBehaviourRunner>.Instance.StartCoroutine(CrossFadeToCoroutine(aSource, to, duration, volumeLimit, onDone));
+        MonoSingleton<MonoRunner>.Instance.StartCoroutine(CrossFadeToCoroutine(aSource, to, duration, volumeLimit, onDone));
     }
 
     public static void FadeTo(this AudioSource aSource, AudioSource source, float enterTime = 1.0f, float exitTime = 1.0f, float volumeLimit = 1.0f, Action onHalfDone = null, Action onDone = null) {
-        MonoSingleton<MonoBehaviourRunner>.Instance.StartCoroutine(FadeToCoroutine(aSource, source, enterTime, exitTime, volumeLimit, onHalfDone, onDone));
+        MonoSingleton<MonoRunner>.Instance.StartCoroutine(FadeToCoroutine(aSource, source, enterTime, exitTime, volumeLimit, onHalfDone, onDone));
     }
 
     public static void FadeToStop(this AudioSource aSource,float duration = 1.0f, Action onDone = null) {
         // With no target, FadeToCoroutine never calls onDone. The caller's onDone is therefore
         // passed in the onHalfDone slot, where it fires right after the source stops; exitTime is
         // 0.
-        MonoSingleton<MonoBehaviourRunner>.Instance.StartCoroutine(FadeToCoroutine(aSource, null, duration, 0f, 1f, onDone, null));
+        MonoSingleton<MonoRunner>.Instance.StartCoroutine(FadeToCoroutine(aSource, null, duration, 0f, 1f, onDone, null));
     }
 
     public static IEnumerator CrossFadeToCoroutine(AudioSource from, AudioSource to, float duration, float volumeLimit, Action onDone) {

@@ -1,5 +1,5 @@
 /*
- * Fades AudioSource volume over time using coroutines started on the MonoBehaviourRunner
+ * Fades AudioSource volume over time using coroutines started on the MonoRunner
  * singleton, because static extension methods cannot run coroutines themselves. FadeIn and FadeOut
  * move one source's volume linearly between two levels. CrossFade clones the playing source and
  * lets the clone carry the old clip down to silence while the original, now holding the new clip,
@@ -29,20 +29,20 @@ namespace UnityEx.Extensions {
 
             from.Play();
 
-            MonoSingleton<MonoBehaviourRunner>.Instance.StartCoroutine(FadeCoroutine(from, source, duration, endVolume, onComplete));
+            MonoSingleton<MonoRunner>.Instance.StartCoroutine(FadeCoroutine(from, source, duration, endVolume, onComplete));
         }
 
         public static void FadeIn(this AudioSource source, float duration = 1F, float endVolume = -1, System.Action onComplete = null) {
             if(endVolume < 0)
                 endVolume = source.volume;
 
-            MonoSingleton<MonoBehaviourRunner>.Instance.StartCoroutine(SoloFadeCoroutine(source, 0, endVolume, duration, onComplete));
+            MonoSingleton<MonoRunner>.Instance.StartCoroutine(SoloFadeCoroutine(source, 0, endVolume, duration, onComplete));
         }
 
         public static void FadeOut(this AudioSource source, float duration = 1F, System.Action onComplete = null) {
             var startVolume = source.volume;
 
-            MonoSingleton<MonoBehaviourRunner>.Instance.StartCoroutine(SoloFadeCoroutine(source, startVolume, 0, duration, onComplete));
+            MonoSingleton<MonoRunner>.Instance.StartCoroutine(SoloFadeCoroutine(source, startVolume, 0, duration, onComplete));
         }
 
         static IEnumerator SoloFadeCoroutine(AudioSource source, float from, float to, float duration, System.Action onComplete = null) {
