@@ -119,7 +119,19 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+		public Component[] GetComponents(Type type) { return Typed(type, components.Where(c => !c.destroyed && type.IsInstanceOfType(c))); }
+		/// <summary>An array of the asked type, so that `as T[]` works on it.</summary>
+		internal static Component[] Typed(Type type, IEnumerable<Component> found)
+		{
+			Component[] list = found.ToArray();
+			Component[] typed = (Component[])Array.CreateInstance(typeof(Component).IsAssignableFrom(type) ? type : typeof(Component), list.Length);
+			Array.Copy(list, typed, list.Length);
+			return typed;
+		}
+		public Component GetComponentInChildren(Type type) { return transform.GetComponentInChildren(type); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return transform.GetComponentsInChildren(type, includeInactive); }
+		public Component GetComponentInParent(Type type) { return transform.GetComponentInParent(type); }
+		public Component[] GetComponentsInParent(Type type) { return transform.GetComponentsInParent(type); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
@@ -184,6 +196,20 @@ namespace UnityEngine
 			return default(T);
 		}
 		public T[] GetComponentsInParent<T>() { List<T> l = new List<T>(); for (Transform t = transform; t != null; t = t.parent) l.AddRange(t.gameObject.GetComponents<T>()); return l.ToArray(); }
+		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type).FirstOrDefault(); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			List<Component> found = new List<Component>();
+			Collect(transform, includeInactive, found);
+			return GameObject.Typed(type, found.Where(type.IsInstanceOfType));
+		}
+		public Component GetComponentInParent(Type type) { return GetComponentsInParent(type).FirstOrDefault(); }
+		public Component[] GetComponentsInParent(Type type)
+		{
+			List<Component> found = new List<Component>();
+			for (Transform t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents(type));
+			return GameObject.Typed(type, found);
+		}
 		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 		public void BroadcastMessage(string methodName, object value = null) { gameObject.BroadcastMessage(methodName, value); }
