@@ -62,6 +62,7 @@ namespace UnityEngine
 				Application.loadedLevelName = name;
 				Application.loadedLevel = sceneOrder.IndexOf(name);
 			}
+			Debug.Log("Loading scene '" + name + "'" + (additive ? " (additive)" : ""));
 			Application.isLoadingLevel = true;
 			Deferred(() => { build(); return 0; });
 			Application.isLoadingLevel = false;

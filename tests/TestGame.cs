@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>Starts the game as the host does, on a fresh save folder, and runs host commands.</summary>
+	static class TestGame
+	{
+		public static string Start()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+			Host.Program.Start();
+			return dir;
+		}
+
+		/// <summary>Runs host command lines; returns what they printed.</summary>
+		public static string Run(params string[] lines)
+		{
+			StringWriter output = new StringWriter();
+			TextWriter log = Debug.output;
+			Debug.output = output;
+			try { foreach (string line in lines) Host.Commands.Run(line, output); }
+			finally { Debug.output = log; }
+			return output.ToString();
+		}
+	}
+}
