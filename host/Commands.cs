@@ -119,11 +119,12 @@ namespace Host
 		/// <summary>Prints the path and text of every active Text: the screen.</summary>
 		static void Show(TextWriter output)
 		{
-			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+			foreach (Component text in UnityEngine.Object.FindObjectsOfType<Text>().Concat<Component>(UnityEngine.Object.FindObjectsOfType<TextMesh>()))
 			{
+				if (text.GetComponentsInParent<CanvasGroup>().Any(g => g.alpha == 0)) continue;
 				string path = text.name;
 				for (Transform t = text.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-				output.WriteLine(path + ": " + text.text);
+				output.WriteLine(path + ": " + (text is Text ui ? ui.text : ((TextMesh)text).text));
 			}
 		}
 	}

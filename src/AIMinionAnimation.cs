@@ -15,6 +15,13 @@ public class AIMinionAnimation : AIAnimation
 
 	public NMinionType NMType { get; private set; }
 
+	void Awake()
+	{
+		// Ready before the sprites below it are enabled: GetParentY looks for an initialized parent.
+		mainTransform = transform;
+		isInitialize = true;
+	}
+
 	public void Initialize(Transform target, NMinionType type, bool smoke)
 	{
 		NMType = type;

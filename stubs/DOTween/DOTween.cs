@@ -1,6 +1,7 @@
 // Stand-in for DOTween's entry point (DG.Tweening.DOTween): keeps the live tweens and advances them on
 // the engine loop by the scaled frame time; the delegates and enums the game names live here too.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -57,7 +58,9 @@ namespace DG.Tweening
 				if (t.killed) continue;
 				// a shortcut tween stops without callbacks once its target is destroyed
 				if (t.target is UnityEngine.Object o && o == null) { t.Kill(false); continue; }
-				t.Goto(t.elapsed + dt);
+				// as DOTween's safe mode: a tween whose target or callback fails is logged and killed
+				try { t.Goto(t.elapsed + dt); }
+				catch (System.Exception e) { Debug.LogWarning("DOTween: a tween was killed: " + e.GetType().Name + " " + e.Message + (e.StackTrace ?? "").Split('\n').Skip(1).FirstOrDefault(f => !f.Contains("DG.Tweening"))); t.Kill(false); continue; }
 				if (t.complete) t.Kill(false);
 			}
 		}

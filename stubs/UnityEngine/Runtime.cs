@@ -110,7 +110,11 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
+		public static void LogException(Exception exception)
+		{
+			string[] frames = (exception.StackTrace ?? "").Split('\n');
+			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + "\n" + string.Join("\n", frames.Where(f => !f.Contains("System.Reflection")).Take(3)));
+		}
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
