@@ -210,8 +210,8 @@ public class BattleController : EMonoBehaviour
         GDEDataResetter.Instance.Reset();
         GameDataEditor.GDEDataManager.Reset();
         GameManager.Instance.isPendingDelete = true;
-        GameManager.Instance.resetCount++;
         PreviewLabs.PlayerPrefs.DeleteAll();
+        GameManager.Instance.resetCount++;
         PrizeManager.Instance.ResetCapsuleRareCooldown();
         GameManager.Instance.monsterManager.ClearAccessories();
         Application.LoadLevel(0);
