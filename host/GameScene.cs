@@ -51,6 +51,12 @@ namespace Host
 			GameObject camera = New("Main Camera", null, typeof(Camera), typeof(RoomCameraController), typeof(FlickGesture), typeof(PickupCursor));
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0, 0, -10);
+			// the counters the drops fly to, on the stage's plane
+			RoomCameraController room = camera.GetComponent<RoomCameraController>();
+			room.coinTarget = New("CoinTarget", null).transform;
+			room.coinTarget.position = new Vector3(-2, 4.5f, 0);
+			room.gemTarget = New("GemTarget", null).transform;
+			room.gemTarget.position = new Vector3(2, 4.5f, 0);
 			GameObject window = New("Window", null, typeof(WindowBGController));
 			window.GetComponent<WindowBGController>().resourceName = "WindowBG";
 			window.GetComponent<WindowBGController>().speedlinePalette = Enumerable.Repeat(Color.white, 5).ToArray();
@@ -71,6 +77,7 @@ namespace Host
 			game.capsuleGO = New("Capsule", null);
 			game.characterGO = New("Character", null);
 			foreach (MonoBehaviour mb in Resources.FindObjectsOfTypeAll<MonoBehaviour>()) Wire(mb);
+			foreach (SpriteRenderer r in Resources.FindObjectsOfTypeAll<SpriteRenderer>()) r.sprite = r.sprite ?? new Sprite { name = r.name };
 		}
 
 		static Range Span(float x1, float y1, float x2, float y2) { return new Range { min = new Vector3(x1, y1, 0), max = new Vector3(x2, y2, 0) }; }
@@ -182,7 +189,7 @@ namespace Host
 		static void Ui()
 		{
 			Transform canvas = New("Canvas", null, typeof(Canvas)).transform;
-			New("MainMenu", canvas, typeof(UIMainMenuController), typeof(UIMainMenuView), typeof(BossPanelController));
+			New("MainMenu", canvas, typeof(UIMainMenuController), typeof(UIMainMenuView), typeof(BossPanelController), typeof(StatIncrementor), typeof(PrizeManagerView));
 			UIMainMenuView view = canvas.Find("MainMenu").GetComponent<UIMainMenuView>();
 			view.btnFightBossOn = New("btnFightBossOn", view.transform, typeof(CanvasGroup));
 			foreach (string a in new[] { "timerAnimation", "fightBossAnimation" })
