@@ -18,8 +18,6 @@ namespace Game.Tests
 		/// <summary>Starts the game on a fresh save and lets the Game scene load.</summary>
 		static DataManager StartGame()
 		{
-			// MinionDataManager.instance is static and keeps the previous start's records: drop it.
-			typeof(MinionDataManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			TestGame.Start();
 			Engine.Run(3);
 			return MonoSingleton<DataManager>.Instance;
@@ -186,7 +184,7 @@ namespace Game.Tests
 			data.SetDataMinion(roll, 1);
 			PlayerPrefs.Save();
 
-			Host.Program.Start();
+			TestGame.Restart(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
 			Engine.Run(3);
 			roll = MonoSingleton<DataManager>.Instance.GetDataMinion(1);
 			Assert.Equal(new object[] { 3, 2, false }, new object[] { roll.Level, roll.Owned, roll.IsLocked });

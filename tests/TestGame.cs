@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 namespace Game.Tests
@@ -10,9 +11,17 @@ namespace Game.Tests
 		public static string Start()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-			Host.Program.Start();
+			Restart(dir);
 			return dir;
+		}
+
+		/// <summary>A new start of the program on that save folder: the game's statics begin anew, as in a new process.</summary>
+		public static void Restart(string dir)
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+			typeof(MinionDataManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			MinionSpawnManager.SpawnBin.binList.Clear();
+			Host.Program.Start();
 		}
 
 		/// <summary>Runs host command lines; returns what they printed.</summary>
