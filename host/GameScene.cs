@@ -57,6 +57,7 @@ namespace Host
 			room.coinTarget.position = new Vector3(-2, 4.5f, 0);
 			room.gemTarget = New("GemTarget", null).transform;
 			room.gemTarget.position = new Vector3(2, 4.5f, 0);
+			room.tiltHolder = New("TiltHolder", camera.transform, typeof(ObjectShake)).transform;
 			GameObject window = New("Window", null, typeof(WindowBGController));
 			window.GetComponent<WindowBGController>().resourceName = "WindowBG";
 			window.GetComponent<WindowBGController>().speedlinePalette = Enumerable.Repeat(Color.white, 5).ToArray();
@@ -150,7 +151,7 @@ namespace Host
 			prize.tier2A = new BonusPrizeManager.PrizeTier { min = 5, max = 8 }; prize.tier2B = new BonusPrizeManager.PrizeTier { min = 8, max = 10 };
 			prize.tier1Weight = 80; prize.tier2Weight = 20;
 			chest.GetComponent<BonusModeController>().onSuccess.AddListener(prize.GetPrize);
-			New("ChestBody", chest.transform, typeof(Animator));
+			New("ChestBody", chest.transform, typeof(Animator), typeof(ObjectShake));
 			chest.GetComponent<BonusModeController>().chestAnimator = chest.transform.Find("ChestBody").GetComponent<Animator>();
 		}
 
@@ -169,8 +170,11 @@ namespace Host
 			slider.minValue = -manager.tapsToWin; slider.maxValue = manager.tapsToWin;
 			battle.GetComponent<BattlePanelController>().slider = slider;
 			GameObject matchup = New("Matchup", battle.transform, typeof(CanvasGroup), typeof(MatchupUIController));
-			New("SpeedlinesTop", matchup.transform, typeof(SpeedlineUIController));
-			New("SpeedlinesBottom", matchup.transform, typeof(SpeedlineUIController));
+			foreach (string name in new[] { "SpeedlinesTop", "SpeedlinesBottom" })
+			{
+				SpeedlineUIController lines = New(name, matchup.transform, typeof(SpeedlineUIController)).GetComponent<SpeedlineUIController>();
+				lines.speedlines = Enumerable.Range(0, 2).Select(i => new SpeedlineInfo { speedline = New("Line" + i, lines.transform).GetComponent<RectTransform>(), minPosition = -500, maxPosition = 500 }).ToArray();
+			}
 		}
 
 		/// <summary>The wardrobe room and its carousel.</summary>

@@ -24,7 +24,7 @@ namespace UnityEngine
 			for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+					if (f.IsInitOnly) continue;
 					if (t.Assembly == stubs || f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 						if (t.Assembly == stubs || Serializable(f.FieldType)) list.Add(f);
 				}
