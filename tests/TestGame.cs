@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -19,9 +20,25 @@ namespace Game.Tests
 		public static void Restart(string dir)
 		{
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-			typeof(MinionDataManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			MinionSpawnManager.SpawnBin.binList.Clear();
+			FreshStatics();
 			Host.Program.Start();
+		}
+
+		/// <summary>
+		/// The game's mutable statics as a new process has them: flags, singletons, delegates and
+		/// objects dropped, static lists and maps emptied (strings and arrays keep their initial values).
+		/// </summary>
+		static void FreshStatics()
+		{
+			foreach (Type type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsLiteral || f.IsInitOnly) continue;
+					Type t = f.FieldType;
+					if (f.GetValue(null) is System.Collections.IList list && !t.IsArray) list.Clear();
+					else if (f.GetValue(null) is System.Collections.IDictionary map) map.Clear();
+					else if (t == typeof(bool) || typeof(Delegate).IsAssignableFrom(t) || typeof(UnityEngine.Object).IsAssignableFrom(t) || t.IsClass && t.Assembly == type.Assembly) f.SetValue(null, t.IsValueType ? Activator.CreateInstance(t) : null);
+				}
 		}
 
 		/// <summary>Runs host command lines; returns what they printed.</summary>

@@ -47,6 +47,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); deferred.Clear(); deferDepth = 0; awoken.Clear(); started.Clear(); pendingStart.Clear();
 			coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); loads.Clear();
 			Time.Reset(); fixedTime = 0;
+			Random.InitState(0);
 			Input.Reset();
 			Application.Reset();
 			Cleared?.Invoke();
