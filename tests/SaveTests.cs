@@ -16,12 +16,12 @@ namespace Game.Tests
 		{
 			TestGame.Start();
 			string log = TestGame.Run("wait 5", "show");
+			Assert.Contains("Audio: BGM loops", log);
 			Assert.Contains("ADS: INIT: True", log);
 			Assert.Contains("Achievement Unlocked: YOUR_ACHIEVEMENT_ID_STAGES_1", log);
 			foreach (string counter in new[] { "txtCoinCount: 0", "txtGemCount: 0", "txtFoodCount: ", "txtDeliveryCount: 1 - 10", "txtTotalHPS: ", "statusText: Tap to feed the king with candies!" })
 				Assert.Contains(counter, log);
 			Assert.DoesNotContain("[Exception]", log);
-			Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip.name == "BGM" && s.loop && s.isPlaying);
 		}
 
 		[Fact]

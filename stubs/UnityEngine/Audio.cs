@@ -43,6 +43,8 @@ namespace UnityEngine
 		{
 			if (clip == null || !isActiveAndEnabled) return;
 			float from = playing || time >= length ? 0f : time;
+			// a looping sound (music, a ticking timer) is logged when it starts; single sounds are not
+			if (loop && !playing) Debug.Log("Audio: " + clip.name + " loops");
 			playing = true;
 			startedAt = Time.time - from;
 		}
