@@ -15,8 +15,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
@@ -38,7 +36,6 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { English = 10, Unknown = 42 }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Application
@@ -47,13 +44,10 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
 		public static string version { get { return "1.0"; } }
-		public static string bundleIdentifier { get { return "game"; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
@@ -70,8 +64,6 @@ namespace UnityEngine
 				return path;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string temporaryCachePath { get { return persistentDataPath; } }
 
 		public static void LoadLevel(int index) { LoadLevel(Engine.SceneName(index)); }
 		public static void LoadLevel(string name) { Engine.QueueLoad(name, false); }
@@ -124,30 +116,14 @@ namespace UnityEngine
 		public static void Break() { }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
-	}
-
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly HashSet<int> mouseDown = new HashSet<int>(), mouseHeld = new HashSet<int>(), mouseUp = new HashSet<int>();
-		static readonly List<Touch> touchList = new List<Touch>();
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
-		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown.Count > 0; } }
-		public static bool anyKey { get { return held.Count > 0 || mouseHeld.Count > 0; } }
 		public static string inputString { get; set; } = "";
-		public static int touchCount { get { return touchList.Count; } }
-		public static Touch[] touches { get { return touchList.ToArray(); } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyDown(string name) { return down.Contains(KeyOf(name)); }
@@ -172,11 +148,10 @@ namespace UnityEngine
 		public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) up.Add(key); }
 		public static void PressMouse(int button, Vector3 position) { mousePosition = position; mouseDown.Add(button); mouseHeld.Add(button); }
 		public static void ReleaseMouse(int button, Vector3 position) { mousePosition = position; if (mouseHeld.Remove(button)) mouseUp.Add(button); }
-		public static void SetTouches(params Touch[] current) { touchList.Clear(); touchList.AddRange(current); }
 		#endregion
 
 		internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown.Clear(); mouseUp.Clear(); inputString = ""; }
-		internal static void Reset() { EndFrame(); held.Clear(); mouseHeld.Clear(); touchList.Clear(); multiTouchEnabled = true; mousePosition = Vector3.zero; acceleration = Vector3.zero; }
+		internal static void Reset() { EndFrame(); held.Clear(); mouseHeld.Clear(); multiTouchEnabled = true; mousePosition = Vector3.zero; acceleration = Vector3.zero; }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
