@@ -9,7 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class AudioManager : MonoBehaviour {
+public class AudioManager : MonoSingleton<AudioManager> {
 
 	public AudioMixer mixer;
 
@@ -20,21 +20,8 @@ public class AudioManager : MonoBehaviour {
 		public float end;
 	}
 
-	private static AudioManager current;
 	private List<Slot> slots = new List<Slot>();
 	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
-
-	private static AudioManager manager {
-		get {
-			if (current == null) {
-				current = FindObjectOfType<AudioManager>();
-				if (current == null) {
-					current = new GameObject("AudioManager").AddComponent<AudioManager>();
-				}
-			}
-			return current;
-		}
-	}
 
 	/// <summary>
 	/// Plays clip in group and returns its source. delay is in seconds; unique restarts a source
@@ -43,7 +30,7 @@ public class AudioManager : MonoBehaviour {
 	/// </summary>
 	public static AudioSource Play(string clip, string group, bool loop = false, float delay = 0f, bool unique = false, Action<AudioSource> onPlay = null, float volume = 1f)
 	{
-		return manager.PlayClip(clip, group, loop, delay, unique, onPlay, volume);
+		return Instance.PlayClip(clip, group, loop, delay, unique, onPlay, volume);
 	}
 
 	private AudioSource PlayClip(string clipName, string group, bool loop, float delay, bool unique, Action<AudioSource> onPlay, float volume)

@@ -9,14 +9,9 @@ using UnityEngine;
 
 public class GDEDataResetter
 {
-	private static GDEDataResetter instance;
 	public static GDEDataResetter Instance
 	{
-		get
-		{
-			if (instance == null) instance = new GDEDataResetter();
-			return instance;
-		}
+		get { return Singleton<GDEDataResetter>.Instance; }
 	}
 
 	public void Reset()

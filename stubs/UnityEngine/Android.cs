@@ -23,7 +23,6 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args) { Log(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(methodName, args); }
 		public T GetStatic<T>(string fieldName) { return Result<T>(fieldName, null); }
-		public void SetStatic<T>(string fieldName, T val) { Log(fieldName + " = " + val, null); }
 		public void Dispose() { }
 		public override string ToString() { return className; }
 	}

@@ -29,11 +29,9 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-		public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f; }
 		/// <summary>No state machine here, so there is no state to switch.</summary>
 		public void Play(string stateName) { }
 	}
@@ -69,7 +67,6 @@ namespace UnityEngine
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 		public bool isPlaying { get { return states.Any(s => s.playing); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{

@@ -22,10 +22,7 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		float length { get { return clip != null ? clip.length : 0f; } }

@@ -20,11 +20,9 @@ namespace UnityEngine
 			}
 		}
 
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture { get; set; }
 		public Rect pixelRect

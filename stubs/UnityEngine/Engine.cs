@@ -319,7 +319,6 @@ namespace UnityEngine
 		{
 			if (wait is Coroutine c) return c.done;
 			if (wait is AsyncOperation op) return op.isDone;
-			if (wait is CustomYieldInstruction y) return !y.keepWaiting;
 			return false;
 		}
 
@@ -346,7 +345,7 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
+				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
 				c.waitingFor = y;
 				if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
 				return;

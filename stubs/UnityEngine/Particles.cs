@@ -17,7 +17,6 @@ namespace UnityEngine
 		bool running { get { return started && (loop || (isPaused ? pausedAt : Time.time) - startTime < duration); } }
 		public bool isPlaying { get { return running && !isPaused; } }
 		public bool isPaused { get { return pausedAt >= 0; } }
-		public bool isStopped { get { return !running; } }
 
 		public void Play()
 		{
@@ -29,6 +28,5 @@ namespace UnityEngine
 		public void Stop() { started = false; pausedAt = -1; }
 		public void Pause() { if (isPlaying) pausedAt = Time.time; }
 		public void Clear() { particleCount = 0; }
-		public void Emit(int count) { particleCount += count; }
 	}
 }

@@ -29,9 +29,6 @@ namespace UnityEngine
 		public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) v += f / mass; else force += f; sleeping = false; }
 		/// <summary>The body's inertia is taken as its mass.</summary>
 		public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force) { if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg; else torque += t; sleeping = false; }
-		public void MovePosition(Vector2 position) { moveTo = position; }
-		public void Sleep() { sleeping = true; }
-		public void WakeUp() { sleeping = false; }
 
 		internal void Step(float dt)
 		{
@@ -48,7 +45,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
 		internal virtual Vector2 localSize { get { return Vector2.one; } }
 		public Bounds bounds
@@ -66,12 +62,6 @@ namespace UnityEngine
 	{
 		public Vector2 size { get; set; } = Vector2.one;
 		internal override Vector2 localSize { get { return size; } }
-	}
-
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius { get; set; } = 0.5f;
-		internal override Vector2 localSize { get { return new Vector2(radius * 2, radius * 2); } }
 	}
 
 	public class Collision2D

@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		static readonly List<string> layerNames = new List<string> { "Default" };
 		static HashSet<Renderer> seen = new HashSet<Renderer>(ReferenceEqualityComparer.Instance);
 		Material[] mats = { new Material { name = "Default-Material" } };
 		bool instanced;
@@ -24,12 +23,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
-		public int sortingLayerID
-		{
-			get { int i = layerNames.IndexOf(sortingLayerName); if (i < 0) { layerNames.Add(sortingLayerName); i = layerNames.Count - 1; } return i; }
-			set { sortingLayerName = value >= 0 && value < layerNames.Count ? layerNames[value] : "Default"; }
-		}
-		public bool isVisible { get { return seen.Contains(this); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 		internal virtual bool drawn { get { return true; } }
 
@@ -48,7 +41,6 @@ namespace UnityEngine
 		public Material material { get { Material[] m = materials; return m.Length > 0 ? m[0] : null; } set { sharedMaterial = value; } }
 
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { block = new MaterialPropertyBlock(); block.CopyFrom(properties); }
-		public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(block); }
 
 		static void UpdateVisibility()
 		{
@@ -66,8 +58,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 		internal override bool drawn { get { return sprite != null; } }
 		public override Bounds bounds
 		{

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
-		public static float maximumDeltaTime { get; set; } = 0.333f;
 		public static int frameCount { get; private set; }
 		internal static bool inFixed;
 		static float frameDelta;
@@ -46,7 +45,6 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string version { get { return "1.0"; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static int loadedLevel { get; internal set; }
@@ -95,13 +93,10 @@ namespace UnityEngine
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception exception)
 		{
 			string[] frames = (exception.StackTrace ?? "").Split('\n');
@@ -113,7 +108,6 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 
 	public static class Input
@@ -129,12 +123,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return down.Contains(KeyOf(name)); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKey(string name) { return held.Contains(KeyOf(name)); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
-		public static bool GetMouseButton(int button) { return mouseHeld.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static bool GetButtonDown(string buttonName) { return false; }
 
 		static KeyCode KeyOf(string name)
 		{
@@ -161,10 +150,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 1280;
 		public static float dpi { get { return 320f; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; } = true;
 	}
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public struct LayerMask
 	{
@@ -179,8 +165,6 @@ namespace UnityEngine
 			if (i < 0) { if (names.Count >= 32) return -1; names.Add(layerName); i = names.Count - 1; }
 			return i;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
-		public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
 	}
 
 	public class TextAsset : Object
@@ -209,10 +193,8 @@ namespace UnityEngine
 			blank.name = Path.GetFileName(path);
 			return blank;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.FindObjects(typeof(T), true).Cast<T>().ToArray(); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1 }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public enum KeyCode

@@ -29,7 +29,6 @@ namespace UnityEngine
 		public override int width { get { return w; } set { } }
 		public override int height { get { return h; } set { } }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)]; }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, pixels.Length); }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
 		public void ReadPixels(Rect source, int destX, int destY)

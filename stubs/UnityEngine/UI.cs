@@ -32,7 +32,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
@@ -56,7 +55,6 @@ namespace UnityEngine.UI
 	{
 		string value = "";
 		public string text { get { return value; } set { this.value = value ?? ""; } }
-		public int fontSize { get; set; } = 14;
 		/// <summary>Lines are counted at the text's line breaks (no wrapping is measured).</summary>
 		public TextGenerator cachedTextGeneratorForLayout { get { return new TextGenerator { lineCount = value.Length == 0 ? 0 : value.Split('\n').Length }; } }
 	}
