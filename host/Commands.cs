@@ -1,5 +1,5 @@
-// The host's typed commands: touches, button clicks, keys, time passing, the screen's text, and the
-// application's pause and quit.
+// The host's typed commands: touches, button clicks, keys, typed text, components dropped into the
+// running scene, time passing, the screen's text, and the application's pause and quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -16,7 +16,7 @@ namespace Host
 		/// <summary>Runs one command line; false when the program should stop.</summary>
 		public static bool Run(string line, TextWriter output)
 		{
-			int hash = line.IndexOf('#');
+			int hash = (" " + line).IndexOf(" #");
 			string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return true;
 			output.WriteLine("> " + string.Join(" ", words));
@@ -40,6 +40,14 @@ namespace Host
 						Input.PressKey(key);
 						Engine.Frame();
 						Input.ReleaseKey(key);
+						Engine.Frame();
+						break;
+					case "type":
+						Input.inputString = string.Join(" ", words.Skip(1));
+						Engine.Frame();
+						break;
+					case "add":
+						Add(words.Skip(1).ToArray());
 						Engine.Frame();
 						break;
 					case "wait":
@@ -108,6 +116,18 @@ namespace Host
 			object[] values = method.GetParameters().Select((p, i) => i == 0 && arg != null ? Convert(arg, p.ParameterType) : p.DefaultValue).ToArray();
 			object result = method.Invoke(method.IsStatic ? null : found[index], values);
 			if (method.ReturnType != typeof(void)) output.WriteLine("= " + result);
+		}
+
+		/// <summary>What dropping components into the running scene does: a new GameObject with them, wired, then awake.</summary>
+		static void Add(string[] typeNames)
+		{
+			GameObject go = new GameObject(typeNames.Last());
+			go.SetActive(false);
+			foreach (string name in typeNames)
+				go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null)
+					?? throw new ArgumentException("no type " + name));
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) Scenes.Wire(mb);
+			go.SetActive(true);
 		}
 
 		static object Convert(string value, Type type)

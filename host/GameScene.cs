@@ -21,6 +21,7 @@ namespace Host
 		{
 			prefabs = New("Prefabs", null).transform;
 			prefabs.gameObject.SetActive(false);
+			DebugConsole();
 
 			// GDEReflectionHelper must be awake before DataManager and MinionDataManager read it.
 			GameObject managers = New("Managers", null, typeof(GDEReflectionHelper), typeof(DataManager), typeof(AudioManager), typeof(AudioManagerUIHelper),
@@ -225,6 +226,18 @@ namespace Host
 			UIInroView introView = New("Intro", intro.transform.Find("MPIntro"), typeof(UIInroView)).GetComponent<UIInroView>();
 			introView.title = new[] { "CAPSULES", "CHARACTER", "WARDROBE", "MAIN", "BATTLE" };
 			introView.content = introView.title.Select(t => t + " ROOM").ToArray();
+		}
+
+		/// <summary>The debug console, first so it hears the scene's log: DebugEx collects the lines, DebugUIController shows them in its panel and takes commands.</summary>
+		static void DebugConsole()
+		{
+			New("DebugEx", null, typeof(DebugEx));
+			DebugUIController console = New("DebugUI", null, typeof(Canvas), typeof(CanvasScaler), typeof(DebugUIController)).GetComponent<DebugUIController>();
+			console.panel = New("Panel", console.transform);
+			console.scrollPanelContent = (RectTransform)New("Content", New("Scroll", console.panel.transform).transform).transform;
+			console.panelText = New("Text", console.scrollPanelContent, typeof(Text)).GetComponent<Text>();
+			console.scrollbar = New("Scrollbar", console.panel.transform, typeof(Image), typeof(Scrollbar)).GetComponent<Scrollbar>();
+			console.commandField = New("InputField", console.panel.transform, typeof(Image), typeof(InputField)).GetComponent<InputField>();
 		}
 
 		/// <summary>A UIMenuPanelController with its named panels, and the components it takes from its object.</summary>

@@ -26,7 +26,7 @@ namespace Host
 		/// scene holds them: another project component is the scene's own one; plain UI, transforms and
 		/// plain GameObjects become blank children named after the field; art becomes a blank asset.
 		/// </summary>
-		static void Wire(MonoBehaviour component)
+		internal static void Wire(MonoBehaviour component)
 		{
 			if (component.GetType().Assembly != typeof(GameManager).Assembly) return;
 			for (Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)

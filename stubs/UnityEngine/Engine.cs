@@ -71,10 +71,13 @@ namespace UnityEngine
 
 		public static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
+		/// <summary>The frame step: 1/60 s, or the frame rate the game asks for (Application.targetFrameRate).</summary>
+		static float FrameTime { get { return Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : FrameStep; } }
+
 		/// <summary>Runs one frame.</summary>
 		public static void Frame()
 		{
-			Time.Advance(FrameStep);
+			Time.Advance(FrameTime);
 			while (Time.timeScale > 0 && fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				fixedTime += Time.fixedDeltaTime;
@@ -99,7 +102,7 @@ namespace UnityEngine
 		/// <summary>Runs frames for that many seconds of game time (at least one frame).</summary>
 		public static void Run(float seconds)
 		{
-			int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-4));
+			int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameTime - 1e-4));
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
@@ -290,8 +293,11 @@ namespace UnityEngine
 		#endregion
 
 		#region scenes
+		/// <summary>A scene not registered is not loaded, as one missing from the build settings.</summary>
 		internal static AsyncOperation QueueLoad(string name, bool additive)
 		{
+			if (name == null || !scenes.ContainsKey(name)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return null; }
+			Application.isLoadingLevel = true;
 			AsyncOperation op = new AsyncOperation { priority = additive ? 1 : 0, progress = 0.9f };
 			loads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
 			return op;

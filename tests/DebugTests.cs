@@ -1,0 +1,76 @@
+// The debug console (G1) run as the host runs it, then DebugEx.ParseCommand's argument parsing.
+using System;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using PlayerPrefs = PreviewLabs.PlayerPrefs;
+
+namespace Game.Tests
+{
+	public class DebugTests
+	{
+		/// <summary>Runs console lines through ParseCommand in a started game; returns the console panel's text.</summary>
+		static string Console(params string[] commands)
+		{
+			foreach (string command in commands) MonoSingleton<DebugEx>.Instance.ParseCommand(command);
+			TestGame.Run("wait 0.05");
+			return UnityEngine.Object.FindObjectOfType<DebugUIController>().panelText.text;
+		}
+
+		static void StartGame()
+		{
+			TestGame.Start();
+			TestGame.Run("wait 3");
+		}
+
+		[Fact]
+		public void ATypedCommandChangesAPrefTheGameReads()
+		{
+			TestGame.Start();
+			string log = TestGame.Run("wait 3", "key BackQuote", "key Return", "type setint CGems 500", "key Return", "type send SetGemCount", "key Return", "show");
+			Assert.Contains("txtGemCount: 500", log);
+			Assert.Contains("<color=\"white\">Audio: BGM loops</color>", log);
+			Assert.Contains("<color=\"#aaaaaa\">> setint CGems 500</color>", log);
+			Assert.DoesNotContain("DebugUI/", TestGame.Run("key BackQuote", "show"));
+		}
+
+		[Fact]
+		public void SetTakesExactlyAKeyAndAValueSplitAtEachSpace()
+		{
+			StartGame();
+			string panel = Console("setint A 5", "setfloat B 0.5", "setstring C Bob", "setint D", "setstring E John Smith", "setint  F 1", "setint G x");
+			Assert.Equal(5, PlayerPrefs.GetInt("A"));
+			Assert.Equal(0.5f, PlayerPrefs.GetFloat("B"));
+			Assert.Equal("Bob", PlayerPrefs.GetString("C"));
+			foreach (string key in new[] { "D", "E", "F", "G", "" }) Assert.False(PlayerPrefs.HasKey(key));
+			Assert.Contains("Missing parameters!", panel);
+			Assert.Equal(2, Regex.Matches(panel, "Too many parameters!").Count);
+			Assert.Equal(2, Regex.Matches(panel, "Invalid value!").Count);
+		}
+
+		[Fact]
+		public void GetShowsTheValueOrAMissingKeyAndCrashesWithoutOne()
+		{
+			StartGame();
+			PlayerPrefs.SetInt("A", 5);
+			PlayerPrefs.SetFloat("B", 0.5f);
+			PlayerPrefs.SetString("C", "Bob");
+			string panel = Console("getint A", "getfloat B", "getstring C", "getint Z");
+			foreach (string line in new[] { "A = 5", "B = 0.5", "C = Bob", "Preference key \"Z\" not found!" }) Assert.Contains(line, panel);
+			Assert.Throws<IndexOutOfRangeException>(() => MonoSingleton<DebugEx>.Instance.ParseCommand("getint"));
+		}
+
+		[Fact]
+		public void SendPairsTheThirdWordsCommaListIntoKeysAndValues()
+		{
+			StartGame();
+			Console("send SignIn username,Tester ignored");
+			Assert.Equal("Tester", GameManager.Instance.username);
+			Console("send SignOut");
+			Assert.Equal("", GameManager.Instance.username);
+			Console("send SignIn username");
+			Assert.True(GameManager.Instance.signedIn);
+			Assert.Null(GameManager.Instance.username);
+		}
+	}
+}
