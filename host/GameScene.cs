@@ -35,7 +35,8 @@ namespace Host
 			prizes.allowRareDrops = true;
 			prizes.prizes = new[] { Prize("CoinPrize", false, 100), Prize("AutoTapTimedPrize", false, 60), Prize("MultiTapTimedPrize", false, 60),
 				Prize("TapBonusTimedPrize", false, 60), Prize("GemPrize", true, 30), Prize("CoinTapTimedPrize", true, 30) };
-			managers.GetComponent<UnityStoreKit>().products.Add(new Product { productType = ProductType.Consumable, productName = "100 GEMS", productAmount = 100, productId = "gems_100", productCost = 0.99f });
+			foreach ((int gems, float cost) in new[] { (100, 0.99f), (550, 4.99f), (1200, 9.99f) })
+				managers.GetComponent<UnityStoreKit>().products.Add(new Product { productType = ProductType.Consumable, productName = gems + " GEMS", productAmount = gems, productId = "gems_" + gems, productCost = cost });
 
 			Pools();
 			Monster();
@@ -209,22 +210,56 @@ namespace Host
 			TutorialView tutorial = New("Tutorial", canvas, typeof(CanvasGroup), typeof(TutorialView)).GetComponent<TutorialView>();
 			tutorial.iconHandRect = Enumerable.Range(1, 9).Select(i => New(((TutorialState)i).ToString(), tutorial.transform).GetComponent<RectTransform>()).ToArray();
 			tutorial.position = new Vector3[9];
-			Panels(canvas, "Menu", new[] { "Menu", "Settings", "Store", "MPGooglePlay", "Loader", "MPResult" });
+			// one menu panel holds the battle room's menu, the daily reward, the popups and the room intro
+			GameObject menu = Panels(canvas, "Menu", new[] { "Menu", "Settings", "Store", "MPGooglePlay", "Loader", "MPResult", "DailyReward", "MPPopUp", "MPIntro" },
+				typeof(UIDailyRewardController), typeof(UIPopUpController), typeof(UIIntroController));
 			New("Result", canvas.Find("Menu/MPResult"), typeof(UIResultView));
-			UIDailyRewardController daily = Panels(canvas, "DailyRewardUI", new[] { "DailyReward" }, typeof(UIDailyRewardController)).GetComponent<UIDailyRewardController>();
+			UIDailyRewardController daily = menu.GetComponent<UIDailyRewardController>();
 			UIDailyRewardView days = New("Days", daily.transform.Find("DailyReward"), typeof(UIDailyRewardView)).GetComponent<UIDailyRewardView>();
 			days.rewardItemGO = Enumerable.Range(1, GameManager.MAXDAYS).Select(i => New("Day" + i, days.transform)).ToArray();
 			UIRewardView reward = New("RareReward", daily.transform.Find("DailyReward"), typeof(UIRewardView)).GetComponent<UIRewardView>();
 			reward.circleGO = Enumerable.Range(0, 3).Select(i => New("Circle" + i, reward.transform)).ToArray();
 			reward.shadeGO = New("Shade", reward.transform, typeof(Image));
-			UIPopUpController popup = Panels(canvas, "PopUpUI", new[] { "MPPopUp" }, typeof(UIPopUpController)).GetComponent<UIPopUpController>();
+			UIPopUpController popup = menu.GetComponent<UIPopUpController>();
 			UIPopUpView popupView = New("PopUp", popup.transform.Find("MPPopUp"), typeof(UIPopUpView)).GetComponent<UIPopUpView>();
 			foreach (string b in new[] { "btnCenter", "btnLeft", "btnRight" }) typeof(UIPopUpView).GetField(b).SetValue(popupView, New(b, popupView.transform, typeof(Image), typeof(Animator)));
 			popupView.normalColor = Color.white; popupView.warningColor = Color.red;
-			UIIntroController intro = Panels(canvas, "IntroUI", new[] { "MPIntro" }, typeof(UIIntroController)).GetComponent<UIIntroController>();
+			UIIntroController intro = menu.GetComponent<UIIntroController>();
 			UIInroView introView = New("Intro", intro.transform.Find("MPIntro"), typeof(UIInroView)).GetComponent<UIInroView>();
 			introView.title = new[] { "CAPSULES", "CHARACTER", "WARDROBE", "MAIN", "BATTLE" };
 			introView.content = introView.title.Select(t => t + " ROOM").ToArray();
+			// the panels sit in the menu's container, which the upgrade panel's room buttons show again; the settings' volume sliders (full volume)
+			UIMenuPanelController panels = menu.GetComponent<UIMenuPanelController>();
+			panels.menuContainer = New("menuContainer", menu.transform).GetComponent<RectTransform>();
+			foreach (PanelInfo p in panels.panels) p.gameObject.transform.SetParent(panels.menuContainer, false);
+			foreach (PanelInfo p in panels.panels.Take(6)) New("Title", p.gameObject.transform, typeof(Text)).GetComponent<Text>().text = p.gameObject.name;
+			upgrade.menuContainer = panels.menuContainer.gameObject;
+			panels.bgmSlider = New("BGMSlider", panels.menuContainer.Find("Settings"), typeof(Image), typeof(Slider)).GetComponent<Slider>();
+			panels.sfxSlider = New("SFXSlider", panels.menuContainer.Find("Settings"), typeof(Image), typeof(Slider)).GetComponent<Slider>();
+			panels.bgmSlider.value = panels.sfxSlider.value = 1;
+			foreach (string b in new[] { "Center", "Left", "Right" }) // the popup's button labels on their buttons
+				typeof(UIPopUpView).GetField("txt" + b + "Button").SetValue(popupView, New("txt" + b + "Button", ((GameObject)typeof(UIPopUpView).GetField("btn" + b).GetValue(popupView)).transform, typeof(Text)).GetComponent<Text>());
+			Photo(canvas);
+		}
+
+		/// <summary>The photo: Screenshot with its camera, a blank frame, and the panel with its Share and Close buttons.</summary>
+		static void Photo(Transform canvas)
+		{
+			Screenshot shot = New("Photo", canvas, typeof(Screenshot)).GetComponent<Screenshot>();
+			shot.resWidth = 255; shot.resHeight = 330;
+			shot.cropSize = new Rect(0, 0, 235, 310);
+			shot.frame = new Texture2D(shot.resWidth, shot.resHeight) { name = "frame" };
+			shot.cam = New("PhotoCamera", shot.transform, typeof(Camera)).GetComponent<Camera>();
+			shot.cam.gameObject.SetActive(false);
+			shot.group = New("PhotoPanel", shot.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+			shot.buttonCanvasGroup = New("Buttons", shot.group.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+			foreach (string b in new[] { "Share", "Close" })
+			{
+				Button button = New(b, shot.buttonCanvasGroup.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
+				New("Text", button.transform, typeof(Text)).GetComponent<Text>().text = b.ToUpper();
+				button.onClick.AddListener(b == "Share" ? new UnityEngine.Events.UnityAction(shot.Share) : shot.ClosePanel);
+			}
+			shot.group.gameObject.SetActive(false);
 		}
 
 		/// <summary>A UIMenuPanelController with its named panels, and the components it takes from its object.</summary>
@@ -232,6 +267,7 @@ namespace Host
 		{
 			GameObject go = New(name, canvas, new[] { typeof(CanvasGroup), typeof(CanvasMover), typeof(UIMenuPanelController) }.Concat(extra).ToArray());
 			go.GetComponent<UIMenuPanelController>().panels = panels.Select(p => new PanelInfo(New(p, go.transform), 600)).ToArray();
+			foreach (PanelInfo p in go.GetComponent<UIMenuPanelController>().panels.Skip(1)) p.gameObject.SetActive(false);
 			return go;
 		}
 	}

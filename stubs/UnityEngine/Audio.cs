@@ -1,7 +1,7 @@
 // Stand-in for Unity audio: AudioClip (a name and a length, 1 s unless set), AudioSource (plays on the
 // game clock: it is playing until its clip's length has passed, or until stopped if it loops) and,
-// in UnityEngine.Audio, an AudioMixer that stores its parameters and makes groups on demand by name.
-// Nothing is heard.
+// in UnityEngine.Audio, an AudioMixer that stores (and logs) its parameters and makes groups on demand
+// by name. Nothing is heard.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -64,7 +64,7 @@ namespace UnityEngine.Audio
 		readonly Dictionary<string, float> values = new Dictionary<string, float>();
 		readonly Dictionary<string, AudioMixerGroup> groups = new Dictionary<string, AudioMixerGroup>();
 
-		public bool SetFloat(string name, float value) { values[name] = value; return true; }
+		public bool SetFloat(string name, float value) { Debug.Log("Audio: mixer " + name + " = " + value); values[name] = value; return true; }
 		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)
 		{
