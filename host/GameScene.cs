@@ -211,7 +211,13 @@ namespace Host
 			tutorial.position = new Vector3[9];
 			Panels(canvas, "Menu", new[] { "Menu", "Settings", "Store", "MPGooglePlay", "Loader", "MPResult" });
 			New("Result", canvas.Find("Menu/MPResult"), typeof(UIResultView));
-			UIDailyRewardController daily = Panels(canvas, "DailyRewardUI", new[] { "DailyReward" }, typeof(UIDailyRewardController)).GetComponent<UIDailyRewardController>();
+			// the menu's Google Play sign-in and sign-out buttons, labelled so the screen shows which one is up
+			UIMenuPanelController menu = canvas.Find("Menu").GetComponent<UIMenuPanelController>();
+			menu.GPGSignIn = New("GPGSignIn", menu.transform, typeof(Image));
+			menu.GPGSignOut = New("GPGSignOut", menu.transform, typeof(Image));
+			New("Label", menu.GPGSignIn.transform, typeof(Text)).GetComponent<Text>().text = "SIGN IN";
+			New("Label", menu.GPGSignOut.transform, typeof(Text)).GetComponent<Text>().text = "SIGN OUT";
+			UIDailyRewardController daily = Panels(canvas, "DailyRewardUI", new[] { "DailyReward", "Menu" }, typeof(UIDailyRewardController)).GetComponent<UIDailyRewardController>();
 			UIDailyRewardView days = New("Days", daily.transform.Find("DailyReward"), typeof(UIDailyRewardView)).GetComponent<UIDailyRewardView>();
 			days.rewardItemGO = Enumerable.Range(1, GameManager.MAXDAYS).Select(i => New("Day" + i, days.transform)).ToArray();
 			UIRewardView reward = New("RareReward", daily.transform.Find("DailyReward"), typeof(UIRewardView)).GetComponent<UIRewardView>();

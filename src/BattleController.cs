@@ -266,7 +266,7 @@ public class BattleController : EMonoBehaviour
         GPGHandler.Instance.status = MultiplayerStatus.Connected;
         AchievementManager.Instance.Initialize();
         LeaderboardManager.Instance.UpdateLeaderboard();
-        messenger.Send(EVENT_SIGNINSUCCESS);
+        messenger.Send(EVENT_SIGNINSUCCESS, "username", GPGHelper.Instance.GetLocalUsername());
 
         if (hasIntent && callback != null)
         {

@@ -384,6 +384,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
 
             enemyMonster.GetComponent<PController>().enabled = false;
 
+            monsterGenerator.SavePoints();
             playerMonster = monsterGenerator.LoadData().transform;
             playerPC = playerMonster.GetComponent<PController>();
 

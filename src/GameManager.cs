@@ -527,7 +527,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 		if(timeDiff <= System.DateTime.Now) {
 			dailyRewardStreak = 1;
 		} else {
-			dailyRewardStreak = (dailyRewardStreak + 1)%MAXDAYS;
+			dailyRewardStreak = dailyRewardStreak%MAXDAYS + 1;
 		}
 		dailyRewardController.ShowDailyReward(dailyRewardStreak);
         Debug.Log("DAILY REWARD");
@@ -575,14 +575,14 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	#endregion
 
 	#region Signin
-	[Listen("SignIn")]
+	[Listen("OnSignInSuccess")]
 	private void OnSignIn(Message m)
 	{
 		signedIn = true;
 		username = (string)m.Get("username");
 	}
 
-	[Listen("SignOut")]
+	[Listen("OnSignOut")]
 	private void OnSignOut(Message m)
 	{
 		signedIn = false;

@@ -298,7 +298,6 @@ public class MonsterGenerator : EMonoBehaviour {
 		List<object> _accessories = Json.Deserialize(accessories) as List<object>;
 
 
-		GameManager.Instance.coins = points;
 
 		_mm.LoadSprite(resource_name, true);
 		_mm.Resize(body_size, leg_size, true);

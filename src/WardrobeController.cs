@@ -424,13 +424,13 @@ public class WardrobeController : EMonoBehaviour {
             for(int i = 0; i < accessoryMap.Count; i++) {
                 ItemType type = (ItemType)i;
 
-                for(int j = 0; j < view.contentCount - 1; j++) {
+                for(int j = 0; j < view.contentCount; j++) {
                     GDES_AccessoryData data = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName(type), j);
 
                     if(data.unlocked) {
                         
                         if(isRare) {
-                            if(data.rarity == 0)
+                            if(data.rarity == 1)
                                 count++;
                         }
                         else 

@@ -43,10 +43,10 @@ namespace GooglePlayGames
 
 		static void Flush()
 		{
-			if (pending.Count == 0) return;
 			List<Action> now = pending;
 			pending = new List<Action>();
 			foreach (Action action in now) action();
+			if (instance != null) instance.RealTime.Tick();
 		}
 
 		internal static void Log(string text) { Debug.Log("PlayGames: " + text); }
