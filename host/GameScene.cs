@@ -216,6 +216,12 @@ namespace Host
 				typeof(UIDailyRewardController), typeof(UIPopUpController), typeof(UIIntroController));
 			New("Result", canvas.Find("Menu/MPResult"), typeof(UIResultView));
 			UIDailyRewardController daily = menu.GetComponent<UIDailyRewardController>();
+			// the menu's Google Play sign-in and sign-out buttons, labelled so the screen shows which one is up
+			UIMenuPanelController menuPanels = menu.GetComponent<UIMenuPanelController>();
+			menuPanels.GPGSignIn = New("GPGSignIn", menu.transform, typeof(Image));
+			menuPanels.GPGSignOut = New("GPGSignOut", menu.transform, typeof(Image));
+			New("Label", menuPanels.GPGSignIn.transform, typeof(Text)).GetComponent<Text>().text = "SIGN IN";
+			New("Label", menuPanels.GPGSignOut.transform, typeof(Text)).GetComponent<Text>().text = "SIGN OUT";
 			UIDailyRewardView days = New("Days", daily.transform.Find("DailyReward"), typeof(UIDailyRewardView)).GetComponent<UIDailyRewardView>();
 			days.rewardItemGO = Enumerable.Range(1, GameManager.MAXDAYS).Select(i => New("Day" + i, days.transform)).ToArray();
 			UIRewardView reward = New("RareReward", daily.transform.Find("DailyReward"), typeof(UIRewardView)).GetComponent<UIRewardView>();

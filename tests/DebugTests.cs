@@ -64,11 +64,11 @@ namespace Game.Tests
 		public void SendPairsTheThirdWordsCommaListIntoKeysAndValues()
 		{
 			StartGame();
-			Console("send SignIn username,Tester ignored");
+			Console("send OnSignInSuccess username,Tester ignored");
 			Assert.Equal("Tester", GameManager.Instance.username);
-			Console("send SignOut");
+			Console("send OnSignOut");
 			Assert.Equal("", GameManager.Instance.username);
-			Console("send SignIn username");
+			Console("send OnSignInSuccess username");
 			Assert.True(GameManager.Instance.signedIn);
 			Assert.Null(GameManager.Instance.username);
 		}
