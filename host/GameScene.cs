@@ -61,7 +61,8 @@ namespace Host
 			GameObject window = New("Window", null, typeof(WindowBGController));
 			window.GetComponent<WindowBGController>().resourceName = "WindowBG";
 			window.GetComponent<WindowBGController>().speedlinePalette = Enumerable.Repeat(Color.white, 5).ToArray();
-			New("Speedlines", window.transform, typeof(SpeedlineController));
+			SpeedlineController speedlines = New("Speedlines", window.transform, typeof(SpeedlineController)).GetComponent<SpeedlineController>();
+			speedlines.layers = Enumerable.Range(0, 3).Select(i => New("Layer" + i, speedlines.transform, typeof(MeshRenderer)).GetComponent<Renderer>()).ToArray();
 			GameObject rare = New("RareEffects", null, typeof(RareEffectsManager));
 			foreach (string set in new[] { "Cosplay", "King", "Viking" })
 				New(set, rare.transform, typeof(RareEffectsBase)).GetComponent<RareEffectsBase>().nameID = set;
@@ -196,6 +197,8 @@ namespace Host
 			New("MainMenu", canvas, typeof(UIMainMenuController), typeof(UIMainMenuView), typeof(BossPanelController), typeof(StatIncrementor), typeof(PrizeManagerView));
 			UIMainMenuView view = canvas.Find("MainMenu").GetComponent<UIMainMenuView>();
 			view.btnFightBossOn = New("btnFightBossOn", view.transform, typeof(CanvasGroup));
+			view.megaBite = new[] { new Sprite { name = "MegaBiteOff" }, new Sprite { name = "MegaBiteOn" } };
+			view.gigaBite = new[] { new Sprite { name = "GigaBiteOff" }, new Sprite { name = "GigaBiteOn" } };
 			foreach (string a in new[] { "timerAnimation", "fightBossAnimation" })
 			{
 				Animation animation = New(a, view.transform, typeof(Animation)).GetComponent<Animation>();
@@ -204,9 +207,24 @@ namespace Host
 			}
 			UIUpgradeController upgrade = New("Upgrade", canvas, typeof(UIUpgradeController)).GetComponent<UIUpgradeController>();
 			upgrade.upgradeContent = New("Content", upgrade.transform).transform;
-			for (int i = 0; i < 10; i++) New("Row" + i, upgrade.upgradeContent, typeof(UIUpgradeView)).GetComponent<UIUpgradeView>().index = i;
+			for (int i = 0; i < 10; i++)
+			{
+				UIUpgradeView row = New("Row" + i, upgrade.upgradeContent, typeof(UIUpgradeView)).GetComponent<UIUpgradeView>();
+				row.index = i;
+				// the buttons hold their price and HPS texts, which hide with them
+				row.imgBtnLevelUp = New("imgBtnLevelUp", row.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+				row.imgBtnLevelUp.GetComponent<Button>().onClick.AddListener(row.OnClickLevelUp);
+				row.txtBtnLevelUpPrice = New("txtBtnLevelUpPrice", row.imgBtnLevelUp.transform, typeof(Text)).GetComponent<Text>();
+				row.txtBtnLevelUpHPS = New("txtBtnLevelUpHPS", row.imgBtnLevelUp.transform, typeof(Text)).GetComponent<Text>();
+				row.imgBtnUpgrade = New("imgBtnUpgrade", row.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+				row.imgBtnUpgrade.GetComponent<Button>().onClick.AddListener(row.OnClickUpgrade);
+				row.txtBtnUpgradePrice = New("txtBtnUpgradePrice", row.imgBtnUpgrade.transform, typeof(Text)).GetComponent<Text>();
+				row.txtBtnUpgradeHPS = New("txtBtnUpgradeHPS", row.imgBtnUpgrade.transform, typeof(Text)).GetComponent<Text>();
+			}
 			upgrade.minionIcon = Enum.GetNames(typeof(NMinionType)).Select(n => new Sprite { name = n }).ToArray();
 			TutorialView tutorial = New("Tutorial", canvas, typeof(CanvasGroup), typeof(TutorialView)).GetComponent<TutorialView>();
+			tutorial.textGroup = New("textGroup", tutorial.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+			tutorial.statusText = New("statusText", tutorial.textGroup.transform, typeof(Text)).GetComponent<Text>();
 			tutorial.iconHandRect = Enumerable.Range(1, 9).Select(i => New(((TutorialState)i).ToString(), tutorial.transform).GetComponent<RectTransform>()).ToArray();
 			tutorial.position = new Vector3[9];
 			Panels(canvas, "Menu", new[] { "Menu", "Settings", "Store", "MPGooglePlay", "Loader", "MPResult" });

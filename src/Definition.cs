@@ -131,8 +131,10 @@ public enum TutorialState
 	UPGRADEPLAYER,
 	TAPCHEST,
 	NONE,
-	MAINSTAGE,
-	BEFOREFEED
+	// MAINSTAGE ends the tutorial (the chest was passed before the King's upgrade); BEFOREFEED
+	// is the idle wait for the next chest, which Activate turns into TAPCHEST.
+	MAINSTAGE = NONE,
+	BEFOREFEED = IDLE
 }
 
 #region struct

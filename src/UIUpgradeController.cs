@@ -231,9 +231,9 @@ public class UIUpgradeController : MonoSingleton<UIUpgradeController> {
 	#endregion
 
 	public void ShowPanel() {
-		// During the tutorial the panel stays locked for states ordered before UPGRADEMINION
+		// During the tutorial the panel stays locked for states ordered before UPGRADEONE
 		// unless the tutorial manager reports idle.
-		if (MonoSingleton<GameManager>.Instance.isTutorial && MonoSingleton<TutorialManager>.Instance.GetCurrentState < TutorialState.UPGRADEMINION && !MonoSingleton<TutorialManager>.Instance.isIdle) return;
+		if (MonoSingleton<GameManager>.Instance.isTutorial && MonoSingleton<TutorialManager>.Instance.GetCurrentState < TutorialState.UPGRADEONE && !MonoSingleton<TutorialManager>.Instance.isIdle) return;
 
 		//upgrade menu animation
 		RectTransform upgradeRectTransform = GetComponent<RectTransform>();// anim upgrade menu

@@ -73,6 +73,7 @@ public class UIUpgradeView : MonoBehaviour
     public void OnClickUpgrade()
     {
         dataM = dataManager.GetDataMinion(index);
+        dataM.SetAdvanceLevelUpValue();
 
         upgradeController.AdvanceLevelUpMinion(index);
 
