@@ -63,8 +63,16 @@ namespace Host
 			window.GetComponent<WindowBGController>().speedlinePalette = Enumerable.Repeat(Color.white, 5).ToArray();
 			New("Speedlines", window.transform, typeof(SpeedlineController));
 			GameObject rare = New("RareEffects", null, typeof(RareEffectsManager));
+			// the room's floor: two materials; a rare set's effect adds its scrolling third one
+			GameObject floor = New("Floor", null, typeof(MeshRenderer), typeof(MoveTileAnimation));
+			floor.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material { name = "Floor0" }, new Material { name = "Floor1" } };
 			foreach (string set in new[] { "Cosplay", "King", "Viking" })
-				New(set, rare.transform, typeof(RareEffectsBase)).GetComponent<RareEffectsBase>().nameID = set;
+			{
+				RareEffectsBase fx = New(set, rare.transform, typeof(RareEffectsBase)).GetComponent<RareEffectsBase>();
+				fx.nameID = set;
+				fx.tileGO = floor;
+				fx.shade = New("Shade", fx.transform, typeof(SpriteRenderer));
+			}
 			New("TVTransition", null, typeof(TVTransition));
 			Chest();
 			Battle();
@@ -183,9 +191,13 @@ namespace Host
 			GameObject ui = New("WardrobeUI", null, typeof(CanvasGroup), typeof(UIWardrobeController));
 			UIWardrobeController controller = ui.GetComponent<UIWardrobeController>();
 			controller.container = New("Container", ui.transform);
-			GameObject wardrobe = New("Wardrobe", controller.container.transform, typeof(WardrobeController), typeof(UIWardrobeView));
+			GameObject wardrobe = New("Wardrobe", controller.container.transform, typeof(WardrobeController), typeof(UIWardrobeView), typeof(ScrollRect));
+			wardrobe.GetComponent<ScrollRect>().content = wardrobe.GetComponent<UIWardrobeView>().panel = (RectTransform)New("Carousel", wardrobe.transform).transform;
 			wardrobe.GetComponent<WardrobeController>().btnWardrobe = new[] { "BtnHead", "BtnBody", "BtnFeet", "Reset" }.Select(n => New(n, wardrobe.transform, typeof(Image), typeof(Animator))).ToArray();
 			wardrobe.GetComponent<UIWardrobeView>().prefab = Prefab("WardrobeItem", typeof(Image));
+			wardrobe.GetComponent<UIWardrobeView>().contentCount = 14; // accessories per slot (Top, Body, Feet) in gde_data.json
+			MonsterManager monster = prefabs.Find("Monster").GetComponent<MonsterManager>();
+			foreach (Transform slot in new[] { monster.topSlot, monster.bodySlot, monster.leftFootSlot, monster.rightFootSlot }) slot.gameObject.AddComponent<SpriteRenderer>();
 			controller.mainCamera = New("MainCamera", New("Rig", New("WardrobeCameras", ui.transform).transform).transform, typeof(Camera)).GetComponent<Camera>();
 		}
 

@@ -124,6 +124,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKey(string name) { return held.Contains(KeyOf(name)); }
 		public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
+		public static bool GetMouseButton(int button) { return mouseHeld.Contains(button); }
 
 		static KeyCode KeyOf(string name)
 		{

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UI (UnityEngine.UI, with Canvas and CanvasGroup in UnityEngine): components
 // that hold their values; Slider fires onValueChanged when its clamped value changes, Button holds its
-// onClick event, a focused InputField takes the typed keys. Nothing is laid out or drawn.
+// onClick event, a focused InputField takes the typed keys, a ScrollRect's content follows a drag.
+// Nothing is laid out or drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -133,5 +134,18 @@ namespace UnityEngine.UI
 	{
 		/// <summary>UI is not laid out here, so no graphic is ever found under the pointer.</summary>
 		public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+	}
+
+	/// <summary>Moves its content with the pointer while the mouse button is held; with no UI raycast here, a drag anywhere on the screen moves it.</summary>
+	public class ScrollRect : UIBehaviour
+	{
+		Vector3 last;
+		public RectTransform content { get; set; }
+
+		void Update()
+		{
+			if (content != null && Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0)) content.anchoredPosition += (Vector2)(Input.mousePosition - last);
+			last = Input.mousePosition;
+		}
 	}
 }
