@@ -226,7 +226,7 @@ namespace Host
 			UIDailyRewardController daily = Panels(canvas, "DailyRewardUI", new[] { "DailyReward" }, typeof(UIDailyRewardController)).GetComponent<UIDailyRewardController>();
 			UIDailyRewardView days = New("Days", daily.transform.Find("DailyReward"), typeof(UIDailyRewardView)).GetComponent<UIDailyRewardView>();
 			days.rewardItemGO = Enumerable.Range(1, GameManager.MAXDAYS).Select(i => New("Day" + i, days.transform)).ToArray();
-			UIRewardView reward = New("RareReward", daily.transform.Find("DailyReward"), typeof(UIRewardView)).GetComponent<UIRewardView>();
+			UIRewardView reward = New("RareReward", canvas, typeof(UIRewardView)).GetComponent<UIRewardView>();
 			reward.circleGO = Enumerable.Range(0, 3).Select(i => New("Circle" + i, reward.transform)).ToArray();
 			reward.shadeGO = New("Shade", reward.transform, typeof(Image));
 			UIPopUpController popup = Panels(canvas, "PopUpUI", new[] { "MPPopUp" }, typeof(UIPopUpController)).GetComponent<UIPopUpController>();

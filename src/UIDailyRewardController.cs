@@ -139,15 +139,15 @@ public class UIDailyRewardController : EMonoBehaviour
 
             // DUMP CURRENCY
             case 1:
-                MonoSingleton<DropController>.Instance.DropCoinMultiple(rewardView.Reward(index).prize, true, 0);
+                MonoSingleton<DropController>.Instance.DropCoinMultiple(50, true, rewardView.Reward(index).prize);
                 break;
 
             case 2:
-                if (rewardView.Reward(index).iscoin)
+                if (rewardView.shownPrize.iscoin)
                     MonoSingleton<DropController>.Instance.DropCoinMultiple
-                        (50, false, rewardView.Reward(index).prize);
+                        (50, false, rewardView.shownPrize.prize);
                 else
-                    MonoSingleton<DropController>.Instance.DropGemMultiple(rewardView.Reward(index).prize, true);
+                    MonoSingleton<DropController>.Instance.DropGemMultiple(rewardView.shownPrize.prize, true);
                 break;
 
             case 3:

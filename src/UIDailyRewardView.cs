@@ -6,6 +6,7 @@ public class UIDailyRewardView : MonoBehaviour {
     public GameObject[] rewardItemGO;
     public Image shade;
     public Text txtPrize;
+    public DailyPrize shownPrize { get; private set; }
 
     void Awake()
     {
@@ -16,7 +17,7 @@ public class UIDailyRewardView : MonoBehaviour {
     {
         int realIndex = (index + rewardItemGO.Length - 1) % rewardItemGO.Length;
 
-        Reward(realIndex);
+        shownPrize = Reward(realIndex);
 
         for (int i = 0; i <= realIndex; i++)
         {
