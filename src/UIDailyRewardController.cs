@@ -139,7 +139,7 @@ public class UIDailyRewardController : EMonoBehaviour
 
             // DUMP CURRENCY
             case 1:
-                MonoSingleton<DropController>.Instance.DropCoinMultiple(50, true, rewardView.Reward(index).prize);
+                MonoSingleton<DropController>.Instance.DropCoinMultiple(rewardView.Reward(index).prize, true, rewardView.Reward(index).prize);
                 break;
 
             case 2:

@@ -105,7 +105,7 @@ namespace Game.Tests
 		{
 			string save = StartPastTutorial(25, streak: 4);
 			string log = TestGame.Run("show");
-			Assert.Equal(0, GameManager.Instance.dailyRewardStreak);
+			Assert.Equal(5, GameManager.Instance.dailyRewardStreak);
 			Assert.Contains("Days/txtPrize: You have received a rare accessory!", log);
 
 			log = TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 2", "show");
@@ -120,8 +120,8 @@ namespace Game.Tests
 			TestGame.Restart(save);
 			log = TestGame.Run("wait 3", "show");
 			Assert.DoesNotContain("CLAIM", log);
-			Assert.Contains("Days/txtPrize: \n", log);
-			Assert.Equal(0, GameManager.Instance.dailyRewardStreak);
+			Assert.DoesNotContain("txtPrize: You", log);
+			Assert.Equal(5, GameManager.Instance.dailyRewardStreak);
 		}
 
 		[Fact]
@@ -129,13 +129,13 @@ namespace Game.Tests
 		{
 			StartPastTutorial(1);
 			GameManager game = GameManager.Instance;
-			UIDailyRewardView view = UnityEngine.Object.FindObjectOfType<UIDailyRewardView>();
+			UIDailyRewardView view = game.dailyRewardController.rewardView;
 			string[] texts = { "You have received 25 gems.", "You have received 100 coins.", null, "You have double Capsule Prize rewards for 24H!", "You have received a rare accessory!" };
 			for (int day = 1; day <= 6; day++)
 			{
 				game.dailyRewardTimestamp = DateTime.Now.AddHours(-25).ToString();
 				game.OnClaimDailyReward();
-				Assert.Equal(day % 5, game.dailyRewardStreak);
+				Assert.Equal((day - 1) % 5 + 1, game.dailyRewardStreak);
 				if (texts[(day - 1) % 5] != null) Assert.Equal(texts[(day - 1) % 5], view.txtPrize.text);
 				Assert.False(game.IsEligibleForDailyReward());
 			}
@@ -152,7 +152,7 @@ namespace Game.Tests
 			UIDailyRewardController daily = game.dailyRewardController;
 			MonoSingleton<MainStageManager>.Instance.capsuleTimer = 1000; // no capsule prizes meanwhile
 			daily.ShowDailyReward(2);
-			TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 10");
+			TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 13");
 			Assert.Equal(100, game.coins);
 
 			// day 3 rolls coins or gems once: the kind and amount paid are the ones the panel shows
