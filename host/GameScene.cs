@@ -47,8 +47,9 @@ namespace Host
 			drops.foodSpawnRange = Span(-1, 4, 1, 4); drops.capsuleSpawnRange = Span(-2, 4, 2, 4); drops.coinSpawnRange = Span(-0.5f, 0, 0.5f, 0); drops.gemSpawnRange = Span(-2, 4, 2, 4);
 			drops.coinDropForce = new Vector2(2, 4); drops.foodDropForce = new Vector3(0, -2, 0);
 			Props();
+			Ground();
 
-			GameObject camera = New("Main Camera", null, typeof(Camera), typeof(RoomCameraController), typeof(FlickGesture), typeof(PickupCursor));
+			GameObject camera = New("Main Camera", null, typeof(Camera), typeof(RoomCameraController), typeof(FlickGesture));
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0, 0, -10);
 			// the counters the drops fly to, on the stage's plane
@@ -58,10 +59,12 @@ namespace Host
 			room.gemTarget = New("GemTarget", null).transform;
 			room.gemTarget.position = new Vector3(2, 4.5f, 0);
 			room.tiltHolder = New("TiltHolder", camera.transform, typeof(ObjectShake)).transform;
+			room.cursor = New("Cursor", null, typeof(PickupCursor)).GetComponent<PickupCursor>();
 			GameObject window = New("Window", null, typeof(WindowBGController));
 			window.GetComponent<WindowBGController>().resourceName = "WindowBG";
 			window.GetComponent<WindowBGController>().speedlinePalette = Enumerable.Repeat(Color.white, 5).ToArray();
-			New("Speedlines", window.transform, typeof(SpeedlineController));
+			SpeedlineController lines = New("Speedlines", window.transform, typeof(SpeedlineController)).GetComponent<SpeedlineController>();
+			lines.layers = Enumerable.Range(0, 2).Select(i => New("Layer" + i, lines.transform, typeof(MeshRenderer)).GetComponent<Renderer>()).ToArray();
 			GameObject rare = New("RareEffects", null, typeof(RareEffectsManager));
 			foreach (string set in new[] { "Cosplay", "King", "Viking" })
 				New(set, rare.transform, typeof(RareEffectsBase)).GetComponent<RareEffectsBase>().nameID = set;
@@ -142,6 +145,18 @@ namespace Host
 			props.bossIcon = Enum.GetNames(typeof(FoodType)).Select(n => new Sprite { name = n }).ToArray();
 		}
 
+		/// <summary>The floor the pickup cursor's ray meets, and the ground the drops land on.</summary>
+		static void Ground()
+		{
+			GameObject floor = New("Floor", null, typeof(BoxCollider2D));
+			floor.layer = LayerMask.NameToLayer("floor");
+			floor.GetComponent<BoxCollider2D>().size = new Vector2(12, 12);
+			GameObject ground = New("Ground", null, typeof(BoxCollider2D), typeof(Ground));
+			ground.transform.position = new Vector3(0, -4.5f, 0);
+			ground.GetComponent<BoxCollider2D>().size = new Vector2(12, 1);
+			ground.GetComponent<Ground>().layerMask = 1 << LayerMask.NameToLayer("drops");
+		}
+
 		/// <summary>The treasure chest of bonus mode.</summary>
 		static void Chest()
 		{
@@ -196,6 +211,8 @@ namespace Host
 			New("MainMenu", canvas, typeof(UIMainMenuController), typeof(UIMainMenuView), typeof(BossPanelController), typeof(StatIncrementor), typeof(PrizeManagerView));
 			UIMainMenuView view = canvas.Find("MainMenu").GetComponent<UIMainMenuView>();
 			view.btnFightBossOn = New("btnFightBossOn", view.transform, typeof(CanvasGroup));
+			view.megaBite = new[] { new Sprite { name = "MegaBiteOff" }, new Sprite { name = "MegaBiteOn" } };
+			view.gigaBite = new[] { new Sprite { name = "GigaBiteOff" }, new Sprite { name = "GigaBiteOn" } };
 			foreach (string a in new[] { "timerAnimation", "fightBossAnimation" })
 			{
 				Animation animation = New(a, view.transform, typeof(Animation)).GetComponent<Animation>();

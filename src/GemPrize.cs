@@ -44,7 +44,7 @@ public class GemPrize : BasicPrize, IPrize
         base.OnPrizeRequested(go);
 
         go.GetComponent<DisableGameObject>().FadeOut();
-        MonoSingleton<DropController>.Instance.DropGemFromPosition(50, go.transform.position, false, amount);
+        MonoSingleton<DropController>.Instance.DropGemFromPosition(amount, go.transform.position, false, amount);
 
         PropsManager.Instance.PlayEffects(4, go.transform.position, FXType.FXSPARKLE);
         OnPrizeExpire(3f);
