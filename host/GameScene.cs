@@ -210,6 +210,10 @@ namespace Host
 			Transform canvas = New("Canvas", null, typeof(Canvas)).transform;
 			New("MainMenu", canvas, typeof(UIMainMenuController), typeof(UIMainMenuView), typeof(BossPanelController), typeof(StatIncrementor), typeof(PrizeManagerView));
 			UIMainMenuView view = canvas.Find("MainMenu").GetComponent<UIMainMenuView>();
+			PrizeManagerView prizeView = view.GetComponent<PrizeManagerView>();
+			prizeView.textGroup = New("PrizeText", view.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+			prizeView.textGroup.alpha = 0;
+			prizeView.statusText = New("statusText", prizeView.textGroup.transform, typeof(Text)).GetComponent<Text>();
 			view.btnFightBossOn = New("btnFightBossOn", view.transform, typeof(CanvasGroup));
 			view.megaBite = new[] { new Sprite { name = "MegaBiteOff" }, new Sprite { name = "MegaBiteOn" } };
 			view.gigaBite = new[] { new Sprite { name = "GigaBiteOff" }, new Sprite { name = "GigaBiteOn" } };

@@ -134,5 +134,126 @@ namespace Game.Tests
 			Assert.True(failed);
 			Assert.Empty(gems);
 		}
+
+		/// <summary>Drops a capsule, lets it land, and picks it up with the prize roll forced to that type.</summary>
+		static void OpenCapsule(string type)
+		{
+			TestGame.Run("click DropController.DropCapsule", "wait 1.5");
+			CapsulePrize capsule = UnityEngine.Object.FindObjectsOfType<CapsulePrize>().OrderBy(c => c.transform.position.y).First();
+			List<PrizeItem> prizes = PrizeManager.Instance.prizes.ToList();
+			int seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return PrizeManager.Instance.RequestPrize(prizes).typeName == type; });
+			UnityEngine.Random.InitState(seed);
+			capsule.OnPickup();
+			Assert.NotNull(PrizeManager.Instance.GetComponent(Type.GetType(type + ", Game")));
+		}
+
+		[Fact]
+		public void B7_ACapsuleDropsOnItsTimerAndPickingItUpOpensAPrize()
+		{
+			Start();
+			TestGame.Run("wait 4");
+			CapsulePrize capsule = UnityEngine.Object.FindObjectOfType<CapsulePrize>();
+			Assert.Equal(-3.5f, capsule.transform.position.y, 1);
+			TestGame.Run("drag 0 192 720 192", "wait 1");
+			Assert.NotNull(PrizeManager.Instance.GetComponent<IPrize>());
+		}
+
+		[Fact]
+		public void EachCapsulePrizeRunsToItsEndAndPays()
+		{
+			Start();
+			OpenCapsule("GemPrize");
+			Assert.Contains("txtContent: Watch ad to get +10 gems?", TestGame.Run("show"));
+			string log = TestGame.Run("click UIPopUpController.OnClickYes", "wait 1", "show", "wait 3");
+			Assert.Contains("Ad shown", log);
+			Assert.Contains("statusText: +10 gems", log);
+			Assert.Equal(10, Game.gems);
+
+			OpenCapsule("CoinPrize");
+			log = TestGame.Run("wait 1", "show", "wait 3");
+			Assert.Contains("statusText: +50 coins", log);
+			Assert.Equal(50, Game.coins);
+
+			List<Message> taps = Heard("Tap");
+			OpenCapsule("AutoTapTimedPrize");
+			TestGame.Run("wait 10.2");
+			Assert.InRange(taps.Count, 50, 160);
+			OpenCapsule("MultiTapTimedPrize");
+			Assert.True(Game.enableMultiTap);
+			TestGame.Run("wait 10.2");
+			Assert.False(Game.enableMultiTap);
+			OpenCapsule("TapBonusTimedPrize");
+			TestGame.Run("wait 10.2");
+			Assert.Null(PrizeManager.Instance.GetComponent<IPrize>());
+		}
+
+		[Fact]
+		public void ARarePrizeWaitsForItsCooldown()
+		{
+			Start();
+			OpenCapsule("CoinTapTimedPrize");
+			int coins = Game.coins;
+			TestGame.Run(new[] { "click UIPopUpController.OnClickYes" }.Concat(Taps(3)).Concat(new[] { "wait 11" }).ToArray());
+			Assert.True(Game.coins > coins);
+			Assert.Null(PrizeManager.Instance.GetComponent<IPrize>());
+			List<PrizeItem> prizes = PrizeManager.Instance.prizes.ToList();
+			Assert.DoesNotContain(Enumerable.Range(0, 200), s => { UnityEngine.Random.InitState(s); return PrizeManager.Instance.RequestPrize(prizes).isRare; });
+			TestGame.Run("wait 110");
+			OpenCapsule("GemPrize");
+		}
+
+		[Fact]
+		public void DeliveriesCountToTheBossWhoseWinRaisesTheStageAndWhoseTimeoutDoesNot()
+		{
+			Start(("CDelivery", 9), ("PlayerLevel", 50), ("SStage", 5));
+			string log = TestGame.Run("tap", "wait 1", "show");
+			Assert.Equal(10, Game.cntDelivery);
+			Assert.True(Game.isBossDelivery);
+			Assert.Contains("MainMenu/text: GIGA BITE!", log);
+			Assert.Equal(MonoSingleton<DataManager>.Instance.GetBossXP(5, true), Stage.cntMaxFood);
+
+			TestGame.Run("wait 26");
+			Assert.False(Game.isBossDelivery);
+			Assert.Equal(5, Game.stage);
+			Assert.Equal(10, Game.cntDelivery);
+			Assert.True(UnityEngine.Object.FindObjectOfType<UIMainMenuView>().btnFight.activeSelf);
+
+			TestGame.Run(new[] { "click UIMainMenuController.EnterBoss" }.Concat(Taps(8, "wait 0.5")).ToArray());
+			Assert.Equal(6, Game.stage);
+			Assert.Equal(0, Game.cntDelivery);
+			Assert.Equal(MonoSingleton<DataManager>.Instance.GetBossXP(6), Stage.cntMaxFood);
+		}
+
+		[Fact]
+		public void AMinionSpawnsWhenATapFillsTheBarAndTheNextBarIsLonger()
+		{
+			Start();
+			float max = Stage.cntMaxMinion;
+			Stage.tapValue = max - 1.5f;
+			TestGame.Run("tap");
+			Assert.Equal(0, MonoSingleton<DataManager>.Instance.GetDataMinion(0).Owned);
+			Stage.tapValue = max - 0.9f;
+			TestGame.Run("tap");
+			Assert.Equal(1, MonoSingleton<DataManager>.Instance.GetDataMinion(0).Owned);
+			Assert.Equal(0, Stage.tapValue);
+			Assert.Equal(max + Stage.tapMultiplier, Stage.cntMaxMinion, 3);
+		}
+
+		[Fact]
+		public void PoolGroupsSpawnAMemberAndDespawnTheOldest()
+		{
+			Start();
+			NPoolManager pools = MonoSingleton<NPoolManager>.Instance;
+			Assert.Equal("Candy", pools.GetRandomNameFromGroup("Candy"));
+			string[] minions = MonoSingleton<PoolManagerFrontend>.Instance["Minions"].poolObjects.Select(p => p.prefab.name).ToArray();
+			Assert.Contains(pools.GetRandomNameFromGroup("Minions"), minions);
+			GameObject first = pools.SpawnFromGroup("Gem", new Vector3(1, 2, 0), Quaternion.identity);
+			GameObject second = pools.SpawnFromGroup("Gem", Vector3.zero, Quaternion.identity);
+			Assert.Equal(new Vector3(1, 2, 0), first.transform.position);
+			Assert.True(first.activeSelf && second.activeSelf && first != second);
+			pools.DespawnFromGroup("Gem", true);
+			Assert.False(first.activeSelf);
+			Assert.True(second.activeSelf);
+		}
 	}
 }
