@@ -108,7 +108,8 @@ namespace Game.Tests
 			Assert.Contains("SET BOSS", log);
 			Assert.Contains("MainMenu/text: MEGA BITE!", log);
 			Assert.Contains("txtBossTimer: 24.", log);
-			log = TestGame.Run(Taps(4, "wait 0.5").Concat(new[] { "wait 11", "show" }).ToArray());
+			log = TestGame.Run(new[] { "tap", "wait 1.5" }.Concat(Taps(3, "wait 0.5")).Concat(new[] { "wait 11", "show" }).ToArray());
+			Assert.Contains("Food Boss Count Hit Mouth", log);
 			Assert.NotEmpty(bites);
 			Assert.Contains("WIN STAGE 2", log);
 			Assert.Equal(2, Game.stage);
