@@ -63,8 +63,8 @@ namespace Host
 			GameObject window = New("Window", null, typeof(WindowBGController));
 			window.GetComponent<WindowBGController>().resourceName = "WindowBG";
 			window.GetComponent<WindowBGController>().speedlinePalette = Enumerable.Repeat(Color.white, 5).ToArray();
-			SpeedlineController lines = New("Speedlines", window.transform, typeof(SpeedlineController)).GetComponent<SpeedlineController>();
-			lines.layers = Enumerable.Range(0, 2).Select(i => New("Layer" + i, lines.transform, typeof(MeshRenderer)).GetComponent<Renderer>()).ToArray();
+			SpeedlineController speedlines = New("Speedlines", window.transform, typeof(SpeedlineController)).GetComponent<SpeedlineController>();
+			speedlines.layers = Enumerable.Range(0, 3).Select(i => New("Layer" + i, speedlines.transform, typeof(MeshRenderer)).GetComponent<Renderer>()).ToArray();
 			GameObject rare = New("RareEffects", null, typeof(RareEffectsManager));
 			foreach (string set in new[] { "Cosplay", "King", "Viking" })
 				New(set, rare.transform, typeof(RareEffectsBase)).GetComponent<RareEffectsBase>().nameID = set;
@@ -210,10 +210,6 @@ namespace Host
 			Transform canvas = New("Canvas", null, typeof(Canvas)).transform;
 			New("MainMenu", canvas, typeof(UIMainMenuController), typeof(UIMainMenuView), typeof(BossPanelController), typeof(StatIncrementor), typeof(PrizeManagerView));
 			UIMainMenuView view = canvas.Find("MainMenu").GetComponent<UIMainMenuView>();
-			PrizeManagerView prizeView = view.GetComponent<PrizeManagerView>();
-			prizeView.textGroup = New("PrizeText", view.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
-			prizeView.textGroup.alpha = 0;
-			prizeView.statusText = New("statusText", prizeView.textGroup.transform, typeof(Text)).GetComponent<Text>();
 			view.btnFightBossOn = New("btnFightBossOn", view.transform, typeof(CanvasGroup));
 			view.megaBite = new[] { new Sprite { name = "MegaBiteOff" }, new Sprite { name = "MegaBiteOn" } };
 			view.gigaBite = new[] { new Sprite { name = "GigaBiteOff" }, new Sprite { name = "GigaBiteOn" } };
@@ -223,6 +219,10 @@ namespace Host
 				foreach (string clip in new[] { "Default", "Enter", "Exit" }) animation.AddClip(new AnimationClip { name = clip }, clip);
 				typeof(UIMainMenuView).GetField(a).SetValue(view, animation);
 			}
+			PrizeManagerView prizeView = view.GetComponent<PrizeManagerView>();
+			prizeView.textGroup = New("PrizeText", view.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+			prizeView.textGroup.alpha = 0;
+			prizeView.statusText = New("statusText", prizeView.textGroup.transform, typeof(Text)).GetComponent<Text>();
 			UIUpgradeController upgrade = New("Upgrade", canvas, typeof(UIUpgradeController)).GetComponent<UIUpgradeController>();
 			upgrade.upgradeContent = New("Content", upgrade.transform).transform;
 			for (int i = 0; i < 10; i++) New("Row" + i, upgrade.upgradeContent, typeof(UIUpgradeView)).GetComponent<UIUpgradeView>().index = i;
