@@ -49,8 +49,9 @@ namespace Host
 			drops.foodSpawnRange = Span(-1, 4, 1, 4); drops.capsuleSpawnRange = Span(-2, 4, 2, 4); drops.coinSpawnRange = Span(-0.5f, 0, 0.5f, 0); drops.gemSpawnRange = Span(-2, 4, 2, 4);
 			drops.coinDropForce = new Vector2(2, 4); drops.foodDropForce = new Vector3(0, -2, 0);
 			Props();
+			Ground();
 
-			GameObject camera = New("Main Camera", null, typeof(Camera), typeof(RoomCameraController), typeof(FlickGesture), typeof(PickupCursor));
+			GameObject camera = New("Main Camera", null, typeof(Camera), typeof(RoomCameraController), typeof(FlickGesture));
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0, 0, -10);
 			// the counters the drops fly to, on the stage's plane
@@ -60,6 +61,7 @@ namespace Host
 			room.gemTarget = New("GemTarget", null).transform;
 			room.gemTarget.position = new Vector3(2, 4.5f, 0);
 			room.tiltHolder = New("TiltHolder", camera.transform, typeof(ObjectShake)).transform;
+			room.cursor = New("Cursor", null, typeof(PickupCursor)).GetComponent<PickupCursor>();
 			GameObject window = New("Window", null, typeof(WindowBGController));
 			window.GetComponent<WindowBGController>().resourceName = "WindowBG";
 			window.GetComponent<WindowBGController>().speedlinePalette = Enumerable.Repeat(Color.white, 5).ToArray();
@@ -153,6 +155,18 @@ namespace Host
 			props.bossIcon = Enum.GetNames(typeof(FoodType)).Select(n => new Sprite { name = n }).ToArray();
 		}
 
+		/// <summary>The floor the pickup cursor's ray meets, and the ground the drops land on.</summary>
+		static void Ground()
+		{
+			GameObject floor = New("Floor", null, typeof(BoxCollider2D));
+			floor.layer = LayerMask.NameToLayer("floor");
+			floor.GetComponent<BoxCollider2D>().size = new Vector2(12, 12);
+			GameObject ground = New("Ground", null, typeof(BoxCollider2D), typeof(Ground));
+			ground.transform.position = new Vector3(0, -4.5f, 0);
+			ground.GetComponent<BoxCollider2D>().size = new Vector2(12, 1);
+			ground.GetComponent<Ground>().layerMask = 1 << LayerMask.NameToLayer("drops");
+		}
+
 		/// <summary>The treasure chest of bonus mode.</summary>
 		static void Chest()
 		{
@@ -219,6 +233,10 @@ namespace Host
 				foreach (string clip in new[] { "Default", "Enter", "Exit" }) animation.AddClip(new AnimationClip { name = clip }, clip);
 				typeof(UIMainMenuView).GetField(a).SetValue(view, animation);
 			}
+			PrizeManagerView prizeView = view.GetComponent<PrizeManagerView>();
+			prizeView.textGroup = New("PrizeText", view.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+			prizeView.textGroup.alpha = 0;
+			prizeView.statusText = New("statusText", prizeView.textGroup.transform, typeof(Text)).GetComponent<Text>();
 			UIUpgradeController upgrade = New("Upgrade", canvas, typeof(UIUpgradeController)).GetComponent<UIUpgradeController>();
 			upgrade.upgradeContent = New("Content", upgrade.transform).transform;
 			for (int i = 0; i < 10; i++)
