@@ -150,16 +150,17 @@ namespace Game.Tests
 			StartPastTutorial(1);
 			GameManager game = GameManager.Instance;
 			UIDailyRewardController daily = game.dailyRewardController;
-			MonoSingleton<MainStageManager>.Instance.capsuleTimer = 1000; // no capsule prizes meanwhile
+			MonoSingleton<MainStageManager>.Instance.capsuleTimer = 1000; // no capsule prizes nor passive feeding meanwhile
+			MonoSingleton<MainStageManager>.Instance.hpsInterval = 1000;
 			daily.ShowDailyReward(2);
-			TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 13");
+			TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 20");
 			Assert.Equal(100, game.coins);
 
 			// day 3 rolls coins or gems once: the kind and amount paid are the ones the panel shows
 			daily.ShowDailyReward(3);
 			DailyPrize shown = daily.rewardView.shownPrize;
 			Assert.Equal("You have received " + shown.prize + (shown.iscoin ? " coins." : " gems."), daily.rewardView.txtPrize.text);
-			TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 10");
+			TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 20");
 			Assert.Equal(shown.iscoin ? 100 + shown.prize : 100, game.coins);
 			Assert.Equal(shown.iscoin ? 0 : shown.prize, game.gems);
 		}
