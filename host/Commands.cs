@@ -75,7 +75,10 @@ namespace Host
 			{
 				output.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e));
 			}
-			return !Application.quitRequested;
+			if (!Application.quitRequested) return true;
+			// the game quit itself: Unity sends OnApplicationQuit before the player exits
+			Engine.Quit();
+			return false;
 		}
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
