@@ -284,14 +284,13 @@ namespace Host
 			introView.title = new[] { "CAPSULES", "CHARACTER", "WARDROBE", "MAIN", "BATTLE" };
 			introView.content = introView.title.Select(t => t + " ROOM").ToArray();
 			// the panels sit in the menu's container, which the upgrade panel's room buttons show again; the settings' volume sliders (full volume)
-			UIMenuPanelController panels = menu.GetComponent<UIMenuPanelController>();
-			panels.menuContainer = New("menuContainer", menu.transform).GetComponent<RectTransform>();
-			foreach (PanelInfo p in panels.panels) p.gameObject.transform.SetParent(panels.menuContainer, false);
-			foreach (PanelInfo p in panels.panels.Take(6)) New("Title", p.gameObject.transform, typeof(Text)).GetComponent<Text>().text = p.gameObject.name;
-			upgrade.menuContainer = panels.menuContainer.gameObject;
-			panels.bgmSlider = New("BGMSlider", panels.menuContainer.Find("Settings"), typeof(Image), typeof(Slider)).GetComponent<Slider>();
-			panels.sfxSlider = New("SFXSlider", panels.menuContainer.Find("Settings"), typeof(Image), typeof(Slider)).GetComponent<Slider>();
-			panels.bgmSlider.value = panels.sfxSlider.value = 1;
+			menuPanels.menuContainer = New("menuContainer", menu.transform).GetComponent<RectTransform>();
+			foreach (PanelInfo p in menuPanels.panels) p.gameObject.transform.SetParent(menuPanels.menuContainer, false);
+			foreach (PanelInfo p in menuPanels.panels.Take(6)) New("Title", p.gameObject.transform, typeof(Text)).GetComponent<Text>().text = p.gameObject.name;
+			upgrade.menuContainer = menuPanels.menuContainer.gameObject;
+			menuPanels.bgmSlider = New("BGMSlider", menuPanels.menuContainer.Find("Settings"), typeof(Image), typeof(Slider)).GetComponent<Slider>();
+			menuPanels.sfxSlider = New("SFXSlider", menuPanels.menuContainer.Find("Settings"), typeof(Image), typeof(Slider)).GetComponent<Slider>();
+			menuPanels.bgmSlider.value = menuPanels.sfxSlider.value = 1;
 			foreach (string b in new[] { "Center", "Left", "Right" }) // the popup's button labels on their buttons
 				typeof(UIPopUpView).GetField("txt" + b + "Button").SetValue(popupView, New("txt" + b + "Button", ((GameObject)typeof(UIPopUpView).GetField("btn" + b).GetValue(popupView)).transform, typeof(Text)).GetComponent<Text>());
 			Photo(canvas);
