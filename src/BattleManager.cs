@@ -622,7 +622,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
         float timer = 10;
         while (timer > 0)
         {
-            if (status == (MPStatus.TimeEndReceived | MPStatus.TimeEndSentConfirmed))
+            if (status == (MPStatus.TimeEndReceived | MPStatus.TimeEndSentConfirmed) || GameManager.Instance.battleState == BattleState.PostGame)
             {
                 break;
             }
@@ -639,7 +639,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
 
     IEnumerator OnTimeEndCoroutine()
     {
-        while (status != (MPStatus.TimeEndReceived | MPStatus.TimeEndSentConfirmed))
+        while (status != (MPStatus.TimeEndReceived | MPStatus.TimeEndSentConfirmed) && GameManager.Instance.battleState != BattleState.PostGame)
         {
             SendUpdate(false, "MPE", BitConverter.GetBytes(playerTaps));
             yield return new WaitForSeconds(transmissionDelay);

@@ -131,6 +131,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AWinAtTheEndOfTimeIsCountedOnce()
+		{
+			StartPlayed();
+			Match("QuickMatch", 18);
+			// 25 taps spread over the round against the opponent's 20; then past the 10 s wait for the end of time
+			string log = TestGame.Run(Lines(string.Join("\n", Enumerable.Repeat("tap\nwait 0.38", 25)), "wait 12", "show"));
+			Assert.Contains("MPResult/Result/txtResult: YOU WIN!", log);
+			Assert.Equal(1, Count(log, "RealTime: (v.1) code: MPW"));
+			Assert.Equal(1, Count(log, "RealTime: (v.1) code: MPK"));
+			Assert.Equal(1, MonoSingleton<StatsManager>.Instance.totalMultiplayerWins);
+		}
+
+		[Fact]
 		public void InvitedMatchIsLostWithoutTapping()
 		{
 			StartPlayed();
