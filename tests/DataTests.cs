@@ -184,7 +184,7 @@ namespace Game.Tests
 			data.SetDataMinion(roll, 1);
 			PlayerPrefs.Save();
 
-			TestGame.Restart(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
+			TestGame.Restart();
 			Engine.Run(3);
 			roll = MonoSingleton<DataManager>.Instance.GetDataMinion(1);
 			Assert.Equal(new object[] { 3, 2, false }, new object[] { roll.Level, roll.Owned, roll.IsLocked });

@@ -1,4 +1,5 @@
-// The debug console (G1) run as the host runs it, then DebugEx.ParseCommand's argument parsing.
+// The debug console (G1) and a debug component dropped into the scene (G2), run as the host runs them,
+// then DebugEx.ParseCommand's argument parsing.
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -32,6 +33,17 @@ namespace Game.Tests
 			Assert.Contains("<color=\"white\">Audio: BGM loops</color>", log);
 			Assert.Contains("<color=\"#aaaaaa\">> setint CGems 500</color>", log);
 			Assert.DoesNotContain("DebugUI/", TestGame.Run("key BackQuote", "show"));
+		}
+
+		[Fact]
+		public void AnAutoClickerDroppedIntoTheSceneFeedsTheKingUntilSpaceTurnsItOff()
+		{
+			TestGame.StartPlayed();
+			int Fall(params string[] commands) { int hp = GameManager.Instance.foodHP; TestGame.Run(commands); return hp - GameManager.Instance.foodHP; }
+			int byHPS = Fall("wait 2");
+			Assert.True(Fall("add AutoClicker", "key Space", "wait 2") > byHPS + 5);
+			Fall("key Space", "wait 0.5");
+			Assert.Equal(byHPS, Fall("wait 2"));
 		}
 
 		[Fact]

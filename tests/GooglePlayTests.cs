@@ -9,31 +9,12 @@ using System.Text;
 using GalvoLor;
 using UnityEngine;
 using Xunit;
-using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 namespace Game.Tests
 {
 	public class GooglePlayTests
 	{
-		static string[] Lines(params string[] commands) { return string.Join("\n", commands).Split('\n'); }
-
-		static string Taps(int n) { return string.Join("\n", Enumerable.Repeat("tap", n)); }
-
 		static int Count(string log, string line) { return log.Split('\n').Count(l => l.TrimEnd() == line); }
-
-		/// <summary>A start past the tutorial, on a save holding those values.</summary>
-		static void StartPlayed(int coins = 0, int gems = 0, int streak = 0, double claimedHoursAgo = 0)
-		{
-			string dir = TestGame.Start();
-			PlayerPrefs.SetInt("IsTutorial", 0);
-			PlayerPrefs.SetInt("TutorialState", (int)TutorialState.NONE);
-			PlayerPrefs.SetInt("CCoins", coins);
-			PlayerPrefs.SetInt("CGems", gems);
-			PlayerPrefs.SetInt("DailyRewardStreak", streak);
-			PlayerPrefs.SetString("DailyRewardTimestamp", DateTime.Now.AddHours(-claimedHoursAgo).ToString());
-			PlayerPrefs.Save();
-			TestGame.Restart(dir);
-		}
 
 		/// <summary>Into the battle room, online, and a match asked for in that way (QuickMatch, Invite or Inbox).</summary>
 		static string Match(string how, float wait)
@@ -66,8 +47,8 @@ namespace Game.Tests
 		public void AchievementsUnlockOnceWhenTheirGoalsHold()
 		{
 			// the fifth day of the streak is due; gems for a wardrobe item
-			StartPlayed(gems: 100, streak: 4, claimedHoursAgo: 36);
-			string log = TestGame.Run(Lines("wait 3", Taps(80), "wait 3", "click UIUpgradeController.GoToRoom 4", "wait 1"));
+			string log = TestGame.StartPlayed(("CGems", 100), ("DailyRewardStreak", 4), TestGame.ClaimedHoursAgo(36));
+			log += TestGame.Run(TestGame.Lines(TestGame.Taps(80), "wait 3", "click UIUpgradeController.GoToRoom 4", "wait 1"));
 			// the last item of the Top slot
 			int last = UnityEngine.Object.FindObjectOfType<UIWardrobeView>().contentCount;
 			log += TestGame.Run("click WardrobeController.ShowAccessory " + last, "click WardrobeController.BuyAccessory", "wait 1", "click BattleController.Achievements");
@@ -99,8 +80,7 @@ namespace Game.Tests
 		[Fact]
 		public void QuickMatchIsWonByTappingFaster()
 		{
-			StartPlayed(coins: 1234);
-			TestGame.Run("wait 2");
+			TestGame.StartPlayed(("CCoins", 1234));
 			// coins earned since the last save
 			GameManager.Instance.coins = 2000;
 			string log = Match("QuickMatch", 18.5f);
@@ -112,7 +92,7 @@ namespace Game.Tests
 			Assert.Matches("Battle/timerText: [0-9]\\.[0-9]", log);
 			Assert.Equal(BattleState.InGame, GameManager.Instance.battleState);
 
-			log = TestGame.Run(Lines(Taps(40), "wait 1", "show"));
+			log = TestGame.Run(TestGame.Lines(TestGame.Taps(40), "wait 1", "show"));
 			Assert.Contains("win!", log);
 			Assert.Contains("RealTime: (v.1) code: MPW", log);
 			Assert.Contains("MPResult/Result/txtResult: YOU WIN!", log);
@@ -133,10 +113,10 @@ namespace Game.Tests
 		[Fact]
 		public void AWinAtTheEndOfTimeIsCountedOnce()
 		{
-			StartPlayed();
+			TestGame.StartPlayed();
 			Match("QuickMatch", 18);
 			// 25 taps spread over the round against the opponent's 20; then past the 10 s wait for the end of time
-			string log = TestGame.Run(Lines(string.Join("\n", Enumerable.Repeat("tap\nwait 0.38", 25)), "wait 12", "show"));
+			string log = TestGame.Run(TestGame.Lines(TestGame.Taps(25, "wait 0.38"), "wait 12", "show"));
 			Assert.Contains("MPResult/Result/txtResult: YOU WIN!", log);
 			Assert.Equal(1, Count(log, "RealTime: (v.1) code: MPW"));
 			Assert.Equal(1, Count(log, "RealTime: (v.1) code: MPK"));
@@ -146,7 +126,7 @@ namespace Game.Tests
 		[Fact]
 		public void InvitedMatchIsLostWithoutTapping()
 		{
-			StartPlayed();
+			TestGame.StartPlayed();
 			string log = Match("Invite", 30);
 			Assert.Contains("RealTime: (v.1) code: MPE", log);
 			Assert.Contains("RealTime: (v.1) code: MPL", log);

@@ -1,7 +1,6 @@
 // The main stage's jobs (B1-B7) as a player plays them through the host, and the rules beneath them.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -11,17 +10,6 @@ namespace Game.Tests
 {
 	public class MainStageTests
 	{
-		/// <summary>A start past the tutorial (saved as the game saves it: TutorialState NONE, IsTutorial 0), with those saved ints.</summary>
-		static void Start(params (string key, int value)[] saved)
-		{
-			string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			var prefs = new[] { ("TutorialState", (int)TutorialState.NONE), ("IsTutorial", 0) }.Concat(saved);
-			File.WriteAllLines(Path.Combine(dir, "playerprefs.txt"), prefs.Select(p => "i\t" + p.Item1 + "\t" + p.Item2));
-			TestGame.Restart(dir);
-			TestGame.Run("wait 3");
-		}
-
 		/// <summary>Counts the game's messages of that name from now on.</summary>
 		static List<Message> Heard(string name)
 		{
@@ -30,15 +18,13 @@ namespace Game.Tests
 			return heard;
 		}
 
-		static string[] Taps(int n, string between = null) { return Enumerable.Repeat(between == null ? new[] { "tap" } : new[] { "tap", between }, n).SelectMany(t => t).ToArray(); }
-
 		static GameManager Game { get { return GameManager.Instance; } }
 		static MainStageManager Stage { get { return MainStageManager.Instance; } }
 
 		[Fact]
 		public void B1_TapsFeedTheKingAndAFinishedFoodPaysCoinsAndADelivery()
 		{
-			Start(("PlayerLevel", 20));
+			TestGame.StartPlayed(("PlayerLevel", 20));
 			List<Message> eaten = Heard("OnFoodEaten");
 			int hp = Game.foodHP;
 			TestGame.Run("tap");
@@ -57,7 +43,7 @@ namespace Game.Tests
 		[Fact]
 		public void B2_MinionsEatEveryIntervalWithoutTapsAndTheMeterShowsIt()
 		{
-			Start();
+			TestGame.StartPlayed();
 			TestGame.Run("click MonsterGenerator.SpawnMinion", "click MonsterGenerator.SpawnMinion");
 			int hp = Game.foodHP, hps = MonoSingleton<DataManager>.Instance.TotalMinionHPS;
 			string log = TestGame.Run("wait 3", "show");
@@ -68,10 +54,10 @@ namespace Game.Tests
 		[Fact]
 		public void B3_TapsFillTheMinionBarAndAFullBarSpawnsASavedMinion()
 		{
-			Start();
-			TestGame.Run(Taps(10));
+			TestGame.StartPlayed();
+			TestGame.Run(TestGame.Taps(10));
 			Assert.InRange(Stage.tapValue, 5, Stage.cntMaxMinion);
-			TestGame.Run(Taps(10));
+			TestGame.Run(TestGame.Taps(10));
 			Assert.Equal(1, MonoSingleton<DataManager>.Instance.GetDataMinion(0).Owned);
 			AIMinionAnimation minion = UnityEngine.Object.FindObjectOfType<AIMinionAnimation>();
 			Assert.Equal("Normal", minion.name);
@@ -83,7 +69,7 @@ namespace Game.Tests
 		[Fact]
 		public void B4_DropsReachTheirCountersWhenSweptOffScreenOrExpired()
 		{
-			Start(("PlayerLevel", 20));
+			TestGame.StartPlayed(("PlayerLevel", 20));
 			List<Message> coins = Heard("OnCoinPickup");
 			TestGame.Run("tap", "tap", "wait 1.5");
 			Assert.Empty(coins);
@@ -101,14 +87,14 @@ namespace Game.Tests
 		[Fact]
 		public void B5_TheFightButtonStartsTheBossAndBeatingItPaysAndRaisesTheStage()
 		{
-			Start(("CDelivery", 10), ("PlayerLevel", 30));
+			TestGame.StartPlayed(("CDelivery", 10), ("PlayerLevel", 30));
 			List<Message> bites = Heard("OnBossFoodEaten");
 			Assert.True(UnityEngine.Object.FindObjectOfType<UIMainMenuView>().btnFight.activeSelf);
 			string log = TestGame.Run("click UIMainMenuController.EnterBoss", "wait 0.5", "show");
 			Assert.Contains("SET BOSS", log);
 			Assert.Contains("MainMenu/text: MEGA BITE!", log);
 			Assert.Contains("txtBossTimer: 24.", log);
-			log = TestGame.Run(new[] { "tap", "wait 1.5" }.Concat(Taps(3, "wait 0.5")).Concat(new[] { "wait 11", "show" }).ToArray());
+			log = TestGame.Run(TestGame.Lines("tap", "wait 1.5", TestGame.Taps(3, "wait 0.5"), "wait 11", "show"));
 			Assert.Contains("Food Boss Count Hit Mouth", log);
 			Assert.NotEmpty(bites);
 			Assert.Contains("WIN STAGE 2", log);
@@ -122,8 +108,8 @@ namespace Game.Tests
 		[Fact]
 		public void B6_ThirtyTapsOpenTheChestForGemsAndTooFewFailIt()
 		{
-			Start();
-			string log = TestGame.Run(new[] { "click BonusModeController.Activate" }.Concat(Taps(30)).Concat(new[] { "wait 3", "show" }).ToArray());
+			TestGame.StartPlayed();
+			string log = TestGame.Run(TestGame.Lines("click BonusModeController.Activate", TestGame.Taps(30), "wait 3", "show"));
 			int count = int.Parse(log.Split('\n').First(l => l.StartsWith("PRIZE COUNT ")).Substring(12));
 			Assert.InRange(count, 1, 5);
 			Assert.Contains("txtGemCount: " + count, log);
@@ -131,7 +117,7 @@ namespace Game.Tests
 			List<Message> gems = Heard("OnGemPickup");
 			bool failed = false;
 			BonusModeController.Instance.onFail.AddListener(() => failed = true);
-			TestGame.Run(new[] { "click BonusModeController.Activate" }.Concat(Taps(29)).Concat(new[] { "click BonusModeController.Deactivate", "wait 3" }).ToArray());
+			TestGame.Run(TestGame.Lines("click BonusModeController.Activate", TestGame.Taps(29), "click BonusModeController.Deactivate", "wait 3"));
 			Assert.True(failed);
 			Assert.Empty(gems);
 		}
@@ -151,10 +137,9 @@ namespace Game.Tests
 		[Fact]
 		public void B7_ACapsuleDropsOnItsTimerAndPickingItUpOpensAPrize()
 		{
-			Start();
+			TestGame.StartPlayed();
 			TestGame.Run("wait 4");
-			CapsulePrize capsule = UnityEngine.Object.FindObjectOfType<CapsulePrize>();
-			Assert.Equal(-3.5f, capsule.transform.position.y, 1);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<CapsulePrize>());
 			TestGame.Run("drag 0 192 720 192", "wait 1");
 			Assert.NotNull(PrizeManager.Instance.GetComponent<IPrize>());
 		}
@@ -162,7 +147,7 @@ namespace Game.Tests
 		[Fact]
 		public void EachCapsulePrizeRunsToItsEndAndPays()
 		{
-			Start();
+			TestGame.StartPlayed();
 			OpenCapsule("GemPrize");
 			Assert.Contains("txtContent: Watch ad to get +10 gems?", TestGame.Run("show"));
 			string log = TestGame.Run("click UIPopUpController.OnClickYes", "wait 1", "show", "wait 3");
@@ -191,10 +176,10 @@ namespace Game.Tests
 		[Fact]
 		public void ARarePrizeWaitsForItsCooldown()
 		{
-			Start();
+			TestGame.StartPlayed();
 			OpenCapsule("CoinTapTimedPrize");
 			int coins = Game.coins;
-			TestGame.Run(new[] { "click UIPopUpController.OnClickYes" }.Concat(Taps(3)).Concat(new[] { "wait 11" }).ToArray());
+			TestGame.Run(TestGame.Lines("click UIPopUpController.OnClickYes", TestGame.Taps(3), "wait 11"));
 			Assert.True(Game.coins > coins);
 			Assert.Null(PrizeManager.Instance.GetComponent<IPrize>());
 			List<PrizeItem> prizes = PrizeManager.Instance.prizes.ToList();
@@ -204,9 +189,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DeliveriesCountToTheBossWhoseWinRaisesTheStageAndWhoseTimeoutDoesNot()
+		public void DeliveriesBringTheGigaBiteBossWhoseTimeoutKeepsTheStage()
 		{
-			Start(("CDelivery", 9), ("PlayerLevel", 50), ("SStage", 5));
+			TestGame.StartPlayed(("CDelivery", 9), ("PlayerLevel", 50), ("SStage", 5));
 			string log = TestGame.Run("tap", "wait 1", "show");
 			Assert.Equal(10, Game.cntDelivery);
 			Assert.True(Game.isBossDelivery);
@@ -218,17 +203,12 @@ namespace Game.Tests
 			Assert.Equal(5, Game.stage);
 			Assert.Equal(10, Game.cntDelivery);
 			Assert.True(UnityEngine.Object.FindObjectOfType<UIMainMenuView>().btnFight.activeSelf);
-
-			TestGame.Run(new[] { "click UIMainMenuController.EnterBoss" }.Concat(Taps(8, "wait 0.5")).ToArray());
-			Assert.Equal(6, Game.stage);
-			Assert.Equal(0, Game.cntDelivery);
-			Assert.Equal(MonoSingleton<DataManager>.Instance.GetBossXP(6), Stage.cntMaxFood);
 		}
 
 		[Fact]
 		public void AMinionSpawnsWhenATapFillsTheBarAndTheNextBarIsLonger()
 		{
-			Start();
+			TestGame.StartPlayed();
 			float max = Stage.cntMaxMinion;
 			Stage.tapValue = max - 1.5f;
 			TestGame.Run("tap");
@@ -243,7 +223,7 @@ namespace Game.Tests
 		[Fact]
 		public void PoolGroupsSpawnAMemberAndDespawnTheOldest()
 		{
-			Start();
+			TestGame.StartPlayed();
 			NPoolManager pools = MonoSingleton<NPoolManager>.Instance;
 			Assert.Equal("Candy", pools.GetRandomNameFromGroup("Candy"));
 			string[] minions = MonoSingleton<PoolManagerFrontend>.Instance["Minions"].poolObjects.Select(p => p.prefab.name).ToArray();

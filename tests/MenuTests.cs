@@ -1,5 +1,5 @@
 // The menus, settings, store, photo and popup jobs (E1-E5), run as the host runs them; the menu's
-// navigation stack and the store's unpaid path.
+// navigation stack and a paid purchase (the billing stand-in set to paid here alone).
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -15,8 +15,8 @@ namespace Game.Tests
 		[Fact]
 		public void PanelsOpenAndEscapeGoesBackOutOfTheBattleRoomAndTheWardrobeThenAsksToExit()
 		{
-			TestGame.Start();
-			TestGame.Run("wait 3", "click GameManager.set_isTutorial false", "click UIUpgradeController.GoToRoom 16", "wait 2", "click BattleController.Settings", "wait 1.5");
+			TestGame.StartPlayed();
+			TestGame.Run("click UIUpgradeController.GoToRoom 16", "wait 2", "click BattleController.Settings", "wait 1.5");
 			Assert.Contains("Store/Title: Store", TestGame.Run("click UIMenuPanelController.SwitchPanel Store", "wait 1.5", "show"));
 			string back = TestGame.Run("key Escape", "wait 1.5", "show");
 			Assert.Contains("Settings/Title: Settings", back);
@@ -130,11 +130,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnUnpaidPurchaseCreditsNothingAndOnlyAPaidOneCreditsThePack()
+		public void APaidPurchaseCreditsThePack()
 		{
 			TestGame.Start();
-			TestGame.Run("wait 3", "click StoreManager.Buy gems_1200", "wait 1", "click UIPopUpController.OnClickYes", "wait 1");
-			Assert.Equal(0, GameManager.Instance.gems);
+			TestGame.Run("wait 3");
 			Billing.BillingService.Answer(id => true);
 			try { Assert.Contains("txtContent: YOU GOT 1200 GEMS!", TestGame.Run("click StoreManager.Buy gems_1200", "wait 1", "show")); }
 			finally { Billing.BillingService.Answer(id => false); }

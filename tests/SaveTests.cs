@@ -1,5 +1,4 @@
 // The start, save and reset jobs (A1-A3), run as the host runs them.
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,10 +6,6 @@ namespace Game.Tests
 {
 	public class SaveTests
 	{
-		static string Taps(int n) { return string.Join("\n", Enumerable.Repeat("tap", n)); }
-
-		static string[] Lines(params string[] commands) { return string.Join("\n", commands).Split('\n'); }
-
 		[Fact]
 		public void StartShowsTheMainStageAndTheTutorial()
 		{
@@ -28,7 +23,7 @@ namespace Game.Tests
 		public void ProgressComesBackOnTheNextStart()
 		{
 			string save = TestGame.Start();
-			TestGame.Run(Lines("wait 3", Taps(80), "wait 10", "click MonsterGenerator.SpawnMinion", "click MonsterGenerator.SpawnMinion", "wait 1", "pause"));
+			TestGame.Run(TestGame.Lines("wait 3", TestGame.Taps(80), "wait 10", "click MonsterGenerator.SpawnMinion", "click MonsterGenerator.SpawnMinion", "wait 1", "pause"));
 			GameManager game = GameManager.Instance;
 			int coins = game.coins;
 			TutorialState tutorial = TutorialManager.Instance.GetCurrentState;
@@ -47,7 +42,7 @@ namespace Game.Tests
 		public void ClearDataStartsTheGameFresh()
 		{
 			string save = TestGame.Start();
-			TestGame.Run(Lines("wait 3", Taps(80), "wait 10", "click MonsterGenerator.SpawnMinion", "pause"));
+			TestGame.Run(TestGame.Lines("wait 3", TestGame.Taps(80), "wait 10", "click MonsterGenerator.SpawnMinion", "pause"));
 			Assert.True(GameManager.Instance.coins > 0);
 
 			string log = TestGame.Run("click BattleController.ClearData", "click UIPopUpController.OnClickYes", "wait 4", "show");

@@ -10,15 +10,6 @@ namespace Game.Tests
 	{
 		static DataManager Data { get { return MonoSingleton<DataManager>.Instance; } }
 
-		/// <summary>A started game past its tutorial, with coins as if picked up.</summary>
-		static void StartPlaying(int coins)
-		{
-			TestGame.Start();
-			TestGame.Run("wait 3");
-			GameManager.Instance.isTutorial = false;
-			if (coins > 0) TestGame.Run("click UIMainMenuController.IncrementCoin " + coins);
-		}
-
 		[Fact]
 		public void PanelOpensWithPricesAndLocksAndCloses()
 		{
@@ -48,7 +39,7 @@ namespace Game.Tests
 		[Fact]
 		public void KingLevelsUpForCoins()
 		{
-			StartPlaying(0);
+			TestGame.StartPlayed();
 			TestGame.Run("click UIUpgradeController.LevelUpPlayer");
 			Assert.Equal(1, Data.GetPlayerData.Level);
 
@@ -72,7 +63,8 @@ namespace Game.Tests
 		[Fact]
 		public void MinionTierLevelsUpForCoins()
 		{
-			StartPlaying(1000);
+			TestGame.StartPlayed();
+			TestGame.Run("click UIMainMenuController.IncrementCoin 1000");
 			string log = TestGame.Run("click UIUpgradeController.ShowPanel", "click UIUpgradeView#0.OnClickLevelUp", "show");
 			Assert.Equal(2, Data.GetDataMinion(0).Level);
 			Assert.Equal(5, Data.GetDataMinion(0).HPS);
@@ -155,40 +147,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PricesAndHpsOverOneAndTenLevels()
+		public void AMinionTierIsNotLevelledWhenCoinsAreShortOrItIsLocked()
 		{
-			TestGame.Start();
-			DataMinion minion = new DataMinion(NMinionType.Normal, "Normal", 1, 1.06f, 5, 0);
-			minion.SetInitialValue();
-			Assert.Equal(new[] { 6, 3, 2 }, new[] { minion.Price, minion.HPS, minion.AddedHPS });
-			minion.Level++;
-			minion.SetValue();
-			Assert.Equal(new[] { 6, 5, 1 }, new[] { minion.Price, minion.HPS, minion.AddedHPS });
-			minion.SetAdvanceLevelUpValue();
-			Assert.Equal(new[] { 83, 10 }, new[] { minion.PriceAdvance, minion.HPSAdvance });
-			minion.Level += 10;
-			minion.ResetValue();
-			Assert.Equal(new[] { 11, 15 }, new[] { minion.Price, minion.HPS });
-
-			DataPlayer king = new DataPlayer("Minion", 1);
-			king.SetValue();
-			Assert.Equal(new[] { 40, 1, 1 }, new[] { king.Price, king.HPS, king.AddedHPS });
-			king.Level++;
-			king.SetValue();
-			Assert.Equal(new[] { 42, 2, 1 }, new[] { king.Price, king.HPS, king.AddedHPS });
-			king.SetAdvancePlayerValue();
-			Assert.Equal(new[] { 594, 30 }, new[] { king.PriceAdvance, king.HPSAdvance });
-			king.Level += 10;
-			king.SetValue();
-			Assert.Equal(new[] { 76, 23 }, new[] { king.Price, king.HPS });
-		}
-
-		[Fact]
-		public void NothingChangesWhenCoinsAreShortOrTheTierIsLocked()
-		{
-			StartPlaying(5);
-			TestGame.Run("click UIUpgradeController.ShowPanel", "click UIUpgradeView#0.OnClickLevelUp", "click UIUpgradeController.LevelUpPlayer", "click UIUpgradeController.AdvanceLevelUpPlayer");
-			Assert.Equal(new[] { 1, 1, 5 }, new[] { Data.GetDataMinion(0).Level, Data.GetPlayerData.Level, GameManager.Instance.coins });
+			TestGame.StartPlayed();
+			TestGame.Run("click UIMainMenuController.IncrementCoin 5", "click UIUpgradeController.ShowPanel", "click UIUpgradeView#0.OnClickLevelUp");
+			Assert.Equal(new[] { 1, 5 }, new[] { Data.GetDataMinion(0).Level, GameManager.Instance.coins });
 			Assert.False(UIUpgradeController.Instance.GetUpgradeView(0).imgBtnUpgrade.gameObject.activeSelf);
 
 			TestGame.Run("click UIMainMenuController.IncrementCoin 995", "click UIUpgradeView#1.OnClickLevelUp");

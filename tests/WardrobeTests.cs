@@ -1,47 +1,20 @@
 // The wardrobe and daily-reward jobs (D1-D3), run as the host runs them, then the rules they rest on:
-// the daily streak, the accessory bonuses (one active item per slot) and the rare-set check. The game
-// is started past its tutorial, with the daily-reward time moved by the saved timestamp.
+// the daily streak, the accessory bonuses (one active item per slot) and the rare-set check.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 namespace Game.Tests
 {
 	public class WardrobeTests
 	{
-		/// <summary>
-		/// A start past the tutorial ("IsTutorial" 0, "TutorialState" NONE) whose last daily claim was that
-		/// many hours ago ("DailyRewardTimestamp", written as GameManager writes it) at that streak.
-		/// </summary>
-		static string StartPastTutorial(double hoursSinceClaim, int streak = 0, int gems = 0)
-		{
-			string save = TestGame.Start();
-			PlayerPrefs.SetInt("IsTutorial", 0);
-			PlayerPrefs.SetInt("TutorialState", (int)TutorialState.NONE);
-			PlayerPrefs.SetString("DailyRewardTimestamp", DateTime.Now.AddHours(-hoursSinceClaim).ToString());
-			PlayerPrefs.SetInt("DailyRewardStreak", streak);
-			PlayerPrefs.SetInt("CGems", gems);
-			PlayerPrefs.Save();
-			TestGame.Restart(save);
-			TestGame.Run("wait 3");
-			return save;
-		}
-
 		/// <summary>The carousel dragged by that many screen points in that category (250 a step).</summary>
 		static string[] Pick(string target, int dx)
 		{
 			return new[] { "click WardrobeController.ChangeTarget " + target, "wait 0.5", "click UIWardrobeView.StartDrag",
 				"drag 700 600 " + (700 - dx) + " 600", "click UIWardrobeView.EndDrag", "wait 1" };
-		}
-
-		static string[] Lines(params object[] parts)
-		{
-			List<string> lines = new List<string>();
-			foreach (object p in parts) if (p is string[] many) lines.AddRange(many); else lines.Add((string)p);
-			return lines.ToArray();
 		}
 
 		static WardrobeController Wardrobe { get { return Resources.FindObjectsOfTypeAll<WardrobeController>()[0]; } }
@@ -50,8 +23,8 @@ namespace Game.Tests
 		[Fact]
 		public void WardrobeOpensSwitchesAndPreviewsTheDraggedItem()
 		{
-			StartPastTutorial(1);
-			string log = TestGame.Run(Lines("click UIUpgradeController.GoToRoom 4", "wait 2", Pick("Body", 650), "show"));
+			TestGame.StartPlayed();
+			string log = TestGame.Run(TestGame.Lines("click UIUpgradeController.GoToRoom 4", "wait 2", Pick("Body", 650), "show"));
 			Assert.Equal(4, GameManager.Instance.currentRoom);
 			Assert.Contains("acc: Cosplay_Body", log);
 			Assert.Equal("Cosplay_Body", GameManager.Instance.monsterManager.accessories["Body"].sprite_name);
@@ -68,31 +41,32 @@ namespace Game.Tests
 		[Fact]
 		public void BoughtItemsAreWornTheirBonusesCountAndARareSetLightsTheRoom()
 		{
-			string save = StartPastTutorial(1, gems: 170);
+			TestGame.StartPlayed(("CGems", 170));
 			foreach (string target in new[] { "Top", "Body", "Feet" })
 			{
-				TestGame.Run(Lines("click UIUpgradeController.GoToRoom 4", "wait 2", Pick(target, 650), "click WardrobeController.BuyAccessory"));
+				TestGame.Run(TestGame.Lines("click UIUpgradeController.GoToRoom 4", "wait 2", Pick(target, 650), "click WardrobeController.BuyAccessory"));
 				Assert.Equal(4, GameManager.Instance.currentRoom);
 				TestGame.Run("click WardrobeController.BuyAccessory", "wait 1.5");
 				Assert.Equal(8, GameManager.Instance.currentRoom);
 			}
 			MainStageManager stage = MonoSingleton<MainStageManager>.Instance;
 			Assert.Equal(20, GameManager.Instance.gems);
+			Assert.Equal(3, Wardrobe.UnlockedItemCount(true));
 			Assert.True(RareFX("Cosplay"));
 			Assert.Equal(1.06f, stage.itemTapMultiplier, 4);
 			Assert.Equal(2.2f, stage.criticalDamageMultiplier, 4);
 			Assert.Equal(0.08f, stage.criticalChanceMultiplier, 4);
 
 			// the King top (50 gems) with 20 gems: nothing changes; then the top off ("None")
-			TestGame.Run(Lines("click UIUpgradeController.GoToRoom 4", "wait 2", Pick("Top", 1250), "click WardrobeController.BuyAccessory"));
+			TestGame.Run(TestGame.Lines("click UIUpgradeController.GoToRoom 4", "wait 2", Pick("Top", 1250), "click WardrobeController.BuyAccessory"));
 			Assert.Equal(20, GameManager.Instance.gems);
 			Assert.False(Wardrobe.accessoryMap[WardrobeController.ItemType.Head][7].unlocked);
-			TestGame.Run(Lines(Pick("Top", -2600), "click WardrobeController.BuyAccessory", "wait 1.5", "pause"));
+			TestGame.Run(TestGame.Lines(Pick("Top", -2600), "click WardrobeController.BuyAccessory", "wait 1.5", "pause"));
 			Assert.False(RareFX("Cosplay"));
 			Assert.Equal(1f, stage.itemTapMultiplier, 4);
 			Assert.Equal(2.2f, stage.criticalDamageMultiplier, 4);
 
-			TestGame.Restart(save);
+			TestGame.Restart();
 			TestGame.Run("wait 3");
 			Assert.Equal(20, GameManager.Instance.gems);
 			Assert.Equal(new[] { -1, 2, 2 }, new[] { "Top", "Body", "Feet" }.Select(t => GameManager.Instance.monsterGenerator.GetGearIndex(t)));
@@ -103,7 +77,7 @@ namespace Game.Tests
 		[Fact]
 		public void DailyRewardADayLaterIsClaimedPaidAndRevealedOnce()
 		{
-			string save = StartPastTutorial(25, streak: 4);
+			TestGame.StartPlayed(TestGame.ClaimedHoursAgo(25), ("DailyRewardStreak", 4));
 			string log = TestGame.Run("show");
 			Assert.Equal(5, GameManager.Instance.dailyRewardStreak);
 			Assert.Contains("Days/txtPrize: You have received a rare accessory!", log);
@@ -117,7 +91,7 @@ namespace Game.Tests
 			Assert.Contains("Wardrobe/txtName: " + name, log);
 			Assert.Contains("acc: " + item.sprite_name, log);
 
-			TestGame.Restart(save);
+			TestGame.Restart();
 			log = TestGame.Run("wait 3", "show");
 			Assert.DoesNotContain("CLAIM", log);
 			Assert.DoesNotContain("txtPrize: You", log);
@@ -127,7 +101,7 @@ namespace Game.Tests
 		[Fact]
 		public void StreakRunsOneToFiveAndStartsAgainAfterAMissedDay()
 		{
-			StartPastTutorial(1);
+			TestGame.StartPlayed();
 			GameManager game = GameManager.Instance;
 			UIDailyRewardView view = game.dailyRewardController.rewardView;
 			string[] texts = { "You have received 25 gems.", "You have received 100 coins.", null, "You have double Capsule Prize rewards for 24H!", "You have received a rare accessory!" };
@@ -147,7 +121,7 @@ namespace Game.Tests
 		[Fact]
 		public void CoinAndCoinOrGemDaysPayWhatThePanelShows()
 		{
-			StartPastTutorial(1);
+			TestGame.StartPlayed();
 			GameManager game = GameManager.Instance;
 			UIDailyRewardController daily = game.dailyRewardController;
 			MonoSingleton<MainStageManager>.Instance.capsuleTimer = 1000; // no capsule prizes nor passive feeding meanwhile
@@ -185,7 +159,7 @@ namespace Game.Tests
 		[Fact]
 		public void ARareSetLightsItsEffectOnlyWhenAllThreePiecesMatch()
 		{
-			StartPastTutorial(1);
+			TestGame.StartPlayed();
 			TestGame.Run("click UIUpgradeController.GoToRoom 4", "wait 2");
 			WardrobeController wardrobe = Wardrobe;
 			void Preview(string target, int item) { wardrobe.ChangeTarget(target); wardrobe.ShowAccessory(item + 1); }
