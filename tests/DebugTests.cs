@@ -18,12 +18,6 @@ namespace Game.Tests
 			return UnityEngine.Object.FindObjectOfType<DebugUIController>().panelText.text;
 		}
 
-		static void StartGame()
-		{
-			TestGame.Start();
-			TestGame.Run("wait 3");
-		}
-
 		[Fact]
 		public void ATypedCommandChangesAPrefTheGameReads()
 		{
@@ -49,7 +43,7 @@ namespace Game.Tests
 		[Fact]
 		public void SetTakesExactlyAKeyAndAValueSplitAtEachSpace()
 		{
-			StartGame();
+			TestGame.StartPlayed();
 			string panel = Console("setint A 5", "setfloat B 0.5", "setstring C Bob", "setint D", "setstring E John Smith", "setint  F 1", "setint G x");
 			Assert.Equal(5, PlayerPrefs.GetInt("A"));
 			Assert.Equal(0.5f, PlayerPrefs.GetFloat("B"));
@@ -63,7 +57,7 @@ namespace Game.Tests
 		[Fact]
 		public void GetShowsTheValueOrAMissingKeyAndCrashesWithoutOne()
 		{
-			StartGame();
+			TestGame.StartPlayed();
 			PlayerPrefs.SetInt("A", 5);
 			PlayerPrefs.SetFloat("B", 0.5f);
 			PlayerPrefs.SetString("C", "Bob");
@@ -75,7 +69,7 @@ namespace Game.Tests
 		[Fact]
 		public void SendPairsTheThirdWordsCommaListIntoKeysAndValues()
 		{
-			StartGame();
+			TestGame.StartPlayed();
 			Console("send OnSignInSuccess username,Tester ignored");
 			Assert.Equal("Tester", GameManager.Instance.username);
 			Console("send OnSignOut");
