@@ -578,9 +578,12 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
         }
         else if (delta == 0)
         {
-            messenger.Send(new Message("GameEnd", "state", 0));
-            status = MPStatus.ResultShown;
-            GameManager.Instance.battleState = BattleState.PostGame;
+            if (status != MPStatus.ResultShown)
+            {
+                messenger.Send(new Message("GameEnd", "state", 0));
+                status = MPStatus.ResultShown;
+                GameManager.Instance.battleState = BattleState.PostGame;
+            }
         }
         else
         {
@@ -665,7 +668,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
         {
             status |= MPStatus.TimeEndReceived;
         }
-        else
+        else if (GameManager.Instance.battleState != BattleState.PostGame)
         {
             status = MPStatus.TimeEndReceived;
         }
@@ -687,7 +690,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
         {
             status |= MPStatus.TimeEndSentConfirmed;
         }
-        else
+        else if (GameManager.Instance.battleState != BattleState.PostGame)
         {
             status = MPStatus.TimeEndSentConfirmed;
         }
@@ -697,7 +700,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
 
     IEnumerator WaitForConfirmation()
     {
-        while (true)
+        while (GameManager.Instance.battleState != BattleState.PostGame)
         {
             if (status == (MPStatus.TimeEndReceived | MPStatus.TimeEndSentConfirmed))
             {
@@ -711,7 +714,10 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
     [Listen("MPW")]
     void OnReceiveWin(Message m)
     {
-        ++MonoSingleton<StatsManager>.Instance.totalMultiplayerWins;
+        if (status != MPStatus.ReceivedWin)
+        {
+            ++MonoSingleton<StatsManager>.Instance.totalMultiplayerWins;
+        }
         status = MPStatus.ReceivedWin;
     }
 
