@@ -557,7 +557,8 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	void OnApplicationPause(bool pauseStatus) {
 		if(pauseStatus)
 		{
-            StatsManager.Instance.totalPlayTime = Mathf.FloorToInt(Time.time * 1000.0f);
+            StatsManager.Instance.totalPlayTime += Mathf.FloorToInt((Time.time - StatsManager.Instance.lastTime) * 1000.0f);
+            StatsManager.Instance.lastTime = Time.time;
             if(!isPendingDelete) {
 				if(monsterGenerator != null) monsterGenerator.SaveData(true);
 				PlayerPrefs.Save();
@@ -566,7 +567,8 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	}
 
 	void OnApplicationQuit() {
-        StatsManager.Instance.totalPlayTime = Mathf.FloorToInt(Time.time * 1000.0f);
+        StatsManager.Instance.totalPlayTime += Mathf.FloorToInt((Time.time - StatsManager.Instance.lastTime) * 1000.0f);
+        StatsManager.Instance.lastTime = Time.time;
         if(!isPendingDelete) {
 			if(monsterGenerator != null) monsterGenerator.SaveData(true);
 			PlayerPrefs.Save();

@@ -12,7 +12,8 @@ public class LeaderboardManager : MonoSingleton<LeaderboardManager>
         ReportScore("LEADERBOARD_ID_STAGE", MonoSingleton<GameManager>.Instance.stage);
 
 
-        MonoSingleton<StatsManager>.Instance.totalPlayTime = Mathf.FloorToInt(Time.time * 1000f);
+        MonoSingleton<StatsManager>.Instance.totalPlayTime += Mathf.FloorToInt((Time.time - MonoSingleton<StatsManager>.Instance.lastTime) * 1000f);
+        MonoSingleton<StatsManager>.Instance.lastTime = Time.time;
         ReportScore("LEADERBOARD_ID_PLAY_TIME", MonoSingleton<StatsManager>.Instance.totalPlayTime);
 
         ReportScore("LEADERBOARD_ID_COINS", MonoSingleton<StatsManager>.Instance.totalCoinsCollected);

@@ -4,7 +4,7 @@ using System.Collections;
 public class StatsManager : MonoSingleton<StatsManager> {
 
 	bool isPaused;
-	float lastTime;
+	public float lastTime;
 
 	int _totalPlayTime;
 	public int totalPlayTime{

@@ -75,6 +75,12 @@ namespace Game.Tests
 			foreach (string score in new[] { "STAGE score 1", "PLAY_TIME score " + playTime, "COINS score 0", "MULTIPLAYER_WINS score 0" })
 				Assert.Contains("PlayGames: leaderboard LEADERBOARD_ID_" + score, log);
 			Assert.Contains("PlayGames: leaderboard UI: LEADERBOARD_ID_STAGE=1, LEADERBOARD_ID_PLAY_TIME=" + playTime + ", LEADERBOARD_ID_COINS=0, LEADERBOARD_ID_MULTIPLAYER_WINS=0", log);
+
+			// a new session adds its time to the saved total
+			TestGame.Run("pause");
+			TestGame.Restart();
+			TestGame.Run("wait 3", "click BattleController.Leaderboard");
+			Assert.InRange(MonoSingleton<StatsManager>.Instance.totalPlayTime, playTime + 3000, playTime + 3200);
 		}
 
 		[Fact]
