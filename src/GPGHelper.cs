@@ -66,14 +66,16 @@ public class GPGHelper : Singleton<GPGHelper>
 			}
 			else
 			{
-				// Invoke success callback if available
+				// Invoke success callback if available, else once it is set
+				requestObj.result = true;
 				if (requestObj.onSuccess != null)
 					requestObj.onSuccess();
 			}
 		}
 		else
 		{
-			// Invoke fail callback if available
+			// Invoke fail callback if available, else once it is set
+			requestObj.result = false;
 			if (requestObj.onFail != null)
 				requestObj.onFail();
 		}
@@ -115,14 +117,16 @@ public class GPGHelper : Singleton<GPGHelper>
 			}
 			else
 			{
-				// Invoke success callback if available
+				// Invoke success callback if available, else once it is set
+				requestObj.result = true;
 				if (requestObj.onSuccess != null)
 					requestObj.onSuccess();
 			}
 		}
 		else
 		{
-			// Invoke fail callback if available
+			// Invoke fail callback if available, else once it is set
+			requestObj.result = false;
 			if (requestObj.onFail != null)
 				requestObj.onFail();
 		}

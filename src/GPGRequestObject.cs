@@ -16,6 +16,11 @@ public class GPGRequestObject
 	/// Callback if the request fails
 	/// </summary>
 	public Action onFail;
+
+	/// <summary>
+	/// Result of a request that ended before its callbacks were set (true: success, false: fail)
+	/// </summary>
+	public bool? result;
 	#endregion
 
 	/// <summary>
@@ -25,6 +30,10 @@ public class GPGRequestObject
 	public GPGRequestObject OnSuccess(Action onSuccess)
 	{
 		this.onSuccess = onSuccess;
+
+		// Invoke it now if the request already succeeded
+		if (result == true && onSuccess != null)
+			onSuccess();
 		return this;
 	}
 
@@ -35,6 +44,10 @@ public class GPGRequestObject
 	public GPGRequestObject OnFail(Action onFail)
 	{
 		this.onFail = onFail;
+
+		// Invoke it now if the request already failed
+		if (result == false && onFail != null)
+			onFail();
 		return this;
 	}
 }

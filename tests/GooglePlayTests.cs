@@ -44,6 +44,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SignInWhileSignedInStillAnswersItsCaller()
+		{
+			TestGame.Start();
+			TestGame.Run("wait 3", "add GPGTest");
+			// the debug GPGTest's silent sign-in at its start, and a sign-in asked for now
+			object status = typeof(GPGTest).GetField("status", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectOfType<GPGTest>());
+			Assert.Equal("Connected", status.ToString());
+			bool answered = false;
+			GPGHelper.Instance.SignIn().OnSuccess(() => answered = true);
+			Assert.True(answered);
+		}
+
+		[Fact]
 		public void AchievementsUnlockOnceWhenTheirGoalsHold()
 		{
 			// the fifth day of the streak is due; gems for a wardrobe item
