@@ -235,17 +235,17 @@ public class AchievementManager : MonoSingleton<AchievementManager> {
 	}
 
 	/// <summary>
-	/// The comparison is strict, so a count of 1 first passes at 2 wins.
+	/// The comparison is inclusive, so a count of 1 passes at the first win.
 	/// </summary>
 	RepeatingAssert.AssertInfo GetMultiplayerWinCount (int count) {
 		return repeatingAssert.AssertUntil(() => {
-			return MonoSingleton<StatsManager>.Instance.totalMultiplayerWins > count;
+			return MonoSingleton<StatsManager>.Instance.totalMultiplayerWins >= count;
 		});
 	}
 
 	RepeatingAssert.AssertInfo GetResetCount (int count) {
 		return repeatingAssert.AssertUntil(() => {
-			return MonoSingleton<GameManager>.Instance.resetCount > count;
+			return MonoSingleton<GameManager>.Instance.resetCount >= count;
 		});
 	}
 

@@ -32,7 +32,7 @@ public class BattleStageController : EMonoBehaviour {
     bool isTweening;
     /// <summary>
     /// isTweening lets only one fade run at a time and is cleared in OnComplete, so a call made
-    /// while a fade is running returns without fading.
+    /// while a fade is running returns, and OnComplete then fades to the state set meanwhile.
     /// </summary>
     void SwitchLights(bool active) {
         if(isTweening) return;
@@ -44,12 +44,12 @@ public class BattleStageController : EMonoBehaviour {
             OnSwitchUpdate(v);
             // The tween's setter sends every step through OnSwitchUpdate, so all three groups move
             // together from 0 to 1.
-            DOTween.To(()=>v, x => { OnSwitchUpdate(x); v=x; }, 1, 0.1f).SetEase(Ease.InOutQuad).OnComplete(() => isTweening = false);
+            DOTween.To(()=>v, x => { OnSwitchUpdate(x); v=x; }, 1, 0.1f).SetEase(Ease.InOutQuad).OnComplete(() => { isTweening = false; if(lightsOn != active) SwitchLights(lightsOn); });
         }
         else {
             float v = 1;
             OnSwitchUpdate(v);
-            DOTween.To(()=>v, x => { OnSwitchUpdate(x); v=x; }, 0, 0.1f).SetEase(Ease.InOutQuad).OnComplete(() => isTweening = false);
+            DOTween.To(()=>v, x => { OnSwitchUpdate(x); v=x; }, 0, 0.1f).SetEase(Ease.InOutQuad).OnComplete(() => { isTweening = false; if(lightsOn != active) SwitchLights(lightsOn); });
         }
     }
     void OnSwitchUpdate(float value) {

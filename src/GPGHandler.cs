@@ -66,8 +66,9 @@ public class GPGHandler : MonoSingleton<GPGHandler>
         {
             if (!cancelRequested)
             {
-                cancelRequested = false;
+                UIPopUpController.Instance.ShowPopUp(ERROR, CANNOT_CONNECT_TO_ROOM, ButtonType.ONE, PopUpType.WARNING);
             }
+            cancelRequested = false;
         }
     }
 

@@ -95,7 +95,8 @@ public class GPGTest : GUIBase
 			}
 		
 			// Update User Info
-			statusText = NOT_SIGNED_IN;
+			if (statusText != LOGIN_FAILED)
+				statusText = NOT_SIGNED_IN;
 
 			break;
 		}
@@ -236,6 +237,7 @@ public class GPGTest : GUIBase
 	void OnLeftRoom()
 	{
 		status = MultiplayerStatus.Connected;
+		clientReady = false;
 		statusText = string.Format(SIGNED_IN_AS, Singleton<GPGHelper>.Instance.GetLocalUsername());
 	}
 
@@ -299,7 +301,7 @@ public class GPGTest : GUIBase
 
 			if (timer <= 0)
 			{
-				timer = time - timer;
+				timer = time + timer;
 				audio.Play();
 			}
 

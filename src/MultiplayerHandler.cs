@@ -45,6 +45,7 @@ public class MultiplayerHandler : RealTimeMultiplayerListener
 	private GPGMultiplayerConfig mpConfig;
 	private float pingSentTimestamp;
 	private string _hostID;
+	private string pingParticipantID;
 
 	#region Public Variables
 	/// <summary>
@@ -157,10 +158,11 @@ public class MultiplayerHandler : RealTimeMultiplayerListener
 		if (canPing)
 		{
 			// Clear ping if it wasn't for this player
-			if (pingFlag)
+			if (pingFlag || participantID != pingParticipantID)
 			{
 				pingTimes.Clear();
 				pingFlag = false;
+				pingParticipantID = participantID;
 			}
 
 			// Store when ping was sent
