@@ -75,6 +75,11 @@ public class DebugEx : MonoSingleton<DebugEx> {
 	/// </summary>
 	private bool dataChanged = false;
 	private LogType logType;
+	/// <summary>
+	/// Set while Log, LogWarning, LogError or LogColor writes its line to Unity's log, so
+	/// LogCallback does not queue that line a second time.
+	/// </summary>
+	private bool echoing = false;
 	private static Dictionary<string, int> ir;
 
 	void OnEnable() {
@@ -90,13 +95,16 @@ public class DebugEx : MonoSingleton<DebugEx> {
 	/// <summary>
 	/// With showOnConsole false, the line is recorded without writing to Unity's log. LogCallback
 	/// relies on this: Debug.Log would raise logMessageReceived again and re-enter LogCallback
-	/// without end.
+	/// without end. With it true, the line is queued here once and its echo is skipped by
+	/// LogCallback.
 	/// </summary>
 	public void Log(object data, bool showOnConsole = true) {
 		LogGeneric(data, COLOR_WHITE);
 		logType = LogType.Log;
 		if(showOnConsole) {
+			echoing = true;
 			Debug.Log(data);
+			echoing = false;
 		}
 	}
 
@@ -104,7 +112,9 @@ public class DebugEx : MonoSingleton<DebugEx> {
 		LogGeneric(data, COLOR_YELLOW);
 		logType = LogType.Warning;
 		if(showOnConsole) {
+			echoing = true;
 			Debug.LogWarning(data);
+			echoing = false;
 		}
 	}
 
@@ -112,14 +122,18 @@ public class DebugEx : MonoSingleton<DebugEx> {
 		LogGeneric(data, COLOR_RED);
 		logType = LogType.Error;
 		if(showOnConsole) {
+			echoing = true;
 			Debug.LogError(data);
+			echoing = false;
 		}
 	}
 
 	public void LogColor(object data, string color, bool showOnConsole = true) {
 		LogGeneric(data, color);
 		if(showOnConsole) {
-			Debug.LogError(data);	
+			echoing = true;
+			Debug.Log(data);
+			echoing = false;
 		}
 	}
 
@@ -151,7 +165,11 @@ public class DebugEx : MonoSingleton<DebugEx> {
 
 	void LogCallback(string condition, string stackTrace, LogType type) {
 		// Log and Assert fall to default and are shown in white. Error and Exception add the
-		// message and then the stack trace as two red entries.
+		// message and then the stack trace as two red entries. A line this class is echoing is
+		// already queued.
+		if(echoing) {
+			return;
+		}
 		switch(type) {
 		default:
 			Log(condition, false);
@@ -239,7 +257,10 @@ public class DebugEx : MonoSingleton<DebugEx> {
 			// text,hello" sends text = hello. Words after the third are ignored, and an odd-length
 			// list becomes null through ToHash.
 			string[] keys = args.Length > 2 ? args[2].Split(',') : null;
-            if(keys != null) {
+            if(args.Length < 2) {
+                debug.LogError(ERR_MISSINGARGS, false);
+            }
+            else if(keys != null) {
                 messenger.Send(args[1], keys.ToHash());
             }
             else {

@@ -51,7 +51,7 @@ namespace Game.Tests
 			foreach (string key in new[] { "D", "E", "F", "G", "" }) Assert.False(PlayerPrefs.HasKey(key));
 			Assert.Contains("Missing parameters!", panel);
 			Assert.Equal(2, Regex.Matches(panel, "Too many parameters!").Count);
-			Assert.Equal(2, Regex.Matches(panel, "Invalid value!").Count);
+			Assert.Single(Regex.Matches(panel, "Invalid value!"));
 		}
 
 		[Fact]
