@@ -43,7 +43,7 @@ public static class XColor {
     }
 	public static string[] ToHex(this Color c) {
 		Vector4 rgb = c.ToFullRGBA();
-		return new [] { rgb.x.ToString("X"), rgb.y.ToString("X"), rgb.z.ToString("X"), rgb.w.ToString("X") };
+		return new [] { ((int)rgb.x).ToString("X"), ((int)rgb.y).ToString("X"), ((int)rgb.z).ToString("X"), ((int)rgb.w).ToString("X") };
 	}
 	public static Color Desaturate(this Color color){
 		float r = color.r;

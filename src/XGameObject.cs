@@ -10,18 +10,18 @@ public static class XGameObject {
 		return go.GetComponent(typeof(T)) as T;
 	}
 	public static T[] GetIComponents<T>(this GameObject go) where T : class {
-		return go.GetComponents(typeof(T)) as T[];
+		return System.Array.ConvertAll(go.GetComponents(typeof(T)), c => c as T);
 	}
 	public static T GetIComponentInParent<T>(this GameObject go) where T : class {
 		return go.GetComponentInParent(typeof(T)) as T;
 	}
 	public static T[] GetIComponentsInParent<T>(this GameObject go) where T : class {
-		return go.GetComponentsInParent(typeof(T)) as T[];
+		return System.Array.ConvertAll(go.GetComponentsInParent(typeof(T)), c => c as T);
 	}
 	public static T GetIComponentInChildren<T>(this GameObject go) where T : class {
 		return go.GetComponentInChildren(typeof(T)) as T;
 	}
 	public static T[] GetIComponentsInChildren<T>(this GameObject go) where T : class {
-		return go.GetComponentsInChildren(typeof(T)) as T[];
+		return System.Array.ConvertAll(go.GetComponentsInChildren(typeof(T)), c => c as T);
 	}
 }

@@ -10,19 +10,19 @@ public static class XMonoBehaviour {
 		return mb.GetComponent(typeof(T)) as T;
 	}
 	public static T[] GetIComponents<T>(this MonoBehaviour mb) where T : class {
-		return mb.GetComponents(typeof(T)) as T[];
+		return System.Array.ConvertAll(mb.GetComponents(typeof(T)), c => c as T);
 	}
 	public static T GetIComponentInParent<T>(this MonoBehaviour mb) where T : class {
 		return mb.GetComponentInParent(typeof(T)) as T;
 	}
 	public static T[] GetIComponentsInParent<T>(this MonoBehaviour mb) where T : class {
-		return mb.GetComponentsInParent(typeof(T)) as T[];
+		return System.Array.ConvertAll(mb.GetComponentsInParent(typeof(T)), c => c as T);
 	}
 	public static T GetIComponentInChildren<T>(this MonoBehaviour mb) where T : class {
 		return mb.GetComponentInChildren(typeof(T)) as T;
 	}
 	public static T[] GetIComponentsInChildren<T>(this MonoBehaviour mb) where T : class {
-		return mb.GetComponentsInChildren(typeof(T)) as T[];
+		return System.Array.ConvertAll(mb.GetComponentsInChildren(typeof(T)), c => c as T);
 	}
     /// <summary>
     /// this.Hash("speed", 2, "loop", true) gives {speed: 2, loop: true}. mb is never read; it only

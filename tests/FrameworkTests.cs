@@ -1,5 +1,5 @@
 // Tests of the project's framework classes: Messenger and [Listen], MonoSingleton, NPoolManager,
-// Number and Zipper.
+// Number, Zipper, and the interface lookups and hex of the X helpers.
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
@@ -28,6 +28,10 @@ namespace Game.Tests
 	{
 		void Awake() { OverrideSingletonGrouping(); }
 	}
+
+	public interface IProbe { }
+
+	public class InterfaceProbe : MonoBehaviour, IProbe { }
 
 	public class FrameworkTests
 	{
@@ -120,6 +124,23 @@ namespace Game.Tests
 			Assert.Equal("1.99M", Number.FormatTruncated(1999999));
 			Assert.Equal("2.14B", Number.FormatTruncated(int.MaxValue));
 			Assert.Equal("-1.5K", Number.FormatTruncated(-1500));
+		}
+
+		[Fact]
+		public void InterfaceLookupsFindEveryMatchAndColoursTurnToHex()
+		{
+			Engine.Reset();
+			GameObject parent = new GameObject("parent"), child = new GameObject("child");
+			child.transform.SetParent(parent.transform);
+			parent.AddComponent<InterfaceProbe>();
+			InterfaceProbe probe = child.AddComponent<InterfaceProbe>();
+			Assert.Single(child.GetIComponents<IProbe>());
+			Assert.Equal(2, child.GetIComponentsInParent<IProbe>().Length);
+			Assert.Equal(2, parent.GetIComponentsInChildren<IProbe>().Length);
+			Assert.Same(probe, probe.GetIComponents<IProbe>()[0]);
+			Assert.Equal(2, probe.GetIComponentsInParent<IProbe>().Length);
+			Assert.Single(probe.GetIComponentsInChildren<IProbe>());
+			Assert.Equal(new[] { "FF", "33", "0", "FF" }, new Color(1, 0.2f, 0, 1).ToHex());
 		}
 
 		[Fact]
