@@ -5,8 +5,8 @@ public class GUIBase : MonoBehaviour
 	public GUIStyle textStyle = new GUIStyle();
 	protected Vector2 scrollPosition = Vector2.zero;
 	protected int buttonHeight = 60;
-	protected int mainWindowWidth = Screen.width - 30;
-	protected int mainWindowFullWidth = Screen.width;
+	protected int mainWindowWidth { get { return Screen.width - 30; } }
+	protected int mainWindowFullWidth { get { return Screen.width; } }
 
 	protected virtual void Awake()
 	{
