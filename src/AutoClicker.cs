@@ -9,7 +9,7 @@ public class AutoClicker : EMonoBehaviour {
 
     float rate {
         get {
-            return 1f/tps;
+            return 1f/Mathf.Max(tps, 1);
         }
     }
 
@@ -36,6 +36,7 @@ public class AutoClicker : EMonoBehaviour {
 
     void _ToggleAutoClicker() {
         active = !active;
+        StopAllCoroutines();
         if (active) {
             StartCoroutine(AutoClickCoroutine());
         }

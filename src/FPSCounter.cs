@@ -25,15 +25,15 @@ public class FPSCounter : MonoBehaviour {
     }
 
     void Update() {
-        // deltaTime is scaled by timeScale, so multiplying back gives real frames per second: at
-        // timeScale 0.5, a 1/60 s frame has a deltaTime of 1/120, and 0.5 / (1/120) = 60.
-        m_FpsAccumulator += Time.timeScale / Time.deltaTime;
+        // unscaledDeltaTime ignores timeScale, so this gives real frames per second even while
+        // the game is paused at timeScale 0.
+        m_FpsAccumulator += 1f / Time.unscaledDeltaTime;
         ++frames;
     }
 
     IEnumerator FPS() {
         while(true) {
-            m_CurrentFps = (int)(m_FpsAccumulator / frames);
+            m_CurrentFps = (int)(m_FpsAccumulator / Mathf.Max(frames, 1));
             uiText.text = string.Format(display, GetColor(m_CurrentFps), m_CurrentFps);
             m_FpsAccumulator = 0;
             frames = 0;
