@@ -41,13 +41,12 @@ public static class XAudioSource {
         float t = 0;
         while(t < duration) {
             t += Time.deltaTime;
-            // Lerp clamps t to 0..1, so each volume reaches its end value after one second of
-            // frames; a longer duration holds them there until the loop ends.
-            from.volume = Mathf.Lerp(currentFromVolume, 0, t);
-            to.volume = Mathf.Lerp(currentToVolume, volumeLimit, t);
+            // t / duration runs 0..1, so each volume reaches its end value when the loop ends.
+            from.volume = Mathf.Lerp(currentFromVolume, 0, t / duration);
+            to.volume = Mathf.Lerp(currentToVolume, volumeLimit, t / duration);
             yield return new WaitForEndOfFrame();
         }
-        // from is stopped only after the loop, so it keeps playing at volume 0 until then.
+        // from is stopped only after the loop, once its volume has reached 0.
         from.Stop();
 
         if(onDone != null) {
@@ -69,7 +68,7 @@ public static class XAudioSource {
         // in total.
         while(t < enterTime) {
             t += Time.deltaTime;
-            from.volume = Mathf.Lerp(currentFromVolume, 0, t);
+            from.volume = Mathf.Lerp(currentFromVolume, 0, t / enterTime);
             yield return new WaitForEndOfFrame();
         }
         // from is stopped before onHalfDone, so the callback can count on the first source being
@@ -86,7 +85,7 @@ public static class XAudioSource {
 
             while(t < duration) {
                 t += Time.deltaTime;
-                to.volume = Mathf.Lerp(currentToVolume, volumeLimit, t);
+                to.volume = Mathf.Lerp(currentToVolume, volumeLimit, (t - enterTime) / exitTime);
                 yield return new WaitForEndOfFrame();
             }
 

@@ -1,5 +1,5 @@
 // Tests of the project's framework classes: Messenger and [Listen], MonoSingleton, NPoolManager,
-// Number, Zipper, and the interface lookups and hex of the X helpers.
+// Number, Zipper, the interface lookups and hex of the X helpers, and the XAudioSource fades.
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
@@ -152,6 +152,40 @@ namespace Game.Tests
 			Assert.True(zipped.Length < data.Length);
 			Assert.Equal(data, Zipper.Unzip(zipped));
 			Assert.Empty(Zipper.Unzip(Zipper.Zip(new byte[0])));
+		}
+
+		[Fact]
+		public void AudioFadesTakeTheTimesGiven()
+		{
+			Engine.Reset();
+			GameObject go = new GameObject("audio");
+			AudioSource a = go.AddComponent<AudioSource>(), b = go.AddComponent<AudioSource>();
+			a.clip = b.clip = new AudioClip();
+			a.loop = b.loop = true;
+			a.Play();
+			a.CrossFadeTo(b, 2f);
+			Engine.Run(1f);
+			Assert.Equal(0.5, a.volume, 0.05);
+			Assert.Equal(0.5, b.volume, 0.05);
+
+			Engine.Run(1.1f);
+			b.FadeTo(a, 0.5f, 2f);
+			Engine.Run(0.25f);
+			Assert.Equal(0.5, b.volume, 0.05);
+			Engine.Run(1.25f);
+			Assert.False(b.isPlaying);
+			Assert.Equal(0.5, a.volume, 0.05);
+
+			Engine.Run(2f);
+			a.FadeTo(b);
+			Engine.Run(1.5f);
+			Assert.Equal(0.5, b.volume, 0.05);
+
+			Engine.Run(1f);
+			b.FadeToStop(2f);
+			Engine.Run(1f);
+			Assert.Equal(0.5, b.volume, 0.05);
+			Assert.True(b.isPlaying);
 		}
 	}
 }
