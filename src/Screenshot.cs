@@ -101,6 +101,7 @@ public class Screenshot : EMonoBehaviour {
                 cam.targetTexture = null;
                 RenderTexture.active = null;
                 Destroy(rt);
+                Destroy(screenShot);
                 byte[] bytes = x.EncodeToPNG();
                 currentDestination = System.IO.Path.Combine(Application.persistentDataPath, "screenshot_" + DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
                 System.IO.File.WriteAllBytes(currentDestination, bytes);
