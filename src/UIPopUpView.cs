@@ -85,17 +85,17 @@ public class UIPopUpView : MonoBehaviour
 		switch (type) {
 		case PopUpType.NORMAL:
 			SetContainerColor();
-			SetButtonController(btnLeft,txtNormal);
-			SetButtonController(btnRight,txtNormal);
-			SetButtonController(btnCenter,txtNormal);
+			SetButtonController(btnLeft,btnNormal);
+			SetButtonController(btnRight,btnNormal);
+			SetButtonController(btnCenter,btnNormal);
 			SetTextColor(txtTitle,normalColor);
 			SetTextColor(txtContent,normalColor);
 			break;
 		case PopUpType.WARNING:
 			SetContainerColor(true);
-			SetButtonController(btnLeft,txtWarning);
-			SetButtonController(btnRight,txtWarning);
-			SetButtonController(btnCenter,txtWarning);
+			SetButtonController(btnLeft,btnWarning);
+			SetButtonController(btnRight,btnWarning);
+			SetButtonController(btnCenter,btnWarning);
 			SetTextColor(txtTitle,warningColor);
 			SetTextColor(txtContent,warningColor);
 			break;
