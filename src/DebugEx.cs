@@ -298,7 +298,10 @@ public class DebugEx : MonoSingleton<DebugEx> {
         case CMD_GETINT:
             // HasKey is checked first so a missing key is reported as an error instead of being
             // read.
-            if(PlayerPrefs.HasKey(args[1])) {
+            if(args.Length < 2) {
+                LogError(ERR_MISSINGARGS, false);
+            }
+            else if(PlayerPrefs.HasKey(args[1])) {
                 Log(string.Format(INFO_PREFS, args[1], PlayerPrefs.GetInt(args[1])), false);
             }
             else {
@@ -306,7 +309,10 @@ public class DebugEx : MonoSingleton<DebugEx> {
             }
             break;
         case CMD_GETFLOAT:
-            if(PlayerPrefs.HasKey(args[1])) {
+            if(args.Length < 2) {
+                LogError(ERR_MISSINGARGS, false);
+            }
+            else if(PlayerPrefs.HasKey(args[1])) {
                 Log(string.Format(INFO_PREFS, args[1], PlayerPrefs.GetFloat(args[1])), false);
             }
             else {
@@ -314,7 +320,10 @@ public class DebugEx : MonoSingleton<DebugEx> {
             }
             break;
         case CMD_GETSTRING:
-            if(PlayerPrefs.HasKey(args[1])) {
+            if(args.Length < 2) {
+                LogError(ERR_MISSINGARGS, false);
+            }
+            else if(PlayerPrefs.HasKey(args[1])) {
                 Log(string.Format(INFO_PREFS, args[1], PlayerPrefs.GetString(args[1])), false);
             }
             else {
@@ -362,7 +371,12 @@ public class DebugEx : MonoSingleton<DebugEx> {
             break;
         case CMD_UNSET:
             // Removes the key without checking for it or printing a message.
-            PlayerPrefs.DeleteKey(args[1]);
+            if(args.Length < 2) {
+                LogError(ERR_MISSINGARGS, false);
+            }
+            else {
+                PlayerPrefs.DeleteKey(args[1]);
+            }
             break;
         case CMD_DELETEPREFS:
             PlayerPrefs.DeleteAll();

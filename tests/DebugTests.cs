@@ -55,15 +55,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GetShowsTheValueOrAMissingKeyAndCrashesWithoutOne()
+		public void GetShowsTheValueOrAMissingKeyOrMissingParameters()
 		{
 			TestGame.StartPlayed();
 			PlayerPrefs.SetInt("A", 5);
 			PlayerPrefs.SetFloat("B", 0.5f);
 			PlayerPrefs.SetString("C", "Bob");
-			string panel = Console("getint A", "getfloat B", "getstring C", "getint Z");
-			foreach (string line in new[] { "A = 5", "B = 0.5", "C = Bob", "Preference key \"Z\" not found!" }) Assert.Contains(line, panel);
-			Assert.Throws<IndexOutOfRangeException>(() => MonoSingleton<DebugEx>.Instance.ParseCommand("getint"));
+			string panel = Console("getint A", "getfloat B", "getstring C", "getint Z", "getint");
+			foreach (string line in new[] { "A = 5", "B = 0.5", "C = Bob", "Preference key \"Z\" not found!", "Missing parameters!" }) Assert.Contains(line, panel);
 		}
 
 		[Fact]
