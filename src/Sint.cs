@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 /// <summary>
 /// Struct int.
@@ -15,12 +16,12 @@ public struct SInt
         int r = 0;
         ulong val = 0;
 
-        string pattern = @"(\d{1,3})(\.\d+)?([A-Za-z]?)\3*";
+        string pattern = @"(\d+)(\.\d+)?([A-Za-z]?)\3*";
         Match match = Regex.Match(value, pattern);
 
         if (match.Success)
         {
-            double real = Convert.ToDouble(match.Groups[1].Value + match.Groups[2].Value);
+            double real = Convert.ToDouble(match.Groups[1].Value + match.Groups[2].Value, CultureInfo.InvariantCulture);
             int decDigits = match.Groups[2].Value.Length - 1;
             int decRound = decDigits > 0 ? RoundUp(decDigits, 3) : 0;
 
@@ -38,7 +39,7 @@ public struct SInt
     {
     }
 
-    public SInt(float value, string rank) : this(value.ToString() + rank)
+    public SInt(float value, string rank) : this(value.ToString("0.######", CultureInfo.InvariantCulture) + rank)
     { 
     }
 
@@ -92,7 +93,7 @@ public struct SInt
         y = x == a ? b : a;
         int exprank = x.rank - y.rank;
 
-        if (y.rank > 0)
+        if (exprank > 0)
         {
             y.numValue /= Pow10(exprank * 3);
         }
@@ -277,9 +278,16 @@ public struct SInt
 
     public static SInt operator /(SInt a, SInt b)
     {
-        SInt x = a.rank >= b.rank ? a : b;
-        SInt y = x == a ? b : a;
+        SInt x = a;
+        SInt y = b;
         int rank = x.rank - y.rank;
+
+        // A dividend of lower rank is scaled down to the divisor's rank
+        if (rank < 0)
+        {
+            x.numValue /= Pow10(-rank * 3);
+            rank = 0;
+        }
 
         return new SInt(rank, x.numValue / y.numValue);
     }

@@ -1,8 +1,10 @@
 // Tests of the data the save and start jobs rest on: DataManager's and MinionDataManager's economy
 // formulas, GDE records saved, reloaded and reset through the GDES_ classes, and both managers
-// agreeing with the records of gde_data.json. Expected numbers are worked out from the formulas.
+// agreeing with the records of gde_data.json, and the big-number type SInt. Expected numbers are worked
+// out from the formulas.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -216,6 +218,41 @@ namespace Game.Tests
 				Assert.Equal(new[] { upgrades == 0, i != 0 }, new[] { a.IsLocked, a.IsLocked });
 			}
 			Assert.Equal(new[] { 0, 0 }, new[] { data.TotalMinionCount, minions.GetTotalMinionCount });
+		}
+
+		[Fact]
+		public void ASchemaListsOnlyItsOwnRecords()
+		{
+			StartGame();
+			GDEReflectionHelper helper = GDEReflectionHelper.Instance;
+			Assert.Equal(new[] { "I_Monster_Player" }, helper.GetItemsAsList("Monster").Select(f => helper.GetValue<string>(f)));
+			Assert.Equal(17, helper.GetItemsAsList("MonsterModel").Count);
+		}
+
+		// 4. The big-number type
+
+		[Fact]
+		public void SIntSumsQuotientsAndParsesKeepTheValue()
+		{
+			SInt big = new SInt("50B"), small = new SInt(3000000);
+			// a rank-0 operand is scaled to the other's rank: 50B ± 3M
+			Assert.Equal(new SInt(50003000000UL), big + small);
+			Assert.Equal(new SInt(50003000000UL), small + big);
+			Assert.Equal(new SInt(49997000000UL), big - small);
+			// the dividend stays the dividend: 50B / 1000 = 50M, 1000 / 50B = 0
+			Assert.Equal(new SInt(50000000), big / new SInt(1000));
+			Assert.Equal(new SInt(0), new SInt(1000) / big);
+			// four or more integer digits, a float past seven digits, and a comma-decimal language
+			Assert.Equal(new SInt(5000), new SInt("5000"));
+			Assert.Equal(new SInt(10000000000UL), new SInt(1e10f));
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				Assert.Equal(new SInt(1500), new SInt(1.5f, "K"));
+				Assert.Equal(new SInt(1500), new SInt("1.5K"));
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 	}
 }

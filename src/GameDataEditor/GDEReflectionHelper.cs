@@ -31,7 +31,7 @@ namespace GameDataEditor
                 itemFields.FindAll(delegate (FieldInfo info)
                 {
                     return (info.GetValue(itemKeys) as string).StartsWith(
-                        string.Join("_", new string[] { GRH_I, schema }));
+                        string.Join("_", new string[] { GRH_I, schema, string.Empty }));
                 });
             return retFields;
         }
