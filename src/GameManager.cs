@@ -326,18 +326,19 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 		// set to current time for first timers
 		if(string.IsNullOrEmpty(hourlyRewardTimestamp))
 		{
-			_hourlyRewardTimestamp = DateTime.Now.ToString();
+			_hourlyRewardTimestamp = DateTime.Now.ToString("s");
 			PlayerPrefs.SetString("HourlyRewardTimestamp", _hourlyRewardTimestamp);
 			PlayerPrefs.Save();
 		}
 		if(string.IsNullOrEmpty(dailyRewardTimestamp))
 		{
-			_dailyRewardTimestamp = DateTime.Now.AddDays(-1).ToString();
+			_dailyRewardTimestamp = DateTime.Now.AddDays(-1).ToString("s");
 			PlayerPrefs.SetString("DailyRewardTimestamp", _dailyRewardTimestamp);
 			PlayerPrefs.Save();
 		}
 		cHourlyRewardTimestamp = DateTime.Parse(hourlyRewardTimestamp);
 		cDailyRewardTimestamp  = DateTime.Parse(dailyRewardTimestamp);
+		UpdateDailyRewardEffects();
 
 
 		AudioManagerUIHelper.Instance.SetBGMVolume(bgmVolume);
@@ -502,7 +503,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	public void OnClaimHourlyReward()
 	{
 		this.cHourlyRewardTimestamp = System.DateTime.Now;
-		this.hourlyRewardTimestamp = this.cHourlyRewardTimestamp.ToString();
+		this.hourlyRewardTimestamp = this.cHourlyRewardTimestamp.ToString("s");
 	}
 
 	public long GetHourlyRewardTimeRemainingTicks()
@@ -531,7 +532,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 		}
 		dailyRewardController.ShowDailyReward(dailyRewardStreak);
         Debug.Log("DAILY REWARD");
-		this.dailyRewardTimestamp = System.DateTime.Now.ToString();
+		this.dailyRewardTimestamp = System.DateTime.Now.ToString("s");
 		this.cDailyRewardTimestamp = System.DateTime.Parse(this.dailyRewardTimestamp);
 	}
 

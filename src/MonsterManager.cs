@@ -500,7 +500,8 @@ public class MonsterManager : EMonoBehaviour
 					}
 				}
 			}
-			targetSlots[0].GetComponent<SpriteRenderer>().sprite = rm.Get<Sprite>(accessory.sprite_name);
+			if (targetSlots != null && targetSlots.Count > 0)
+				targetSlots[0].GetComponent<SpriteRenderer>().sprite = rm.Get<Sprite>(accessory.sprite_name);
         }
         else
         {

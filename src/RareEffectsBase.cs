@@ -28,7 +28,7 @@ using UnityEngine;
 	public Texture[] defaultTile;
 
 	/// <summary>
-	/// Filled by Initialize when tileMaterial is set; SetDefault removes index 2 and clears the
+	/// Filled by Initialize when tileMaterial is set; SetDefault removes tileMaterial and clears the
 	/// list, so Initialize must run first.
 	/// </summary>
 	List<Material> materialList;
@@ -108,7 +108,7 @@ using UnityEngine;
 		if(tileMaterial)
 		{
 			tileGO.GetComponent<MoveTileAnimation>().StopTile();
-			materialList.RemoveAt(2);
+			materialList.Remove(tileMaterial);
 			tileGO.GetComponent<Renderer>().sharedMaterials = materialList.ToArray();
 			materialList.Clear();
 		}

@@ -40,7 +40,7 @@ public class UIDailyRewardController : EMonoBehaviour
                 if (Input.GetKeyDown(KeyCode.Escape))
                     OnClicBack();
 
-        if (Input.GetKeyDown(KeyCode.LeftShift))
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.LeftShift))
             ShowDailyReward(0);
     }
     #endregion
@@ -84,6 +84,8 @@ public class UIDailyRewardController : EMonoBehaviour
     [Listen]
     public void ShowDailyReward(Message m)
     {
+        StartCoroutine(DelayBackSwitching());
+
         index = (int)m.Get<object>(INDEX);
 
         panelController.Popup(DAILYREWARD, MonoSingleton<GameManager>.Instance.currentRoom == 16, true);

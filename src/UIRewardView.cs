@@ -44,7 +44,7 @@ public class UIRewardView : EMonoBehaviour
 
 	void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.Y))
+		if (Application.isEditor && Input.GetKeyDown(KeyCode.Y))
 		{
 			OpenReward();
 		}
@@ -64,6 +64,9 @@ public class UIRewardView : EMonoBehaviour
 
 	public void OpenReward()
     {
+		if (rareItemList.Count == 0)
+			return;
+
         gameObject.SetActive(true);
 		rewardData = RequesRareItem();
         txtItemName.text = rewardData.name;

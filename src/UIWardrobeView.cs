@@ -128,6 +128,7 @@ public class UIWardrobeView : MonoBehaviour
     {
         if (unlocked == true)
         {
+            items[index + 1].color = Color.white;
             transforms[index + 1].GetChild(0).gameObject.SetActive(false);
         }
 
@@ -135,6 +136,7 @@ public class UIWardrobeView : MonoBehaviour
         {
             items[index + 1].color = new Color(0.2f, 0.2f, 0.2f, 1f);
 
+            transforms[index + 1].GetChild(0).gameObject.SetActive(true);
             transforms[index + 1].GetChild(0).GetComponent<Image>().sprite = imgLocked;
         }
     }

@@ -36,8 +36,8 @@ public class WardrobeController : EMonoBehaviour {
     private int rareItemCount;
     private int allItemCount;
 
-    private bool rareItemCountChanged         = false;
-    private bool allItemCountChanged          = false;
+    private bool rareItemCountChanged         = true;
+    private bool allItemCountChanged          = true;
     private ItemType currentType;
 
     private IEnumerator Start() {
@@ -103,6 +103,8 @@ public class WardrobeController : EMonoBehaviour {
     [Listen]
     private void ShowRewardItem(Message m) {
         currentType = NameToType((string) m.Get<object>(RAREITEM_TYPE));
+        rareItemCountChanged   = true;
+        allItemCountChanged     = true;
 
 
         view.LoadImages(accessoryMap[currentType], transforms);
@@ -205,8 +207,8 @@ public class WardrobeController : EMonoBehaviour {
 
     public void ResetADM (string type, string id){
 
-        for(int i = 0; i < view.contentCount - 1; i++) {
-            AccessoryDataMultiplier data = admController.GetADM(id);
+        for(int i = 0; i < view.contentCount; i++) {
+            AccessoryDataMultiplier data = admController.GetADM(accessoryMap[(ItemType)System.Enum.Parse(typeof(ItemType), type)][i].sprite_name);
 
             if(data.itemType == type && data.name != id){
                 data.isMultiplierActive = false;

@@ -1,4 +1,5 @@
 // The start, save and reset jobs (A1-A3), run as the host runs them.
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,24 @@ namespace Game.Tests
 			Assert.Equal(tutorial, TutorialManager.Instance.GetCurrentState);
 			Assert.Equal(2, MonoSingleton<DataManager>.Instance.GetDataMinion(0).Owned);
 			Assert.Equal(2, GameManager.Instance.monsterManager.GetMinionMapList(NMinionType.Normal).Count);
+		}
+
+		[Fact]
+		public void ARewardTimeSavedInOneLanguageIsReadInAnother()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				TestGame.StartPlayed(("DailyRewardStreak", 2));
+				CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+				TestGame.Run("click GameManager.ClaimDailyReward");
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				TestGame.Run("pause");
+				TestGame.Restart();
+				Assert.DoesNotContain("CLAIM", TestGame.Run("wait 3"));
+				Assert.Equal(3, GameManager.Instance.dailyRewardStreak);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]

@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The saved time of the last daily claim, that many hours ago, written as GameManager writes it.</summary>
-		public static (string, object) ClaimedHoursAgo(double hours) { return ("DailyRewardTimestamp", DateTime.Now.AddHours(-hours).ToString()); }
+		public static (string, object) ClaimedHoursAgo(double hours) { return ("DailyRewardTimestamp", DateTime.Now.AddHours(-hours).ToString("s")); }
 
 		/// <summary>Command lines from single lines and arrays of them.</summary>
 		public static string[] Lines(params object[] parts) { return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray(); }

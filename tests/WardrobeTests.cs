@@ -71,6 +71,7 @@ namespace Game.Tests
 			Assert.Equal(20, GameManager.Instance.gems);
 			Assert.Equal(new[] { -1, 2, 2 }, new[] { "Top", "Body", "Feet" }.Select(t => GameManager.Instance.monsterGenerator.GetGearIndex(t)));
 			Assert.True(Wardrobe.accessoryMap[WardrobeController.ItemType.Head][2].unlocked);
+			Assert.Equal(3, Wardrobe.UnlockedItemCount(true));
 			Assert.Equal(2.2f, MonoSingleton<MainStageManager>.Instance.criticalDamageMultiplier, 4);
 		}
 
@@ -90,12 +91,30 @@ namespace Game.Tests
 			log = TestGame.Run("click UIRewardView.CloseReward", "wait 3", "show", "pause");
 			Assert.Contains("Wardrobe/txtName: " + name, log);
 			Assert.Contains("acc: " + item.sprite_name, log);
+			Assert.Equal(1, Wardrobe.UnlockedItemCount());
 
 			TestGame.Restart();
 			log = TestGame.Run("wait 3", "show");
 			Assert.DoesNotContain("CLAIM", log);
 			Assert.DoesNotContain("txtPrize: You", log);
 			Assert.Equal(5, GameManager.Instance.dailyRewardStreak);
+		}
+
+		[Fact]
+		public void BetweenClaimsDayFoursBonusOutlastsARestartAndNoKeyOpensTheReward()
+		{
+			TestGame.StartPlayed(("DailyRewardStreak", 4));
+			Assert.Equal(2, GameManager.Instance.capsuleDropMultiplier);
+			Assert.DoesNotContain("txtPrize:", TestGame.Run("key LeftShift", "wait 1.5", "show"));
+		}
+
+		[Fact]
+		public void ARareDayWithEveryItemOwnedDoesNotBreak()
+		{
+			TestGame.StartPlayed();
+			foreach (GameDataEditor.GDES_AccessoryData item in Wardrobe.accessoryMap.Values.SelectMany(l => l)) item.unlocked = true;
+			GameManager.Instance.dailyRewardController.ShowDailyReward(5);
+			Assert.DoesNotContain("Exception", TestGame.Run("click UIDailyRewardController.OnClicBack true", "wait 2"));
 		}
 
 		[Fact]
@@ -154,6 +173,17 @@ namespace Game.Tests
 			adm.ResetItemPerType("Feet", "Reset");
 			Assert.Equal(0.8f, adm.GetMultiplier(ADMType.CRITICALDAMAGE), 4);
 			Assert.Equal("+80% Critical Hit Damage\n\n", adm.GetDescription(ADMType.CRITICALDAMAGE, 0.8f));
+		}
+
+		[Fact]
+		public void ResetADMTurnsOffTheSlotsOtherItems()
+		{
+			TestGame.StartPlayed();
+			ADMController adm = ADMController.instance;
+			string[] names = { "Cowboy_Body", "Viking_Body", "Cosplay_Body", "Viking_Feet" };
+			foreach (string name in names) adm.GetADM(name).isMultiplierActive = true;
+			Wardrobe.ResetADM("Body", "Cosplay_Body");
+			Assert.Equal(new[] { false, false, true, true }, names.Select(n => adm.GetADM(n).isMultiplierActive));
 		}
 
 		[Fact]
