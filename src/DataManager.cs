@@ -37,7 +37,7 @@ public class DataManager : MonoSingleton<DataManager> {
     private int[] bossXPMultiplier = new int[] { 10, 2, 4, 6, 7 };
     /// <summary>
     /// Picked by stage / 50 in GetBossXP; integer division makes stages 0 to 49 use 1.3, stages 50
-    /// to 99 use 1.25, and so on.
+    /// to 99 use 1.25, and so on; stages from 150 on keep the last entry.
     /// </summary>
     private float[] xpMuliplier = new float[] { 1.3f, 1.25f, 1.2f, 1.2f };
 
@@ -187,25 +187,27 @@ public class DataManager : MonoSingleton<DataManager> {
     /// <summary>
     /// Example: stage 1 gives multiplier 2, xpmul 1.3 and xp round(100 × 1.3^0) = 100, so the boss
     /// gives 200; stage 5 gives multiplier 10 and xp round(100 × 1.3^4) = 286, so the boss gives
-    /// 2860.
+    /// 2860. From about stage 80 the growth passes the int range, so xp stops at a tenth of it and
+    /// the boss value (at most ten times xp) still fits.
     /// </summary>
     public int GetBossXP(int stage, bool isboss = false)
     {
         int multiplier = bossXPMultiplier[stage % 5];
-        float xpmul = xpMuliplier[Mathf.RoundToInt(stage / 50)];
-        int xp = Mathf.RoundToInt(baseStageXP * Mathf.Pow(xpmul, (stage - 1)));
+        float xpmul = xpMuliplier[Mathf.Min(Mathf.RoundToInt(stage / 50), xpMuliplier.Length - 1)];
+        int xp = (int)Math.Min(Math.Round(baseStageXP * Mathf.Pow(xpmul, (stage - 1))), int.MaxValue / 10);
         int bossxp = xp * multiplier;
         return isboss ? bossxp : xp;
     }
 
     /// <summary>
     /// Coins start at 5 and grow 7% per stage; a boss pays ten times the stage multiplier. Stage 1:
-    /// round(5 × 1.07^0) = 5 coins, and the boss pays 5 × 10 × 2 = 100.
+    /// round(5 × 1.07^0) = 5 coins, and the boss pays 5 × 10 × 2 = 100. Coins stop at a hundredth
+    /// of the int range, so the boss pay (at most a hundred times) still fits.
     /// </summary>
     public int GetCoin(int stage, bool isboss = false)
     {
         int multiplier = bossXPMultiplier[stage % 5];
-        int coins = Mathf.RoundToInt(baseCoin * Mathf.Pow(coinMultiplier, (stage - 1)));
+        int coins = (int)Math.Min(Math.Round(baseCoin * Mathf.Pow(coinMultiplier, (stage - 1))), int.MaxValue / 100);
         int bossCoins = coins * 10 * multiplier;
         return isboss ? bossCoins : coins;
     }
@@ -257,15 +259,15 @@ public struct DataPlayer
 	}
 
 	/// <summary>
-	/// Totals the prices of the next ten levels (exponents Level to Level+9) and ten HPS terms that
-	/// all keep the current Level as their factor.
+	/// Totals the prices of the next ten levels (exponents Level to Level+9) and the HPS each of
+	/// those levels adds, as AddedHPS counts one.
 	/// </summary>
 	public void SetAdvancePlayerValue(){
 		PriceAdvance = 0;
 		HPSAdvance = 0;
 		for(int i=0; i< 10;i++){
 			PriceAdvance = PriceAdvance + Mathf.RoundToInt(BasePrice* Mathf.Pow(Multiplier, Level + i));
-			HPSAdvance = HPSAdvance +  Mathf.RoundToInt(Level * Mathf.Pow(Multiplier, Level + i));
+			HPSAdvance = HPSAdvance +  Mathf.RoundToInt((Level + i + 1) * Mathf.Pow(Multiplier, Level + i)) - Mathf.RoundToInt((Level + i) * Mathf.Pow(Multiplier, Level + i - 1));
 		}
 
 

@@ -90,15 +90,15 @@ public struct DataMinion
 	}
 	
 	/// <summary>
-	/// Uses the current Price for every step, with a floor of 1 per step; base price 5 at Level 1
-	/// gives 2 + 1 + eight 1s = 11.
+	/// Each step gains its own level's price / (level + 1), as SetInitialValue counts it, with a
+	/// floor of 1 per step; base price 5 at Level 1 gives 2 + 1 + eight 1s = 11.
 	/// </summary>
 	public void SetAdvanceLevelUpValue(){
 		PriceAdvance = 0;
 		HPSAdvance = 0;
 		for(int i=1;i<=10;i++){
 			PriceAdvance += Mathf.CeilToInt(BasePrice * Mathf.Pow(Multiplier,Level + i));
-			int fHPS = Mathf.CeilToInt(Price/(Level + 1 + i));
+			int fHPS = Mathf.CeilToInt(Mathf.CeilToInt(BasePrice * Mathf.Pow(Multiplier,Level + i))/(Level + 1 + i));
 			if(fHPS == 0){
 				fHPS = 1;
 			}

@@ -35,9 +35,9 @@ public struct PlayerData
 	public void SetValues(){
 		Save();
 		Level = PlayerPrefs.GetInt("PlayerLevel");
-		// The assignment inside the condition adds 15 on every call made at a level divisible by
-		// 10.
-		BasePrice = (Level % 10) == 0 ? BasePrice += 15 : BasePrice;
+		// 15 more for every ten levels, taken from Level so that a repeated call or a reload gives the
+		// same base price.
+		BasePrice = (Level / 10 + 1) * 15;
 		// Example with BasePrice 15, BaseHPS 2 and Level 1: price round(16.2) = 16, HPS round(2.4)
 		// = 2, LevelUpHPS round(2.88) − 2 = 1.
 		LevelUpPrice = Mathf.RoundToInt(BasePrice * Mathf.Pow(1.08f,Level));

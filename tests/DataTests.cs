@@ -61,9 +61,9 @@ namespace Game.Tests
 			DataPlayer player = StartGame().GetPlayerData;
 			// Price = round(40 × 1.06^(L−1)), HPS = round(L × 1.06^(L−1)), AddedHPS = round((L+1) × 1.06^L) − HPS
 			Assert.Equal(new[] { 1, 40, 1, 1 }, new[] { player.Level, player.Price, player.HPS, player.AddedHPS });
-			// ten levels ahead, i = 0..9: Σ round(40 × 1.06^(L+i)) and Σ round(L × 1.06^(L+i))
+			// ten levels ahead, i = 0..9: Σ round(40 × 1.06^(L+i)), and the HPS they add: HPS at L+10 − HPS = 20 − 1
 			player.SetAdvancePlayerValue();
-			Assert.Equal(new[] { 560, 14 }, new[] { player.PriceAdvance, player.HPSAdvance });
+			Assert.Equal(new[] { 560, 19 }, new[] { player.PriceAdvance, player.HPSAdvance });
 
 			PlayerPrefs.SetInt("PlayerLevel", 10);
 			player = new DataPlayer("Minion", 1);
@@ -115,11 +115,16 @@ namespace Game.Tests
 			// at level 1: LevelUpPrice = round(15 × 1.08), HPS = round(2 × 1.2), LevelUpHPS = round(2 × 1.2²) − HPS
 			PlayerData player = MinionDataManager.instance.GetPlayerData;
 			Assert.Equal(new[] { 16, 2, 1 }, new[] { player.LevelUpPrice, player.HPS, player.LevelUpHPS });
-			// at level 10 BasePrice is 10/10 × 15, raised by 15 at a level % 10 == 0: round(30 × 1.08^10)
+			// BasePrice is 15 more for every ten levels, however often it is set: round(30 × 1.08^10) at level 10
 			PlayerPrefs.SetInt("PlayerLevel", 10);
 			player = new PlayerData("Test", 1, 15, 15, 2, 2, 2);
 			player.SetValues();
+			player.SetValues();
 			Assert.Equal(new[] { 30, 65 }, new[] { player.BasePrice, player.LevelUpPrice });
+			PlayerPrefs.SetInt("PlayerLevel", 15);
+			player = new PlayerData("Test", 1, 15, 15, 2, 2, 2);
+			player.SetValues();
+			Assert.Equal(30, player.BasePrice);
 		}
 
 		// 2. GDE save, load and reset

@@ -79,6 +79,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ATenLevelAdvanceEarnsWhatTheNextStartRebuildsFromTheLevel()
+		{
+			TestGame.StartPlayed();
+			TestGame.Run(TestGame.Lines(Enumerable.Repeat("click MonsterGenerator.SpawnMinion", 4).ToArray(), "wait 1", "click UIMainMenuController.IncrementCoin 1000",
+				"click UIUpgradeController.ShowPanel", "click UIUpgradeView#1.OnClickUpgrade", "pause"));
+			DataMinion roll = Data.GetDataMinion(1);
+			Assert.Equal(11, roll.Level);
+			TestGame.Restart();
+			TestGame.Run("wait 3");
+			Assert.Equal(roll.HPS, Data.GetDataMinion(1).HPS);
+		}
+
+		[Fact]
 		public void FourthMinionOfATierMergesIntoTheNext()
 		{
 			string save = TestGame.Start();
