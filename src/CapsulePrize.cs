@@ -44,8 +44,9 @@ public class CapsulePrize : EMonoBehaviour, IPickup {
 	void OnCollisionEnter2D (Collision2D col) {
 		AudioManager.Play("Capsule Drop", "SFX_Main");
 		clickable = true;
-		// Every collision plays the drop sound and adds a looping glow pulse; the DOKill in
-		// StartPrize stops them.
+		// Every collision plays the drop sound and restarts the one looping glow pulse; the DOKill
+		// in StartPrize stops it.
+		glow.DOKill(false);
 		glow.DOFade(0f, 1f).SetLoops(-1, LoopType.Yoyo);
 	}
 

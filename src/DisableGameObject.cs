@@ -108,7 +108,7 @@ public class DisableGameObject : EMonoBehaviour {
 	/// </summary>
 	public void FadeOut(){
 		sprRenderer.DOFade(0f, 0.5f).OnComplete(DisableGO);
-		transform.DOLocalMoveY(transform.position.y + 2f, 0.5f).SetEase(Ease.InQuad);
+		transform.DOLocalMoveY(transform.localPosition.y + 2f, 0.5f).SetEase(Ease.InQuad);
 
 	}
 

@@ -61,7 +61,7 @@ public class DropController : MonoSingleton<DropController> {
 	}
 
 	private void Update() {
-		if(Input.GetKeyDown(KeyCode.L)) {
+		if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.L)) {
 			DropCapsule();
 		}
 
@@ -411,6 +411,7 @@ public class DropController : MonoSingleton<DropController> {
 			}
 		} else {
 			if(MonoSingleton<MainStageManager>.Instance.canDropCapsule && IsProc(dropManager.GetCapsuleDropChance())) {
+				DropCapsule();
 			} else {
 				DropFood(dropManager.GetCurrentFoodGroup());
 			}

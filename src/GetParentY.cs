@@ -40,12 +40,12 @@ public class GetParentY : EMonoBehaviour {
 		}
 
 		Transform minionTrans = transform;
-		while (true)
+		while (minionTrans != null)
 		{
 
-			aima = transform.GetComponentInParent<AIMinionAnimation>();
+			aima = minionTrans.GetComponent<AIMinionAnimation>();
 
-			if(aima.isInitialize){
+			if(aima && aima.isInitialize){
 				parentWithAnimator = minionTrans;
 
 				float offsetY = aima.offsetY;
@@ -67,7 +67,7 @@ public class GetParentY : EMonoBehaviour {
 				break;
 			}
 			
-			minionTrans = minionTrans.parent.transform;
+			minionTrans = minionTrans.parent;
 		}
 		
 	}

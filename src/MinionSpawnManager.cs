@@ -7,6 +7,14 @@ public class MinionSpawnManager : MonoSingleton<MinionSpawnManager> {
 
     public SpawnBin[] spawnBins;
 
+	void Awake () {
+		// A bin's constructor runs before its priority is deserialized, and the static list keeps
+		// the bins of an earlier load: the list is this manager's bins, by priority.
+		SpawnBin.binList.Clear();
+		SpawnBin.binList.AddRange(spawnBins);
+		SpawnBin.binList.Sort((SpawnBin x, SpawnBin y) => x.priority.CompareTo(y.priority));
+	}
+
 	void Start () {
 	
 	}

@@ -78,6 +78,9 @@ public class MouthController: EMonoBehaviour
 		foreach(Collider2D c in collisionResults)
 		{
 			GameObject go = c.gameObject;
+			// A capsule keeps its collider until it is processed, so later steps find it again.
+			if(buffer.Contains(go))
+				continue;
 			buffer.Add(go);
 			// The position is stored now so the eaten message can still report where the item was
 			// after it is moved or despawned.

@@ -94,7 +94,7 @@ public struct PObject
     {
         int n = list.Count;
 
-        for(int i = 0; i < n; i++)
+        for(int i = 0; i < list.Count; i++)
         {
             float r = Random.Range(0, n);
             int j = (int)r % n;

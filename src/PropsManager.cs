@@ -198,7 +198,9 @@ public class PropsManager : MonoSingleton<PropsManager>
     IEnumerator Delay(GameObject go)
     {
         yield return new WaitForSeconds(5f);
-        go.SetActive(false);
+        // Left on when the effect was played again meanwhile.
+        if(!dictEffects.ContainsValue(go))
+            go.SetActive(false);
     }
 
     #endregion

@@ -208,6 +208,8 @@ public class UIMainMenuController : EMonoBehaviour
 
     private void OnDisable()
     {
+        // The disable stops a running Delay before it clears isDelay, which would stop all eating.
+        isDelay = false;
         mainMenuView.PlayTimerAnimation(mainMenuView.DEFAULT);
         mainMenuView.PlayFightAnimation(mainMenuView.DEFAULT);
     }

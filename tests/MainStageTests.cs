@@ -142,6 +142,13 @@ namespace Game.Tests
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<CapsulePrize>());
 			TestGame.Run("drag 0 192 720 192", "wait 1");
 			Assert.NotNull(PrizeManager.Instance.GetComponent<IPrize>());
+
+			// a tap whose capsule roll succeeds drops a capsule in place of food
+			Stage.capsuleDropChance = 1;
+			Stage.capsuleTimer = 100;
+			int capsules = UnityEngine.Object.FindObjectsOfType<CapsulePrize>().Length;
+			TestGame.Run("tap");
+			Assert.Equal(capsules + 1, UnityEngine.Object.FindObjectsOfType<CapsulePrize>().Length);
 		}
 
 		[Fact]
@@ -203,6 +210,46 @@ namespace Game.Tests
 			Assert.Equal(5, Game.stage);
 			Assert.Equal(10, Game.cntDelivery);
 			Assert.True(UnityEngine.Object.FindObjectOfType<UIMainMenuView>().btnFight.activeSelf);
+		}
+
+		[Fact]
+		public void ABossFoodInTheMouthIsTakenOnceWhateverTheFrame()
+		{
+			TestGame.StartPlayed(("CDelivery", 10));
+			for (int frames = 0; frames < 6; frames++)
+			{
+				string log = TestGame.Run(TestGame.Lines("click UIMainMenuController.EnterBoss", "wait 0.5", Enumerable.Repeat("wait 0.0166", frames).ToArray(), "tap", "wait 2", "click UIMainMenuController.CancelBoss", "wait 0.5"));
+				Assert.Single(log.Split('\n'), l => l.StartsWith("Food Boss Count Hit Mouth"));
+			}
+		}
+
+		[Fact]
+		public void FarStagesStartAndTheirBossFoodStaysPositive()
+		{
+			Assert.DoesNotContain("[Exception]", TestGame.StartPlayed(("SStage", 200), ("CDelivery", 10)));
+			TestGame.Run("click UIMainMenuController.EnterBoss");
+			Assert.True(Stage.cntMaxFood > 0 && Game.foodHP > 0);
+		}
+
+		[Fact]
+		public void TapsEatAgainAfterTheMenuIsHiddenWhileAFinishedFoodSettles()
+		{
+			TestGame.StartPlayed(("PlayerLevel", 20));
+			TestGame.Run("tap", "tap");
+			GameObject menu = UnityEngine.Object.FindObjectOfType<UIMainMenuController>().gameObject;
+			menu.SetActive(false);
+			TestGame.Run("wait 2");
+			menu.SetActive(true);
+			int hp = Game.foodHP;
+			TestGame.Run("tap");
+			Assert.True(Game.foodHP < hp);
+		}
+
+		[Fact]
+		public void ASortedSpriteOutsideAMinionEnablesWithoutError()
+		{
+			TestGame.StartPlayed();
+			Assert.DoesNotContain("[Exception]", TestGame.Run("add SpriteRenderer GetParentY"));
 		}
 
 		[Fact]

@@ -70,6 +70,9 @@ namespace Game.Tests
 			Assert.Equal(TutorialState.TAPANYWHERE, TutorialManager.Instance.GetCurrentState);
 			Assert.Equal(0, MonoSingleton<DataManager>.Instance.GetDataMinion(0).Owned);
 			Assert.Equal(1, GameManager.Instance.resetCount);
+			// a minion spawned in the reloaded scene goes to that scene's bin
+			TestGame.Run("click MonsterGenerator.SpawnMinion");
+			Assert.Single(MinionSpawnManager.Instance.spawnBins[0].contents);
 
 			TestGame.Restart(save);
 			TestGame.Run("wait 3");
