@@ -187,8 +187,8 @@ public class DataManager : MonoSingleton<DataManager> {
     /// <summary>
     /// Example: stage 1 gives multiplier 2, xpmul 1.3 and xp round(100 × 1.3^0) = 100, so the boss
     /// gives 200; stage 5 gives multiplier 10 and xp round(100 × 1.3^4) = 286, so the boss gives
-    /// 2860. From about stage 80 the growth passes the int range, so xp stops at a tenth of it and
-    /// the boss value (at most ten times xp) still fits.
+    /// 2860. From stage 67 xp stops at a tenth of the int range, so the boss value (at most ten
+    /// times xp) still fits.
     /// </summary>
     public int GetBossXP(int stage, bool isboss = false)
     {
@@ -201,8 +201,8 @@ public class DataManager : MonoSingleton<DataManager> {
 
     /// <summary>
     /// Coins start at 5 and grow 7% per stage; a boss pays ten times the stage multiplier. Stage 1:
-    /// round(5 × 1.07^0) = 5 coins, and the boss pays 5 × 10 × 2 = 100. Coins stop at a hundredth
-    /// of the int range, so the boss pay (at most a hundred times) still fits.
+    /// round(5 × 1.07^0) = 5 coins, and the boss pays 5 × 10 × 2 = 100. From stage 227 coins
+    /// stop at a hundredth of the int range, so the boss pay (at most a hundred times) still fits.
     /// </summary>
     public int GetCoin(int stage, bool isboss = false)
     {
