@@ -61,7 +61,7 @@ public class DropController : MonoSingleton<DropController> {
 	}
 
 	private void Update() {
-		if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.L)) {
+		if(Application.isEditor && Input.GetKeyDown(KeyCode.L)) {
 			DropCapsule();
 		}
 

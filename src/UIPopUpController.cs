@@ -27,7 +27,7 @@ public class UIPopUpController : EMonoBehaviour
 	}
 
     void Update () {
-        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.L))
+        if (Input.GetKeyDown(KeyCode.L))
         {
             ShowPopUp("test", "test", ButtonType.ONE, PopUpType.WARNING);
         }
