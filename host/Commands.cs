@@ -16,7 +16,7 @@ namespace Host
 		/// <summary>Runs one command line; false when the program should stop.</summary>
 		public static bool Run(string line, TextWriter output)
 		{
-			int hash = (" " + line).IndexOf(" #");
+			int hash = (" " + line).IndexOf(" #", StringComparison.Ordinal);
 			string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return true;
 			output.WriteLine("> " + string.Join(" ", words));
