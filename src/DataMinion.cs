@@ -97,8 +97,9 @@ public struct DataMinion
 		PriceAdvance = 0;
 		HPSAdvance = 0;
 		for(int i=1;i<=10;i++){
-			PriceAdvance += Mathf.CeilToInt(BasePrice * Mathf.Pow(Multiplier,Level + i));
-			int fHPS = Mathf.CeilToInt(Mathf.CeilToInt(BasePrice * Mathf.Pow(Multiplier,Level + i))/(Level + 1 + i));
+			int price = Mathf.CeilToInt(BasePrice * Mathf.Pow(Multiplier,Level + i));
+			PriceAdvance += price;
+			int fHPS = Mathf.CeilToInt(price/(Level + 1 + i));
 			if(fHPS == 0){
 				fHPS = 1;
 			}

@@ -558,8 +558,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	void OnApplicationPause(bool pauseStatus) {
 		if(pauseStatus)
 		{
-            StatsManager.Instance.totalPlayTime += Mathf.FloorToInt((Time.time - StatsManager.Instance.lastTime) * 1000.0f);
-            StatsManager.Instance.lastTime = Time.time;
+            StatsManager.Instance.RecordPlayTime();
             if(!isPendingDelete) {
 				if(monsterGenerator != null) monsterGenerator.SaveData(true);
 				PlayerPrefs.Save();
@@ -568,8 +567,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	}
 
 	void OnApplicationQuit() {
-        StatsManager.Instance.totalPlayTime += Mathf.FloorToInt((Time.time - StatsManager.Instance.lastTime) * 1000.0f);
-        StatsManager.Instance.lastTime = Time.time;
+        StatsManager.Instance.RecordPlayTime();
         if(!isPendingDelete) {
 			if(monsterGenerator != null) monsterGenerator.SaveData(true);
 			PlayerPrefs.Save();

@@ -12,8 +12,7 @@ public class LeaderboardManager : MonoSingleton<LeaderboardManager>
         ReportScore("LEADERBOARD_ID_STAGE", MonoSingleton<GameManager>.Instance.stage);
 
 
-        MonoSingleton<StatsManager>.Instance.totalPlayTime += Mathf.FloorToInt((Time.time - MonoSingleton<StatsManager>.Instance.lastTime) * 1000f);
-        MonoSingleton<StatsManager>.Instance.lastTime = Time.time;
+        MonoSingleton<StatsManager>.Instance.RecordPlayTime();
         ReportScore("LEADERBOARD_ID_PLAY_TIME", MonoSingleton<StatsManager>.Instance.totalPlayTime);
 
         ReportScore("LEADERBOARD_ID_COINS", MonoSingleton<StatsManager>.Instance.totalCoinsCollected);

@@ -4,7 +4,7 @@ using System.Collections;
 public class StatsManager : MonoSingleton<StatsManager> {
 
 	bool isPaused;
-	public float lastTime;
+	float lastTime;
 
 	int _totalPlayTime;
 	public int totalPlayTime{
@@ -40,6 +40,14 @@ public class StatsManager : MonoSingleton<StatsManager> {
 			_totalCoinsCollected = value;
 			PreviewLabs.PlayerPrefs.SetInt("TotalCoinsCollected", _totalCoinsCollected);
 		}
+	}
+
+	/// <summary>
+	/// Adds the time played since the last record to the saved total.
+	/// </summary>
+	public void RecordPlayTime(){
+		totalPlayTime += Mathf.FloorToInt((Time.time - lastTime) * 1000f);
+		lastTime = Time.time;
 	}
 
 	IEnumerator PlayTimeTick(){

@@ -208,7 +208,7 @@ public class WardrobeController : EMonoBehaviour {
     public void ResetADM (string type, string id){
 
         for(int i = 0; i < view.contentCount; i++) {
-            AccessoryDataMultiplier data = admController.GetADM(accessoryMap[(ItemType)System.Enum.Parse(typeof(ItemType), type)][i].sprite_name);
+            AccessoryDataMultiplier data = admController.GetADM(accessoryMap[NameToType(type)][i].sprite_name);
 
             if(data.itemType == type && data.name != id){
                 data.isMultiplierActive = false;
