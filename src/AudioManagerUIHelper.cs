@@ -49,7 +49,7 @@ public class AudioManagerUIHelper : MonoSingleton<AudioManagerUIHelper> {
 		audioManager.mixer.SetFloat("BGMVolume", volume);
 	}
 	
-	public void SetBGMMainVolume (float value) {
+	public void SetSFXMainVolume (float value) {
 		float volume = Mathf.Lerp(-80.0f, 0.0f, value);
 		audioManager.mixer.SetFloat("SFXMainVolume", volume);
 	}

@@ -6,7 +6,7 @@ public class SFXMainVolume : EMonoBehaviour {
 
     private void Update() {
         float volume = Mathf.Lerp(1f, .6f, transform.position.x * .1f);
-        MonoSingleton<AudioManagerUIHelper>.Instance.SetBGMMainVolume(volume);
+        MonoSingleton<AudioManagerUIHelper>.Instance.SetSFXMainVolume(volume);
 
     }
 
