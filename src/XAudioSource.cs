@@ -13,21 +13,21 @@ public static class XAudioSource {
     /// <summary>
     /// Initiates a volume fade from an AudioSource 'from' to 'to'
     /// </summary>
-    /// <param name="aSource">A source.</param>
-    /// <param name="to">To.</param>
-    public static void CrossFadeTo(this AudioSource aSource, AudioSource to, float duration = 1.0f, float volumeLimit = 1.0f, Action onDone = null) {
-        MonoSingleton<MonoRunner>.Instance.StartCoroutine(CrossFadeToCoroutine(aSource, to, duration, volumeLimit, onDone));
+    /// <param name="from">The source that fades out.</param>
+    /// <param name="to">The source that fades in.</param>
+    public static void CrossFadeTo(this AudioSource from, AudioSource to, float duration = 1.0f, float volumeLimit = 1.0f, Action onDone = null) {
+        MonoSingleton<MonoRunner>.Instance.StartCoroutine(CrossFadeToCoroutine(from, to, duration, volumeLimit, onDone));
     }
 
-    public static void FadeTo(this AudioSource aSource, AudioSource source, float enterTime = 1.0f, float exitTime = 1.0f, float volumeLimit = 1.0f, Action onHalfDone = null, Action onDone = null) {
-        MonoSingleton<MonoRunner>.Instance.StartCoroutine(FadeToCoroutine(aSource, source, enterTime, exitTime, volumeLimit, onHalfDone, onDone));
+    public static void FadeTo(this AudioSource from, AudioSource to, float enterTime = 1.0f, float exitTime = 1.0f, float volumeLimit = 1.0f, Action onHalfDone = null, Action onDone = null) {
+        MonoSingleton<MonoRunner>.Instance.StartCoroutine(FadeToCoroutine(from, to, enterTime, exitTime, volumeLimit, onHalfDone, onDone));
     }
 
-    public static void FadeToStop(this AudioSource aSource,float duration = 1.0f, Action onDone = null) {
+    public static void FadeToStop(this AudioSource from,float duration = 1.0f, Action onDone = null) {
         // With no target, FadeToCoroutine never calls onDone. The caller's onDone is therefore
         // passed in the onHalfDone slot, where it fires right after the source stops; exitTime is
         // 0.
-        MonoSingleton<MonoRunner>.Instance.StartCoroutine(FadeToCoroutine(aSource, null, duration, 0f, 1f, onDone, null));
+        MonoSingleton<MonoRunner>.Instance.StartCoroutine(FadeToCoroutine(from, null, duration, 0f, 1f, onDone, null));
     }
 
     public static IEnumerator CrossFadeToCoroutine(AudioSource from, AudioSource to, float duration, float volumeLimit, Action onDone) {
