@@ -130,7 +130,7 @@ public class Screenshot : EMonoBehaviour {
         Color[] aColorList = new Color[aBaseTexturePixels.Length];
         int aPixelLength = aBaseTexturePixels.Length;
 
-        int frameWindowSize = (int)(aWidth * (((float)aHeight) / 60f));
+        int frameWindowSize = (int)(aWidth * (aHeight / 60f));
 
         for (int aPixelCount = 0; aPixelCount < aPixelLength; aPixelCount++) {
             aColorList[aPixelCount] = Color.Lerp(aBaseTexturePixels[aPixelCount], aCopyTexturePixels[aPixelCount], aCopyTexturePixels[aPixelCount].a);
