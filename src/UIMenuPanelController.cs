@@ -87,10 +87,10 @@ public class UIMenuPanelController : EMonoBehaviour
             {
                 if (navigationStack.Count <= 1)
                 {
-                    // Nothing left to go back to, go back to roomGlobal
-                    if (GameManager.Instance.currentRoom == 16)
-                        // Only go back to Global room if currently in RoomChallenge
-                        messenger.Send("MoveToRoom", "targetID", 8);
+                    // Nothing left to go back to, go back to the main room
+                    if (GameManager.Instance.currentRoom == (int)Room.Battle)
+                        // Only go back to the main room if currently in the battle room
+                        messenger.Send("MoveToRoom", "targetID", (int)Room.Main);
                 }
                 else
                     // User is navigating through menu, go back in the navigation stack instead

@@ -44,10 +44,10 @@ public class UIPopUpController : EMonoBehaviour
     */
     public void ShowPopUp(string title, string content, ButtonType type, PopUpType ptype = PopUpType.NOTIFICATION, Action onConfirm = null, Action onCancel = null, bool allowRestart = true) 
     {
-        panelController.Popup(MPOPUP, GameManager.Instance.currentRoom == 16, allowRestart);
+        panelController.Popup(MPOPUP, GameManager.Instance.currentRoom == (int)Room.Battle, allowRestart);
         menuPanel.localPosition = Vector3.zero;
 
-        if (GameManager.Instance.currentRoom != 16)
+        if (GameManager.Instance.currentRoom != (int)Room.Battle)
         {
             this.panelCanvasMover.enabled = false;
         }
