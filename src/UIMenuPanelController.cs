@@ -211,8 +211,7 @@ public class UIMenuPanelController : EMonoBehaviour
 
         if (isbattle)
         {
-            float h = currentPanel.height;
-            float temp = h;
+            float temp = currentPanel.height;
             OnContainerUpdate(temp);
             isSwitching = true;
             DOTween.To(() => temp,
@@ -367,8 +366,7 @@ public class UIMenuPanelController : EMonoBehaviour
     [Listen("MEOnExit")]
     public void OnExit(Message m) 
     {
-        float h = currentPanel.height;
-        float temp = h;
+        float temp = currentPanel.height;
         isSwitching = true;
         DOTween.To(() => temp,
             x => {
