@@ -36,7 +36,7 @@ public class UIPopUpController : EMonoBehaviour
     /* method: ShowPopUp
      * arg: title - title of the popup - text
      * arg: content - content text of the popup - text
-     * arg: type - confirm - [BUTTON_OK/BUTTON_ONE] , cancel-confirm - [BUTTON_YES_NO/BUTTON_YES/BUTTON_NO]
+     * arg: type - confirm - [ButtonType.ONE] , cancel-confirm - [ButtonType.TWO]
      * arg: ptype - choose which type of popup to use - default is notification
      * arg: onConfirm - action to execute in Yes button - default is null - optional
      * arg: onCancel - action to execute in No button - default is null - optional
@@ -62,7 +62,7 @@ public class UIPopUpController : EMonoBehaviour
     /* method: SetPopUp
     * arg: title - title of the popup - text
     * arg: content - content text of the popup - text
-    * arg: type - confirm - [BUTTON_OK/BUTTON_ONE] , cancel-confirm - [BUTTON_YES_NO/BUTTON_YES/BUTTON_NO]
+    * arg: type - confirm - [ButtonType.ONE] , cancel-confirm - [ButtonType.TWO]
     * arg: ptype - choose which type of popup to use
     * arg: onConfirm - action to execute in Yes button - default is null - optional
     * arg: onCancel - action to execute in No button - default is null - optional
