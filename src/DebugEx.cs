@@ -20,7 +20,7 @@ public class DebugEx : MonoSingleton<DebugEx> {
 	/// This is the largest number of entries LateUpdate keeps; the oldest entries are dropped
 	/// first.
 	/// </summary>
-	const int COLS = 100;
+	const int MAX_ENTRIES = 100;
 	/// <summary>
 	/// Rich-text wrapper: ("red", "Oops") becomes &lt;color="red"&gt;Oops&lt;/color&gt;.
 	/// </summary>
@@ -157,8 +157,7 @@ public class DebugEx : MonoSingleton<DebugEx> {
 		// Outside development builds nothing is queued, so the panel stays empty. data must be
 		// non-null for the ToString call.
 		if(Debug.isDebugBuild) {
-			string s = string.Format(DE_COLORTAG, color, data.ToString());
-			printQueue.Add(s);
+			printQueue.Add(string.Format(DE_COLORTAG, color, data.ToString()));
 			dataChanged = true;
 		}
 	}
@@ -202,8 +201,8 @@ public class DebugEx : MonoSingleton<DebugEx> {
 			}
 
 			// Trimming happens after sending, so a frame that added many lines can send more than
-			// COLS entries once.
-			while(printQueue.Count > COLS) {
+			// MAX_ENTRIES entries once.
+			while(printQueue.Count > MAX_ENTRIES) {
 				printQueue.RemoveAt(0);
 			}
 		}
@@ -269,11 +268,9 @@ public class DebugEx : MonoSingleton<DebugEx> {
 			break;
 		case CMD_FRAMERATE:
 			try {
-				int framerate = 60;
 				// A missing or non-numeric argument throws inside the try and is reported as an
 				// invalid value.
-				framerate = int.Parse(args[1]);
-				Application.targetFrameRate = framerate;
+				Application.targetFrameRate = int.Parse(args[1]);
 			}
 			catch(Exception) {
 				debug.LogError(ERR_INVALIDVALUE, false);
@@ -283,9 +280,7 @@ public class DebugEx : MonoSingleton<DebugEx> {
 			try {
                 // With no argument, prints the current time scale instead of setting it.
                 if(args.Length > 1) {
-					float timeScale = 1.0f;
-					timeScale = float.Parse(args[1]);
-					Time.timeScale = timeScale;
+					Time.timeScale = float.Parse(args[1]);
 				}
 				else {
                     debug.Log(string.Format(INFO_TIMESCALE, Time.timeScale), false);
