@@ -57,7 +57,7 @@ public class DebugUIController : EMonoBehaviour {
 
         if(panelActive) {
             // Re-measures for the new text; the new count takes effect on the next resize.
-            StartCoroutine(TogglePanelCoroutine());
+            StartCoroutine(CountLinesCoroutine());
         }
     }
 
@@ -69,7 +69,7 @@ public class DebugUIController : EMonoBehaviour {
         scrollPanelContent.sizeDelta = new Vector2(0, lines * 15);
 
         if(panelActive) {
-            StartCoroutine(TogglePanelCoroutine());    
+            StartCoroutine(CountLinesCoroutine());    
         }
     }
 
@@ -77,7 +77,7 @@ public class DebugUIController : EMonoBehaviour {
     /// Forces a canvas rebuild and waits for the end of the frame so the text generator has laid
     /// out the new text before its line count is read.
     /// </summary>
-    IEnumerator TogglePanelCoroutine() {
+    IEnumerator CountLinesCoroutine() {
         Canvas.ForceUpdateCanvases();
         yield return new WaitForEndOfFrame();
         lines = panelText.cachedTextGeneratorForLayout.lineCount;
