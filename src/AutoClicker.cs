@@ -7,7 +7,7 @@ public class AutoClicker : EMonoBehaviour {
 
     public int tps = 5;
 
-    float rate {
+    float interval {
         get {
             return 1f/Mathf.Max(tps, 1);
         }
@@ -45,7 +45,7 @@ public class AutoClicker : EMonoBehaviour {
     IEnumerator AutoClickCoroutine() {
         while(active) {
             messenger.Send(new Message("ProcessTouch"));
-            yield return new WaitForSeconds(rate);
+            yield return new WaitForSeconds(interval);
         }
     }
 
