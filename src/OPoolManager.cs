@@ -39,7 +39,7 @@ public class OPoolManager : EMonoBehaviour
     {
         if(PObjectDictionary.ContainsKey(name))
         {
-            return PoolObjectToList(PObjectDictionary[name].List);
+            return PoolObjectFromList(PObjectDictionary[name].List);
         }
         else
         {
@@ -47,7 +47,7 @@ public class OPoolManager : EMonoBehaviour
         }
     }
 
-    GameObject PoolObjectToList(List <GameObject> list)
+    GameObject PoolObjectFromList(List <GameObject> list)
     {
         GameObject newGo = list[0];
         newGo.SetActive(true);
@@ -70,7 +70,7 @@ public struct PObject
 
     public void Init(bool show = true)
     {
-        GameObject bulletParent = new GameObject(Name);
+        GameObject poolParent = new GameObject(Name);
 
         List = new List<GameObject>();
 
@@ -79,7 +79,7 @@ public struct PObject
             for(int x = 0; x < Count; x++)
             {
                 GameObject go = GameObject.Instantiate(Assets[y]);
-                go.transform.parent = bulletParent.transform;
+                go.transform.parent = poolParent.transform;
 
                 go.SetActive(show);
 
@@ -96,8 +96,7 @@ public struct PObject
 
         for(int i = 0; i < list.Count; i++)
         {
-            float r = Random.Range(0, n);
-            int j = (int)r % n;
+            int j = Random.Range(0, n) % n;
 
             GameObject tempGo = list[j];
 
