@@ -30,7 +30,7 @@ public class NPoolManager : MonoSingleton<NPoolManager> {
 
 	private GameObject Create(Pool pool)
 	{
-		GameObject go = (GameObject)Instantiate(pool.prefab, transform);
+		GameObject go = Instantiate(pool.prefab, transform);
 		go.name = pool.prefab.name;
 		go.SetActive(false);
 		owners[go] = pool;

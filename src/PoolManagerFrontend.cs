@@ -53,11 +53,11 @@ public class PoolManagerFrontend: MonoSingleton<PoolManagerFrontend>
 		
 		for(int i = 0; i < poolObjectGroups.Length; i++)
 		{
-			PoolObject[] pos = poolObjectGroups[i].poolObjects;
+			PoolObject[] poolObjects = poolObjectGroups[i].poolObjects;
 			
-			for(int j = 0; j < pos.Length; j++)
+			for(int j = 0; j < poolObjects.Length; j++)
 			{
-				MonoSingleton<NPoolManager>.Instance.Add(pos[j].prefab, pos[j].allocateCount);	
+				MonoSingleton<NPoolManager>.Instance.Add(poolObjects[j].prefab, poolObjects[j].allocateCount);	
 			}
 		}
 	}
