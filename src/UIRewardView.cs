@@ -57,9 +57,9 @@ public class UIRewardView : EMonoBehaviour
 	
 	GameDataEditor.GDES_AccessoryData RequesRareItem()
     {
-		int randomHat = UnityEngine.Random.Range(0, rareItemList.Count);
-		rareItemList[randomHat].unlocked = true;
-		return rareItemList[randomHat];
+		int randomIndex = UnityEngine.Random.Range(0, rareItemList.Count);
+		rareItemList[randomIndex].unlocked = true;
+		return rareItemList[randomIndex];
     }
 
 	public void OpenReward()

@@ -59,29 +59,29 @@ public class UIWardrobeView : MonoBehaviour
 
         items = new Image[contentCount + 1];
 
-        RectTransform item1 = (Instantiate(prefab)).GetComponent<RectTransform>();
-        item1.SetParent(panel);
-        item1.localPosition = Vector2.zero;
-        items[0] = item1.GetComponent<Image>();
+        RectTransform noneItem = (Instantiate(prefab)).GetComponent<RectTransform>();
+        noneItem.SetParent(panel);
+        noneItem.localPosition = Vector2.zero;
+        items[0] = noneItem.GetComponent<Image>();
         items[0].sprite = noneSprite;
         items[0].GetComponent<Image>().color = new Color(0.2f, 0.93f, 0.71f, 1f);
 
-        transforms.Add(item1);
+        transforms.Add(noneItem);
 
         for (int i = 0; i < contentCount; i++)
         {
             RectTransform item = (Instantiate(prefab)).GetComponent<RectTransform>();
-            RectTransform item2 = (Instantiate(prefab)).GetComponent<RectTransform>();
+            RectTransform lockIcon = (Instantiate(prefab)).GetComponent<RectTransform>();
 
             item.SetParent(panel);
             item.localPosition = new Vector2(250 * (i + 1), 0);
 
-            item2.SetParent(item.transform);
-            item2.name = "icon locked";
-            item2.anchoredPosition = Vector2.zero;
+            lockIcon.SetParent(item.transform);
+            lockIcon.name = "icon locked";
+            lockIcon.anchoredPosition = Vector2.zero;
 
-            item2.sizeDelta = Vector2.one * 100;
-            item2.GetComponent<Image>().color = new Color(0.2f, 0.93f, 0.71f, 1f);
+            lockIcon.sizeDelta = Vector2.one * 100;
+            lockIcon.GetComponent<Image>().color = new Color(0.2f, 0.93f, 0.71f, 1f);
             items[i + 1] = item.GetComponent<Image>();
 
             transforms.Add(item);
@@ -193,18 +193,18 @@ public class UIWardrobeView : MonoBehaviour
                     minItemNum = i;
                     index = i;
 
-                    Vector2 rate = items[i].GetComponent<RectTransform>().localScale;
+                    Vector2 scale = items[i].GetComponent<RectTransform>().localScale;
 
                     items[i].GetComponent<RectTransform>().localScale =
-                        Vector2.Lerp(rate, Vector2.one, Time.deltaTime * 10f);
+                        Vector2.Lerp(scale, Vector2.one, Time.deltaTime * 10f);
                 }
 
                 else
                 {
-                    Vector2 rate = items[i].GetComponent<RectTransform>().localScale;
+                    Vector2 scale = items[i].GetComponent<RectTransform>().localScale;
 
                     items[i].GetComponent<RectTransform>().localScale =
-                        Vector2.Lerp(rate, Vector2.one * scaleSize, Time.deltaTime * 10f);
+                        Vector2.Lerp(scale, Vector2.one * scaleSize, Time.deltaTime * 10f);
                 }
             }
 
@@ -236,26 +236,22 @@ public class UIWardrobeView : MonoBehaviour
         txtPrice.text = price.ToString();
     }
 
-    public void SetButtonStatus(bool islocked)
+    public void SetButtonStatus(bool unlocked)
     {
-        lockedGo.SetActive(islocked == false ? true : false);
-        playGO.SetActive(islocked == false ? false : true);
+        lockedGo.SetActive(unlocked == false ? true : false);
+        playGO.SetActive(unlocked == false ? false : true);
     }
 
     public void JumpToItem(int index)
     {
         int position = index * -itemDistance;
-        Vector2 vector = new Vector2(position, panel.anchoredPosition.y);
-
-        panel.anchoredPosition = vector;
+        panel.anchoredPosition = new Vector2(position, panel.anchoredPosition.y);
     }
 
     private void LerpToItem(int position, int idx)
     {
         float newX = Mathf.Lerp(panel.anchoredPosition.x, position, Time.deltaTime * 15f);
-        Vector2 ap = new Vector2(newX, panel.anchoredPosition.y);
-
-        panel.anchoredPosition = ap;
+        panel.anchoredPosition = new Vector2(newX, panel.anchoredPosition.y);
 
         float delta = (center.transform.position - items[idx].transform.position).sqrMagnitude;
 

@@ -66,7 +66,7 @@ public class WardrobeController : EMonoBehaviour {
             
             view.PlaceItems(transforms);
             view.LoadImages(accessoryMap[currentType], transforms);
-            view.ResizeTransform(transforms, SetSize(currentType));
+            view.ResizeTransform(transforms, GetSize(currentType));
         }
         
         showIndexMap.Add(ItemType.Head, MonoSingleton<GameManager>.Instance.monsterGenerator.GetGearIndex(TypeToName(ItemType.Head)));
@@ -108,7 +108,7 @@ public class WardrobeController : EMonoBehaviour {
 
 
         view.LoadImages(accessoryMap[currentType], transforms);
-        view.ResizeTransform(transforms, SetSize(currentType));
+        view.ResizeTransform(transforms, GetSize(currentType));
 
         for(int i = 0; i < accessoryMap[currentType].Count; i++) {
             GDES_AccessoryData data = accessoryMap[currentType][i];
@@ -275,7 +275,7 @@ public class WardrobeController : EMonoBehaviour {
         currentType = NameToType(name);
 
         view.LoadImages(accessoryMap[currentType], transforms);
-        view.ResizeTransform(transforms, SetSize(currentType));
+        view.ResizeTransform(transforms, GetSize(currentType));
         
 
         UpdateItemIndices();
@@ -286,22 +286,22 @@ public class WardrobeController : EMonoBehaviour {
         string multiplier = string.Empty;
         AccessoryDataMultiplier[] data = new AccessoryDataMultiplier[3];
 
-        int i = showIndexMap[ItemType.Head];
-        int j = showIndexMap[ItemType.Body];
-        int k = showIndexMap[ItemType.Feet];
+        int headIndex = showIndexMap[ItemType.Head];
+        int bodyIndex = showIndexMap[ItemType.Body];
+        int feetIndex = showIndexMap[ItemType.Feet];
 
-        if(i >= 0 ){
-            GDES_AccessoryData item = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName(ItemType.Head), i);
+        if(headIndex >= 0 ){
+            GDES_AccessoryData item = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName(ItemType.Head), headIndex);
             data[0] = admController.GetADM(item.sprite_name);
         }
 
-        if(j >= 0 ){
-            GDES_AccessoryData item = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName(ItemType.Body), j);
+        if(bodyIndex >= 0 ){
+            GDES_AccessoryData item = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName(ItemType.Body), bodyIndex);
             data[1] = admController.GetADM(item.sprite_name);
         }
 
-        if(k >= 0 ){
-            GDES_AccessoryData item = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName(ItemType.Feet), k);
+        if(feetIndex >= 0 ){
+            GDES_AccessoryData item = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName(ItemType.Feet), feetIndex);
             data[2] = admController.GetADM(item.sprite_name);
         }
 
@@ -335,8 +335,8 @@ public class WardrobeController : EMonoBehaviour {
                 int indexType = showIndexMap[(ItemType)type];
                 if(indexType >= 0) {
                     GDES_AccessoryData item = MonoSingleton<GameManager>.Instance.monsterGenerator.GetAccessory(TypeToName((ItemType)type), indexType);
-                    AccessoryDataMultiplier item2 = admController.GetADM(item.sprite_name);
-                    multiplier += admController.GetDescription(item2.admType, item2.multiplier);
+                    AccessoryDataMultiplier adm = admController.GetADM(item.sprite_name);
+                    multiplier += admController.GetDescription(adm.admType, adm.multiplier);
                 }
             }
 
@@ -458,12 +458,10 @@ public class WardrobeController : EMonoBehaviour {
     private string SplitName(string name) {
         int index = name.IndexOf('_');
 
-        string temp = name.Substring(0, index);
-
-        return temp;
+        return name.Substring(0, index);
     }
 
-    private float SetSize(ItemType type) {
+    private float GetSize(ItemType type) {
         switch(type) {
             case ItemType.Head:
                 return 350;
