@@ -100,7 +100,7 @@ public class RoomCameraController : EMonoBehaviour, IInputController {
                     break;
                         
                 case Direction.Right:
-					if(this.gameManager.currentRoom > 1)
+					if(this.gameManager.currentRoom > (int)Room.Capsule)
 					{
 						gameManager.currentRoom >>= 1;
 						StartCoroutine(MoveCoroutine(this.currentPosition - Vector3.right * this.snapSize, null));	
@@ -134,9 +134,9 @@ public class RoomCameraController : EMonoBehaviour, IInputController {
         if(!this.gameManager.isRoomSwipeLocked)
         {
             // Derive direction to move
-            int dir = UMath.Log2(this.gameManager.currentRoom) - UMath.Log2((int)targetid);
+            int dir = UMath.Log2(this.gameManager.currentRoom) - UMath.Log2(targetid);
 
-            this.gameManager.currentRoom = (int)targetid;
+            this.gameManager.currentRoom = targetid;
             StartCoroutine(MoveCoroutine(this.currentPosition - Vector3.right * (this.snapSize * dir),null, withLerp));
         }
     }

@@ -60,13 +60,13 @@ public class UIDailyRewardController : EMonoBehaviour
 
         index = idx;
 
-        panelController.Popup(DAILYREWARD, MonoSingleton<GameManager>.Instance.currentRoom == 16, true);
+        panelController.Popup(DAILYREWARD, MonoSingleton<GameManager>.Instance.currentRoom == (int)Room.Battle, true);
         menuPanel.localPosition = Vector3.zero;
         panelCanvasMover.enabled =
-            (MonoSingleton<GameManager>.Instance.currentRoom == 16) ? true : false;
+            (MonoSingleton<GameManager>.Instance.currentRoom == (int)Room.Battle) ? true : false;
         rewardView.ReceiveRewardItem(index);
 
-        if (MonoSingleton<GameManager>.Instance.currentRoom != 16)
+        if (MonoSingleton<GameManager>.Instance.currentRoom != (int)Room.Battle)
             rewardView.ShowShade(true);
     }
 
@@ -88,10 +88,10 @@ public class UIDailyRewardController : EMonoBehaviour
 
         index = (int)m.Get<object>(INDEX);
 
-        panelController.Popup(DAILYREWARD, MonoSingleton<GameManager>.Instance.currentRoom == 16, true);
+        panelController.Popup(DAILYREWARD, MonoSingleton<GameManager>.Instance.currentRoom == (int)Room.Battle, true);
         menuPanel.localPosition = Vector3.zero;
         panelCanvasMover.enabled =
-            (MonoSingleton<GameManager>.Instance.currentRoom == 16) ? true : false;
+            (MonoSingleton<GameManager>.Instance.currentRoom == (int)Room.Battle) ? true : false;
         rewardView.ReceiveRewardItem(index);
         rewardView.ShowShade(true);
     }
@@ -103,7 +103,7 @@ public class UIDailyRewardController : EMonoBehaviour
 
     public void OnClicBack(bool isdailyreward = false)
     {
-        if (MonoSingleton<GameManager>.Instance.currentRoom != 16)
+        if (MonoSingleton<GameManager>.Instance.currentRoom != (int)Room.Battle)
         {
             panelController.SwitchBack();
             panelController.PopupExit(false);
@@ -124,8 +124,7 @@ public class UIDailyRewardController : EMonoBehaviour
 
         if (isdailyreward)
         {
-            int i = (index + 5 - 1) % 5;
-            GiveReward(i);
+            GiveReward((index + GameManager.MAXDAYS - 1) % GameManager.MAXDAYS);
             rewardView.ResetRewardItem();
         }
     }

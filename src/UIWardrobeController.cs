@@ -42,7 +42,7 @@ public class UIWardrobeController : EMonoBehaviour {
 		// camera is still.
 		if(Application.isEditor || Application.platform == RuntimePlatform.Android)
 		{
-			if(MonoSingleton<GameManager>.Instance.currentRoom == 8 && !RoomCameraController.isMoving && Input.GetKeyDown(KeyCode.Escape))
+			if(MonoSingleton<GameManager>.Instance.currentRoom == (int)Room.Main && !RoomCameraController.isMoving && Input.GetKeyDown(KeyCode.Escape))
 			{
 				if(isShown)
 				{
@@ -140,6 +140,6 @@ public class UIWardrobeController : EMonoBehaviour {
 		
 		yield return new WaitForSeconds(0.8f);
 		cGroup.blocksRaycasts = false;
-		messenger.Send("MoveToUI", "targetID", 8);
+		messenger.Send("MoveToUI", "targetID", (int)Room.Main);
 	}
 }
