@@ -194,8 +194,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	public bool isTutorial
 	{
 		get { 
-			int temp = PlayerPrefs.GetInt("IsTutorial", 1);
-			return  _isTutorial = temp == 0?false:true;
+			return  _isTutorial = PlayerPrefs.GetInt("IsTutorial", 1) == 0?false:true;
 		}
 		set { 
 			_isTutorial = value;
@@ -207,8 +206,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 	public bool isDoubleValue
 	{
 		get {
-			int temp = PlayerPrefs.GetInt("IsDoubleValue", 0);
-			return  _isDoubleValue = temp == 0?false:true;
+			return  _isDoubleValue = PlayerPrefs.GetInt("IsDoubleValue", 0) == 0?false:true;
 		}
 		set { 
 			_isDoubleValue = value;
@@ -524,8 +522,8 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 
 	public void OnClaimDailyReward()
 	{
-		DateTime timeDiff = DateTime.Parse(dailyRewardTimestamp).AddDays(2);
-		if(timeDiff <= System.DateTime.Now) {
+		DateTime streakExpiry = DateTime.Parse(dailyRewardTimestamp).AddDays(2);
+		if(streakExpiry <= System.DateTime.Now) {
 			dailyRewardStreak = 1;
 		} else {
 			dailyRewardStreak = dailyRewardStreak%MAXDAYS + 1;
@@ -542,8 +540,7 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager {
 		if(timeRemaining >= 0)
 		{
 			System.DateTime t = new DateTime(timeRemaining);
-			string format = "{0:mm:ss}";
-			return  string.Format(format, t);
+			return  string.Format("{0:mm:ss}", t);
 		}
 		else
 		{
