@@ -86,47 +86,46 @@ public class ADMController {
 
 	public AccessoryDataMultiplier GetADM(string key){
 		if(ADMDict.ContainsKey(key)){
-			AccessoryDataMultiplier temp = ADMDict[key];
-			return temp;
+			return ADMDict[key];
 		}
 		return null;
 	}
 
 	public string GetDescription(ADMType type, float multiplier){
 
-		string temp = string.Empty;
+		string description = string.Empty;
 
 		float value = multiplier*100;
 
 		switch(type){
 		case ADMType.MINIONSPAWN:
-			temp = string.Format("+{0}% Minion Spawn Rate\n\n",value);
+			description = string.Format("+{0}% Minion Spawn Rate\n\n",value);
 			break;
 		case ADMType.PLAYERUPGRADE:
-			temp = string.Format("-{0}% Player Upgrade Cost\n\n",value);
+			description = string.Format("-{0}% Player Upgrade Cost\n\n",value);
 			break;
 		case ADMType.MINIONUPGRADE:
-			temp = string.Format("-{0}% Minion Upgrade Cost\n\n",value);
+			description = string.Format("-{0}% Minion Upgrade Cost\n\n",value);
 			break;
 		case ADMType.GEMPRIZE:
-			temp = string.Format("+{0}% Gems\n\n",value);
+			description = string.Format("+{0}% Gems\n\n",value);
 			break;
 		case ADMType.COINPRIZE:
-			temp = string.Format("+{0}% Gold\n\n",value);
+			description = string.Format("+{0}% Gold\n\n",value);
 			break;
 		case ADMType.CAPSULEDROP:
-			temp = string.Format("+{0}% Capsule Drop Rate\n\n",value);
+			description = string.Format("+{0}% Capsule Drop Rate\n\n",value);
 			break;
 		case ADMType.CRITICALCHANCE:
-			temp = string.Format("+{0}% Critical Hit Chance\n\n",value);
+			description = string.Format("+{0}% Critical Hit Chance\n\n",value);
 			break;
 		case ADMType.CRITICALDAMAGE:
-			temp = string.Format("+{0}% Critical Hit Damage\n\n",value);
+			description = string.Format("+{0}% Critical Hit Damage\n\n",value);
 			break;
 		}
 		
 
-		return temp;
+		return description;
 	}
 
 	public float GetMultiplier(ADMType type){
