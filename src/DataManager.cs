@@ -82,18 +82,18 @@ public class DataManager : MonoSingleton<DataManager> {
 
 		// Each record is appended before GetDataMinion runs, because that method reads
 		// GDEMinionDataList at the same index; the computed entry is then stored back with
-		// SetDataMinion, since temp is a copy.
+		// SetDataMinion, since minion is a copy.
 		for(int i=0;i<MinionList.Count;i++){
 			GDEMinionDataList.Add(GDEData(i));
-			DataMinion temp = GetDataMinion(i);
-			temp.Level = GDEMinionDataList[i].level;
-			temp.Owned = GDEMinionDataList[i].owned;
-			temp.IsLocked = GDEMinionDataList[i].upgrade_count == 0 ? true : false; 
+			DataMinion minion = GetDataMinion(i);
+			minion.Level = GDEMinionDataList[i].level;
+			minion.Owned = GDEMinionDataList[i].owned;
+			minion.IsLocked = GDEMinionDataList[i].upgrade_count == 0 ? true : false; 
 			// SetInitialValue adds to HPS, so it runs once here, on a freshly built entry whose
 			// HPS is still 0.
-			temp.SetInitialValue();
-			temp.SetAdvanceLevelUpValue();
-			SetDataMinion(temp, i);
+			minion.SetInitialValue();
+			minion.SetAdvanceLevelUpValue();
+			SetDataMinion(minion, i);
 		}
 	}
 
@@ -111,11 +111,11 @@ public class DataManager : MonoSingleton<DataManager> {
 	/// </summary>
 	public DataMinion GetDataMinion(int index){
 		if(DataMinionDictionary.ContainsKey(index)){
-			DataMinion temp = DataMinionDictionary[index];
-			temp.Level = GDEMinionDataList[index].level;
-			temp.Owned = GDEMinionDataList[index].owned;
-			temp.IsLocked = GDEMinionDataList[index].upgrade_count == 0 ? true : false; 
-			return temp;
+			DataMinion minion = DataMinionDictionary[index];
+			minion.Level = GDEMinionDataList[index].level;
+			minion.Owned = GDEMinionDataList[index].owned;
+			minion.IsLocked = GDEMinionDataList[index].upgrade_count == 0 ? true : false; 
+			return minion;
 		}
 		return DataMinion.Default;
 	}
@@ -139,9 +139,8 @@ public class DataManager : MonoSingleton<DataManager> {
 	/// Reads the field's string value as a record key and fetches that GDES_MinionData record.
 	/// </summary>
 	public GDES_MinionData GDEData(int index){
-		string mdata = GDEReflectionHelper.Instance.GetValue<string>(MinionList[index]);
-		GDES_MinionData gdemin = GDEReflectionHelper.Instance.GetGDEData<GDES_MinionData>(mdata); 
-		return gdemin;
+		string recordKey = GDEReflectionHelper.Instance.GetValue<string>(MinionList[index]);
+		return GDEReflectionHelper.Instance.GetGDEData<GDES_MinionData>(recordKey);
 	}
 	
 	/// <summary>
@@ -178,9 +177,7 @@ public class DataManager : MonoSingleton<DataManager> {
 	public int TotalHPS{
 		get
 		{
-			int total = 0;
-			total = TotalMinionHPS + GetPlayerData.HPS;
-			return total;
+			return TotalMinionHPS + GetPlayerData.HPS;
 		}
 	}
 
