@@ -109,7 +109,7 @@ public class MonsterGenerator : EMonoBehaviour {
 
 	// Initialize Monster before using
 	public MonsterManager InitializeMonster() {
-		GameObject monsterClone = Instantiate(monsterPrefab) as GameObject;
+		GameObject monsterClone = Instantiate(monsterPrefab);
 		return monsterClone.GetComponent<MonsterManager>();
 	}
 
@@ -326,9 +326,7 @@ public class MonsterGenerator : EMonoBehaviour {
 		_monster.Add("model", PreviewLabs.PlayerPrefs.GetString(GDEItemKeys.S_Monster_I_Monster_Player + "_model"));
 		_monster.Add("accessories", PreviewLabs.PlayerPrefs.GetString(GDEItemKeys.S_Monster_I_Monster_Player + "_accessories"));
 
-		string json = Json.Serialize(_monster);
-
-		return json;
+		return Json.Serialize(_monster);
 	}
 
 	public void ChangeGear(string target, GalvoLor.Direction dir = GalvoLor.Direction.Right) {
@@ -377,9 +375,7 @@ public class MonsterGenerator : EMonoBehaviour {
 	
 	public GDES_AccessoryData GetAccessory(string target, int index) {
 		string path = accessoryMap[target][index].Name.Substring(12);
-		GDES_AccessoryData accessory = GetGDEData<GDES_AccessoryData>(path);
-
-		return accessory;
+		return GetGDEData<GDES_AccessoryData>(path);
 	}
 
 	public bool ApplyAccessory(string target, int index, bool apply = true) {

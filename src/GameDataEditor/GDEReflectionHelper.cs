@@ -27,13 +27,11 @@ namespace GameDataEditor
 
         public List<System.Reflection.FieldInfo> GetItemsAsList(string schema)
         {
-            List<System.Reflection.FieldInfo> retFields =
-                itemFields.FindAll(delegate (FieldInfo info)
+            return itemFields.FindAll(delegate (FieldInfo info)
                 {
                     return (info.GetValue(itemKeys) as string).StartsWith(
                         string.Join("_", new string[] { GRH_I, schema, string.Empty }));
                 });
-            return retFields;
         }
 
         public Dictionary<string, FieldInfo> GetItemsAsDict(string schema)
