@@ -26,10 +26,10 @@ namespace GalvoLor
 	    public const string BODYPART_BODY            =   "Body";
 	    public const string BODYPART_FEET            =   "Feet";
 
-		public static readonly Vector3 minBodySize  =   (Vector2)new Vector2(1f,0.65f);
-		public static readonly Vector3 maxBodySize  =   (Vector2)new Vector2(1.5f,1.5f);
-		public static readonly Vector3 minLegSize   =   (Vector2)new Vector2(0.8f,1f);
-		public static readonly Vector3 maxLegSize   =   (Vector2)new Vector2(1f,2f);
+		public static readonly Vector3 minBodySize  =   new Vector2(1f,0.65f);
+		public static readonly Vector3 maxBodySize  =   new Vector2(1.5f,1.5f);
+		public static readonly Vector3 minLegSize   =   new Vector2(0.8f,1f);
+		public static readonly Vector3 maxLegSize   =   new Vector2(1f,2f);
 
 	    public static readonly int referenceWidth    =   1080;
 	    public static readonly int referenceHeight    =   1920;
