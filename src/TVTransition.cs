@@ -68,15 +68,15 @@ public class TVTransition : MonoSingleton<TVTransition> {
     }
 
     void OnUpdate(float value, bool changeOverlay = true) {
-        float viewA = Mathf.Lerp(0.5f, 0, value);
-        float viewB = value;
+        float viewY = Mathf.Lerp(0.5f, 0, value);
+        float viewHeight = value;
         if (changeOverlay) {
             overlay.color = new Color(1, 1, 1, Mathf.Lerp(0, 1, (1 - value) * 3));
         }
 
         for (int i = 0; i < cameras.Length; i++) {
             
-            cameras[i].rect = new Rect(0, viewA, 1, viewB);
+            cameras[i].rect = new Rect(0, viewY, 1, viewHeight);
         }
     }
 }

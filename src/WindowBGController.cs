@@ -56,10 +56,10 @@ public class WindowBGController : EMonoBehaviour
     {
         int from = ((int)m.Get(WBC_INDEX)) % rm.Count;
         // The next stage wraps to the first, so 4 of 5 steps to 0.
-        int step = (from + 1) % rm.Count;
+        int next = (from + 1) % rm.Count;
         System.Action onComplete = m.Get<System.Action>(WBC_CALLBACK);
         AudioManager.Play("LiftOff", "SFX_Main");
-        StartCoroutine(ChangeWindowCoroutine(from, step, onComplete));
+        StartCoroutine(ChangeWindowCoroutine(from, next, onComplete));
     }
 
     IEnumerator ChangeWindowCoroutine(int stageFrom, int stageTo, System.Action onComplete)
