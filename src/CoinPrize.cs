@@ -10,7 +10,7 @@ public class CoinPrize : BasicPrize, IPrize
 
         if (MonoSingleton<MainStageManager>.Instance.hasCoinPrize)
         {
-            this.amount += (int) Mathf.RoundToInt(amount * MonoSingleton<MainStageManager>.Instance.coinPrizeMultiplier);
+            this.amount += Mathf.RoundToInt(amount * MonoSingleton<MainStageManager>.Instance.coinPrizeMultiplier);
         }
 
 		this.description = string.Format("+{0} coins", Number.FormatTruncated(amount));

@@ -22,7 +22,7 @@ public class DisableGameObject : EMonoBehaviour {
 		timer = expireTime;
 		hasExpired = false;
 		canDisable = false;
-		sprRenderer = (SpriteRenderer) GetComponent<SpriteRenderer>();
+		sprRenderer = GetComponent<SpriteRenderer>();
 		sprRenderer.color = new Color(1,1,1,1);
 		// Random.Range(0,2) returns 0 or 1, so each sign of spin is picked with even odds.
 		rotdirection = (Random.Range(0,2) < 1 ? Random.Range(500,450) : Random.Range(-450,-500));

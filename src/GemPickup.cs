@@ -112,8 +112,7 @@ public class GemPickup : EMonoBehaviour, IPickup
 
 	public bool OnPickup()
     {
-        bool result = StartPrize();
-        return result;
+        return StartPrize();
 	}
 	
 	public void DisableGO()
@@ -123,8 +122,7 @@ public class GemPickup : EMonoBehaviour, IPickup
         rigidbody2D.isKinematic = false;
         GetComponent<Collider2D>().enabled = true;
 
-        DropChecker dropChecker = GetComponent<DropChecker>();
-        dropChecker.isPickup = false;
+        GetComponent<DropChecker>().isPickup = false;
 
         NPoolManager.Instance.Despawn(gameObject);
 	}

@@ -10,7 +10,7 @@ public class GemPrize : BasicPrize, IPrize
 
         if (MonoSingleton<MainStageManager>.Instance.hasGemPrize)
         {
-            this.amount += (int) Mathf.RoundToInt(this.amount * MonoSingleton<MainStageManager>.Instance.gemPrizeMultiplier);
+            this.amount += Mathf.RoundToInt(this.amount * MonoSingleton<MainStageManager>.Instance.gemPrizeMultiplier);
         }
 
         this.description = string.Format("+{0} gems", Number.FormatTruncated(amount));

@@ -48,8 +48,6 @@ public class GetParentY : EMonoBehaviour {
 			if(aima && aima.isInitialize){
 				parentWithAnimator = minionTrans;
 
-				float offsetY = aima.offsetY;
-	
 				if(spr)
 				{
 					// Example: a z of −0.5 gives ceil(100) = 100, so ZOrderLayer becomes 96 and a

@@ -75,8 +75,7 @@ public class MinionDataManager
 
 	public GDES_MinionData GDEData(int index){
 		string mdata = GDEReflectionHelper.Instance.GetValue<string>(minionList[index]);
-		GDES_MinionData gdemin = GDEReflectionHelper.Instance.GetGDEData<GDES_MinionData>(mdata); 
-		return gdemin;
+		return GDEReflectionHelper.Instance.GetGDEData<GDES_MinionData>(mdata);
 	}
 	
 	/// <summary>
