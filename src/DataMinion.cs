@@ -50,14 +50,14 @@ public struct DataMinion
 	/// Example with base price 5 at Level 1: Price ceil(5.3) = 6, HPS 6/2 = 3, AddedHPS 6/3 = 2.
 	/// </summary>
 	public void SetInitialValue(){
-		int fixedHPS = 0;
+		int levelHPS = 0;
 		for(int i=1;i<=Level;i++){
 			Price = Mathf.CeilToInt(BasePrice * Mathf.Pow(Multiplier,i));
-			fixedHPS = Mathf.CeilToInt(Price/(i + 1));
-			if(fixedHPS == 0){
-				fixedHPS = 1;
+			levelHPS = Mathf.CeilToInt(Price/(i + 1));
+			if(levelHPS == 0){
+				levelHPS = 1;
 			}
-			HPS += fixedHPS;
+			HPS += levelHPS;
 		}
 		AddedHPS = Mathf.CeilToInt(Price/(Level + 2));
 		if(AddedHPS == 0){
@@ -99,11 +99,11 @@ public struct DataMinion
 		for(int i=1;i<=10;i++){
 			int price = Mathf.CeilToInt(BasePrice * Mathf.Pow(Multiplier,Level + i));
 			PriceAdvance += price;
-			int fHPS = Mathf.CeilToInt(price/(Level + 1 + i));
-			if(fHPS == 0){
-				fHPS = 1;
+			int levelHPS = Mathf.CeilToInt(price/(Level + 1 + i));
+			if(levelHPS == 0){
+				levelHPS = 1;
 			}
-			HPSAdvance += fHPS;
+			HPSAdvance += levelHPS;
 		}
 
 	}

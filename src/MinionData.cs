@@ -6,7 +6,7 @@ using UnityEngine;
 
 public struct MinionData
 {
-	public static MinionData data;
+	public static MinionData Default;
 	public NMinionType Type;
 	public string Name;
 	public int Level;
@@ -104,26 +104,26 @@ public struct MinionData
 	/// i; a count of 0 gives 0.
 	/// </summary>
 	public int GetPrevUpgradeHPS(int count){
-		int temp = 0;
+		int total = 0;
 		for(int i=1;i<=count;i++){
-			temp += Mathf.RoundToInt(BaseUpgradeHPS * 
-			                         (2.15f*i) + 
-			                         Mathf.RoundToInt(BaseLevelUpHPS * 
-			                                          Mathf.Pow(1.1f,i)));
+			total += Mathf.RoundToInt(BaseUpgradeHPS * 
+			                          (2.15f*i) + 
+			                          Mathf.RoundToInt(BaseLevelUpHPS * 
+			                                           Mathf.Pow(1.1f,i)));
 		}
-		return temp;
+		return total;
 	}
 	
 	/// <summary>
 	/// Sums the level gains for levels 1 to count.
 	/// </summary>
 	public int GetPrevLevelHPS(int count){
-		int temp = 0;
+		int total = 0;
 		for(int i=1;i<=count;i++){
-			temp += Mathf.RoundToInt(BaseLevelUpHPS * 
-			                         Mathf.Pow(1.1f,i));
+			total += Mathf.RoundToInt(BaseLevelUpHPS * 
+			                          Mathf.Pow(1.1f,i));
 		}
-		return temp;
+		return total;
 	}
 	
 }

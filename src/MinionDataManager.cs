@@ -74,13 +74,13 @@ public class MinionDataManager
 	}
 
 	public GDES_MinionData GDEData(int index){
-		string mdata = GDEReflectionHelper.Instance.GetValue<string>(minionList[index]);
-		return GDEReflectionHelper.Instance.GetGDEData<GDES_MinionData>(mdata);
+		string key = GDEReflectionHelper.Instance.GetValue<string>(minionList[index]);
+		return GDEReflectionHelper.Instance.GetGDEData<GDES_MinionData>(key);
 	}
 	
 	/// <summary>
 	/// IsLocked is not refreshed here, and TotalHPS is whatever was last stored, since SetValue is
-	/// not called; unknown indexes give MinionData.data.
+	/// not called; unknown indexes give MinionData.Default.
 	/// </summary>
 	public MinionData GetMinionData(int index){
 		if(minionDataDict.ContainsKey(index))
@@ -91,7 +91,7 @@ public class MinionDataManager
 			minion.Owned = GDEMinionDataList[index].owned;
 			return minion;
 		}
-		return MinionData.data;
+		return MinionData.Default;
 
 	}
 	
@@ -112,12 +112,12 @@ public class MinionDataManager
 			int totalHps = 0;
 			
 			for(int i=0;i<minionDataDict.Count;i++){
-				MinionData temp = GetMinionData(i);
-				if(!temp.IsLocked){
+				MinionData minion = GetMinionData(i);
+				if(!minion.IsLocked){
 					// Each owned copy adds BaseLevelUpHPS on top of the minion's stored TotalHPS;
 					// the player's HPS is added once, after the loop.
-					int temp2 = temp.Owned * temp.BaseLevelUpHPS;
-					totalHps += (temp.TotalHPS + temp2) ;
+					int ownedHPS = minion.Owned * minion.BaseLevelUpHPS;
+					totalHps += (minion.TotalHPS + ownedHPS) ;
 				}
 
 			}
@@ -132,11 +132,11 @@ public class MinionDataManager
 		{
 			int count = 0;
 			for(int i=0;i< minionDataDict.Count;i++){
-				MinionData temp = GetMinionData(i);
-				if(!temp.IsLocked){
+				MinionData minion = GetMinionData(i);
+				if(!minion.IsLocked){
 					// An upgrade count of 1 is the starting value, so only upgrades beyond it
 					// count; levels are counted the same way below.
-					count += temp.MinionUpgradeCount -1;
+					count += minion.MinionUpgradeCount -1;
 				}
 			}
 			return count;
@@ -148,9 +148,9 @@ public class MinionDataManager
 		{
 			int count = 0;
 			for(int i=0;i< minionDataDict.Count;i++){
-				MinionData temp = GetMinionData(i);
-				if(!temp.IsLocked){
-					count += temp.Level -1;
+				MinionData minion = GetMinionData(i);
+				if(!minion.IsLocked){
+					count += minion.Level -1;
 				}
 			}
 			return count;
@@ -162,8 +162,8 @@ public class MinionDataManager
 		{
 			int count = 0;
 			for(int i=0;i< minionDataDict.Count;i++){
-				MinionData temp = GetMinionData(i);
-				count += temp.Owned;
+				MinionData minion = GetMinionData(i);
+				count += minion.Owned;
 			}
 			return count;
 		}
