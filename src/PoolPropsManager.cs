@@ -6,7 +6,7 @@ public class PoolPropsManager : MonoBehaviour
 	public static PoolPropsManager instance = null;
 	public GameObject[] props;
 
-	private System.Collections.Generic.List<System.Collections.Generic.List<GameObject>> Props = new List<List<GameObject>>();
+	private List<List<GameObject>> propPools = new List<List<GameObject>>();
 
 	void Awake ()
 	{
@@ -17,7 +17,7 @@ public class PoolPropsManager : MonoBehaviour
 
 		for (int i = 0; i < props.Length; i++)
 		{
-			Props.Add(new List<GameObject>());
+			propPools.Add(new List<GameObject>());
 		}
 	}
 
@@ -26,21 +26,21 @@ public class PoolPropsManager : MonoBehaviour
 	{
 		for (int p = 0; p < props.Length; p++)
 		{
-			GameObject bulletParent = new GameObject("_" + (NMinionType)(p+1));
+			GameObject propParent = new GameObject("_" + (NMinionType)(p+1));
 			
 			for (int i = 0; i < 100; i++)
 			{
 				GameObject go = GameObject.Instantiate(props[p]);
 				go.SetActive(false);
-				go.transform.parent = bulletParent.transform;
-				Props[p].Add(go);
+				go.transform.parent = propParent.transform;
+				propPools[p].Add(go);
 			}
 		}
 	}
 
 	public List<GameObject> GetPropList(int index)
 	{
-		return Props[index];
+		return propPools[index];
 	}
 
 	/// <summary>
@@ -53,7 +53,7 @@ public class PoolPropsManager : MonoBehaviour
 		int index = (int)minion.GetComponent<AIMinionAnimation>().NMType - 1;
 
 		if (index < 0) return;
-		GameObject go = Props[index][0];
+		GameObject go = propPools[index][0];
 
         go.SetActive(true);
 		go.transform.position = minion.position;
@@ -64,8 +64,8 @@ public class PoolPropsManager : MonoBehaviour
 		minion.localPosition = Vector3.zero;
 		minion.GetComponent<AIMinionAnimation>().mainTransform = go.transform;
 
-        Props[index].Remove(go);
-		Props[index].Add(go);
+        propPools[index].Remove(go);
+		propPools[index].Add(go);
 
 	}
 }
