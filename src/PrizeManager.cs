@@ -60,11 +60,11 @@ public class PrizeManager : MonoSingleton<PrizeManager>
 	public PrizeItem RequestPrize(List<PrizeItem> prizes) {
 		int proc = GetRarityProc();
         
-        Predicate<PrizeItem> removeN = (PrizeItem p) => {
+        Predicate<PrizeItem> missesRoll = (PrizeItem p) => {
 			return p.rarity < proc;
 		};
 
-        Predicate<PrizeItem> removeRareN = (PrizeItem p) => {
+        Predicate<PrizeItem> isRareOrMissesRoll = (PrizeItem p) => {
             return p.isRare || p.rarity < proc;
         };
 
@@ -72,11 +72,11 @@ public class PrizeManager : MonoSingleton<PrizeManager>
 
         if (Advertisement.IsReady() && allowRareDrops)
         {
-            availablePrizes.RemoveAll(removeN);
+            availablePrizes.RemoveAll(missesRoll);
         }
         else
         {
-            availablePrizes.RemoveAll(removeRareN);
+            availablePrizes.RemoveAll(isRareOrMissesRoll);
         }
         
         return availablePrizes.Count > 0 ? availablePrizes[UnityEngine.Random.Range(0, availablePrizes.Count)] : new PrizeItem();
