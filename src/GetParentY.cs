@@ -18,7 +18,7 @@ public class GetParentY : EMonoBehaviour {
 	
 	private SpriteRenderer spriteRenderer;
 	
-	private AIMinionAnimation aima;
+	private AIMinionAnimation minionAnimation;
 	
 	void Awake ()
 	{		
@@ -43,9 +43,9 @@ public class GetParentY : EMonoBehaviour {
 		while (minionTrans != null)
 		{
 
-			aima = minionTrans.GetComponent<AIMinionAnimation>();
+			minionAnimation = minionTrans.GetComponent<AIMinionAnimation>();
 
-			if(aima && aima.isInitialize){
+			if(minionAnimation && minionAnimation.isInitialize){
 				parentWithAnimator = minionTrans;
 
 				if(spr)
@@ -54,7 +54,7 @@ public class GetParentY : EMonoBehaviour {
 					// sprite with order 3 gets 103.
 					int posInt = Mathf.CeilToInt (Mathf.Abs (parentWithAnimator.position.z) * 200);
 					
-					aima.ZOrderLayer = posInt -4;
+					minionAnimation.ZOrderLayer = posInt -4;
 					
 					spriteRenderer.sortingOrder = posInt + OriginalZOrder;
 					

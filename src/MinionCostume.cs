@@ -12,10 +12,10 @@ public class MinionCostume : MonoBehaviour {
 
 	public void SetLayer(int baseLayerOrder, PositionType type){
 		for(int i=0;i<sprites.Length;i++){
-			int layer = sprites[i].sortingOrder;
+			int order = sprites[i].sortingOrder;
 			// Adds the base to each sprite's own order, which keeps the costume's inner stacking:
 			// base 100 turns order 3 into 103. Calling again adds the base again.
-			sprites[i].sortingOrder =  baseLayerOrder + layer;
+			sprites[i].sortingOrder =  baseLayerOrder + order;
 			switch(type){
 				case PositionType.BACK:
 					sprites[i].sortingLayerName = MC_MINIONBACK;

@@ -46,9 +46,9 @@ public class SpriteSorter : MonoSingleton<SpriteSorter> {
 	}
 
 	public bool IsOverlapping(SpriteSorterItem s){
-		int orderLayer = spriteOrder.IndexOf (s);
-		if (orderLayer < spriteOrder.Count - 1) {
-			return (s.layer + s.padding) >= spriteOrder [orderLayer + 1].layer;
+		int index = spriteOrder.IndexOf (s);
+		if (index < spriteOrder.Count - 1) {
+			return (s.layer + s.padding) >= spriteOrder [index + 1].layer;
 		}
 		return false;
 	}
