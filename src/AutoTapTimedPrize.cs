@@ -8,7 +8,7 @@ public class AutoTapTimedPrize : TimedPrize, IPrize
 
 	private string contentText;
     private int count = 0;
-    private float factor;
+    private float tapInterval;
     private float timer;
 
     void OnEnable()
@@ -20,7 +20,7 @@ public class AutoTapTimedPrize : TimedPrize, IPrize
         maxDuration = 10;
         tps = UnityEngine.Random.Range(1, 4) * 5 * MonoSingleton<GameManager>.Instance.capsuleDropMultiplier * (MonoSingleton<GameManager>.Instance.isDoubleValue ? 2 : 1);
 
-        factor = 1f / tps;
+        tapInterval = 1f / tps;
         description = string.Format("+{0} {1} per second", tps, (tps > 1 ? "taps" : "tap"));
 	}
 
@@ -33,7 +33,7 @@ public class AutoTapTimedPrize : TimedPrize, IPrize
     void OnTimerUpdate()
     {
         timer += Time.deltaTime;
-        if (timer >= factor)
+        if (timer >= tapInterval)
         {
             this.count++;
             messenger.Send(TAP);

@@ -20,8 +20,8 @@ public class DropManager : MonoSingleton<EMonoBehaviour>, IDropManager {
 
 	public int currentFoodGroupIndex {
 		get {
-			int stage = MonoSingleton<GameManager>.Instance.stage/5;
-			_currentFoodGroupIndex = stage < 11 ? stage : 0;
+			int index = MonoSingleton<GameManager>.Instance.stage/5;
+			_currentFoodGroupIndex = index < 11 ? index : 0;
 			return _currentFoodGroupIndex;
 		}
 	}

@@ -15,18 +15,18 @@ public class SpeedlineUIController : MonoBehaviour {
 		value = value/factorScale;
 
 		for (int i = 0; i< speedlines.Length; ++i) {
-			Vector2 temp = speedlines[i].speedline.anchoredPosition;
+			Vector2 position = speedlines[i].speedline.anchoredPosition;
 
-			float tempX = temp.x + (value * factor * (i+1));
+			float x = position.x + (value * factor * (i+1));
 
-			if (tempX > speedlines[i].maxPosition)
-				tempX = (tempX - speedlines[i].maxPosition) + speedlines[i].minPosition; 
-			else if (tempX < speedlines[i].minPosition) {
-				tempX = speedlines[i].maxPosition - (speedlines[i].minPosition - tempX); 
+			if (x > speedlines[i].maxPosition)
+				x = (x - speedlines[i].maxPosition) + speedlines[i].minPosition; 
+			else if (x < speedlines[i].minPosition) {
+				x = speedlines[i].maxPosition - (speedlines[i].minPosition - x); 
 			}
 
-			temp.x = tempX;
-			speedlines[i].speedline.anchoredPosition = temp;
+			position.x = x;
+			speedlines[i].speedline.anchoredPosition = position;
 		}
 
     }
