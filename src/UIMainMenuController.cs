@@ -45,7 +45,7 @@ public class UIMainMenuController : EMonoBehaviour
 
     private int tapMeansIndex;
     private int tapMeansFilled;
-    float time;
+    float windowChangeStart;
     #endregion
 
     #region Monobehaviour Methods
@@ -79,7 +79,7 @@ public class UIMainMenuController : EMonoBehaviour
         {
             gameManager.acceptTap = true;
             BonusModeController.Instance.Deactivate();
-            Debug.Log("windowtime: " + (Time.time - time));
+            Debug.Log("windowtime: " + (Time.time - windowChangeStart));
         };
 
         manager.cntMaxFood = dataManager.GetBossXP(gameManager.stage);
@@ -378,8 +378,8 @@ public class UIMainMenuController : EMonoBehaviour
                 if (!manager.IsMinionMax)
                 {
                     if ((gameManager.isTutorial 
-                         && (int)TutorialManager.Instance.GetCurrentState >= 4)
-                        || (int)TutorialManager.Instance.GetCurrentState == 0)
+                         && TutorialManager.Instance.GetCurrentState >= TutorialState.TAPSPAWNMINION)
+                        || TutorialManager.Instance.GetCurrentState == TutorialState.IDLE)
                     {
                         manager.tapValue += manager.itemTapMultiplier;
 
@@ -546,7 +546,7 @@ public class UIMainMenuController : EMonoBehaviour
 
     public void SetDeliveryCount(bool isinit = false, bool win = false)
     {
-        var isBoss = gameManager.currentRoom == 8;
+        var isMainRoom = gameManager.currentRoom == (int)Room.Main;
 
         if (!isinit)
         {
@@ -600,7 +600,7 @@ public class UIMainMenuController : EMonoBehaviour
 
                 BonusModeController.Instance.Activate();
                 monsterManager.SetModelSize(gameManager.stage);
-                time = Time.time;
+                windowChangeStart = Time.time;
 
                 messenger.Send("ChangeWindow", "index", gameManager.stage, "callback", onWindowChangeComplete);
                 gameManager.isAutoFightBoss = true;
@@ -630,7 +630,7 @@ public class UIMainMenuController : EMonoBehaviour
         {
             manager.cntPrevMaxFood = manager.cntMaxFood;
 
-            if (gameManager.isAutoFightBoss && isBoss)
+            if (gameManager.isAutoFightBoss && isMainRoom)
                 SetBoss();
 
             mainMenuView.btnFight.SetActive(!gameManager.isAutoFightBoss);
