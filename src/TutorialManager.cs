@@ -117,14 +117,14 @@ public class TutorialManager : MonoSingleton<TutorialManager> {
         if (_currentState != TutorialState.TAPANYWHERE)
         {
             tutorialView.HideHand();
-            if (delay > 0 || _currentState == 0 || _currentState == TutorialState.UPGRADEMINION || _currentState == TutorialState.UPGRADEPLAYER || _currentState == TutorialState.NONE)
+            if (delay > 0 || _currentState == TutorialState.IDLE || _currentState == TutorialState.UPGRADEMINION || _currentState == TutorialState.UPGRADEPLAYER || _currentState == TutorialState.NONE)
                 tutorialView.HideText(0);
         }
 
-        if (delay > 0 || _currentState == 0 || _currentState == TutorialState.UPGRADEMINION || _currentState == TutorialState.UPGRADEPLAYER || _currentState == TutorialState.NONE)
+        if (delay > 0 || _currentState == TutorialState.IDLE || _currentState == TutorialState.UPGRADEMINION || _currentState == TutorialState.UPGRADEPLAYER || _currentState == TutorialState.NONE)
             yield return new WaitForSeconds(delay);
 
-        if (_currentState != 0 && _currentState != TutorialState.NONE)
+        if (_currentState != TutorialState.IDLE && _currentState != TutorialState.NONE)
         {
             tutorialView.ShowHand(_currentState);
             tutorialView.ShowText(message);
