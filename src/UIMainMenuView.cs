@@ -106,18 +106,18 @@ public class UIMainMenuView : MonoBehaviour
 
 	public void GlowMinionBar(System.Action onComplete)
 	{
-		var tmpColor = imgMinionBarGlow.color;
-		imgMinionBarGlow.color = tmpColor.SetA(0f);
-		imgMinionBarGlow.DOColor(tmpColor.SetA(1f), 0.2f).SetEase(Ease.OutQuad).SetLoops(2, LoopType.Yoyo).OnComplete(() => {
+		var glowColor = imgMinionBarGlow.color;
+		imgMinionBarGlow.color = glowColor.SetA(0f);
+		imgMinionBarGlow.DOColor(glowColor.SetA(1f), 0.2f).SetEase(Ease.OutQuad).SetLoops(2, LoopType.Yoyo).OnComplete(() => {
 			onComplete();
 		});
 	}
 
 	public void SetImageFood(int value, int maxValue)
 	{
-		float tmpValue = (value * 1f) / (maxValue * 1f);
+		float fill = (value * 1f) / maxValue;
 		if (imgFood != null) {
-			imgFood.fillAmount = tmpValue;
+			imgFood.fillAmount = fill;
 		}
 	}
 
@@ -141,7 +141,7 @@ public class UIMainMenuView : MonoBehaviour
 
 	public void SetMinionCount(float value, float maxValue)
 	{
-        float minionPoints = (value * 1f) / (maxValue * 1f);
+        float minionPoints = value / maxValue;
 		SetImageMinion(minionPoints);
     }
 
@@ -231,8 +231,7 @@ public class UIMainMenuView : MonoBehaviour
 		if (mils.Length == 1) {
 			mils = "0" + mils;
 		}
-		string tmp = sec + "." + mils;
-		return tmp;
+		return sec + "." + mils;
 	}
 
 	public void PlayTimerAnimation(string name)
