@@ -148,20 +148,20 @@ public class UIUpgradeController : MonoSingleton<UIUpgradeController> {
 		// before the loop reads it, so a promotion that fills it cascades in the same pass.
 		// Example: tier 0 with MaxOwned 5 and Owned 4 resets to 0 and tier 1 gains one.
 		for (int i = 0; i < dataManager.MaxMinion; i++) {
-			DataMinion ddata = dataManager.GetDataMinion(i);
+			DataMinion tierData = dataManager.GetDataMinion(i);
 			// Tier 0 uses one less than MaxOwned, matching how OnCreateMinion calls this without
 			// storing its incremented count.
-			int ownedCheck = (i == 0) ? ddata.MaxOwned - 1 : ddata.MaxOwned;
-			if (!ddata.IsLocked && ddata.Owned == ownedCheck) {
-				ddata.Owned = 0;
+			int ownedCheck = (i == 0) ? tierData.MaxOwned - 1 : tierData.MaxOwned;
+			if (!tierData.IsLocked && tierData.Owned == ownedCheck) {
+				tierData.Owned = 0;
 				if (i + 1 < dataManager.MaxMinion) {
 					UpgradeMinion((NMinionType)(i + 1));
-					DataMinion ndata = dataManager.GetDataMinion(i + 1);
-					ndata.IsLocked = false;
-					ndata.Owned++;
-					dataManager.SetDataMinion(ndata, i + 1);
+					DataMinion nextTierData = dataManager.GetDataMinion(i + 1);
+					nextTierData.IsLocked = false;
+					nextTierData.Owned++;
+					dataManager.SetDataMinion(nextTierData, i + 1);
 				}
-				dataManager.SetDataMinion(ddata, i);
+				dataManager.SetDataMinion(tierData, i);
 			}
 		}
 	}
@@ -315,26 +315,26 @@ public class UIUpgradeController : MonoSingleton<UIUpgradeController> {
 	/// round(50 × 1.08 × 3) = 162, adding 272.
 	/// </summary>
 	public void ComputeCoin() {
-		int uC = 0;
-		int lC = 0;
+		int upgradeTotal = 0;
+		int levelUpTotal = 0;
 		for (int i = 0; i < minionDataManager.MinionCount; i++) {
 			MinionData minion = minionDataManager.GetMinionData(i);
 			if (minion.Owned > 0) {
 				int levelUp = Mathf.RoundToInt(minion.BaseLevelUpPrice * Mathf.Pow(minionPriceMultiplier, minion.Level));
-				uC += Mathf.RoundToInt(minion.BaseUpgradePrice * (minionUpgradeMultiplier * minion.MinionUpgradeCount));
-				lC += levelUp;
+				upgradeTotal += Mathf.RoundToInt(minion.BaseUpgradePrice * (minionUpgradeMultiplier * minion.MinionUpgradeCount));
+				levelUpTotal += levelUp;
 			}
 		}
-		_totalCoin = lC + uC;
+		_totalCoin = levelUpTotal + upgradeTotal;
 
 		// When no owned minion adds any cost, falls back to pricing minion 0 whether or not it is
 		// owned.
 		if (_totalCoin == 0) {
 			MinionData minion = minionDataManager.GetMinionData(0);
 			int levelUp = Mathf.RoundToInt(minion.BaseLevelUpPrice * Mathf.Pow(minionPriceMultiplier, minion.Level));
-			uC += Mathf.RoundToInt(minion.BaseUpgradePrice * (minionUpgradeMultiplier * minion.MinionUpgradeCount));
-			lC += levelUp;
-			_totalCoin = lC + uC;
+			upgradeTotal += Mathf.RoundToInt(minion.BaseUpgradePrice * (minionUpgradeMultiplier * minion.MinionUpgradeCount));
+			levelUpTotal += levelUp;
+			_totalCoin = levelUpTotal + upgradeTotal;
 		}
 	}
 
@@ -473,7 +473,7 @@ public class UIUpgradeController : MonoSingleton<UIUpgradeController> {
 		if (MonoSingleton<GameManager>.Instance.currentRoom != roomIndex) {
 			// Room 4 opens the wardrobe through MoveToUI and a ShowWardrobe message; any other
 			// room uses MoveToRoom and re-enables the menu.
-			if (roomIndex == 4) {
+			if (roomIndex == (int)Room.Wardrobe) {
 				messenger.Send("MoveToUI", "targetID", roomIndex);
 				messenger.Send(new Message("ShowWardrobe", "Show", true));
 			}
