@@ -164,7 +164,7 @@ public class UIUpgradeView : MonoBehaviour
         {
             imgBtnUpgrade.gameObject.SetActive(true);
             SetUpgradePrice(dataM.PriceAdvance);
-            SetAddtionalUpgradeHPS(dataM.HPSAdvance);
+            SetAdditionalUpgradeHPS(dataM.HPSAdvance);
         }
         else
         {
@@ -223,7 +223,7 @@ public class UIUpgradeView : MonoBehaviour
         txtBtnLevelUpPrice.text = Number.FormatTruncated(price);
     }
 
-    private void SetAddtionalUpgradeHPS(int damage)
+    private void SetAdditionalUpgradeHPS(int damage)
     {
         txtBtnUpgradeHPS.text = "+" + Number.FormatTruncated(damage);
     }
