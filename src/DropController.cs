@@ -110,10 +110,10 @@ public class DropController : MonoSingleton<DropController> {
 			string previousMinion = ((NMinionType)(levelType - 1)).ToString();
 			//Remove last minion on map so new minion type list has spot
 			int i = 0;
-			int excessMinionLevel = monsterGenerator.mm.GetMinionMapList((NMinionType)(levelType - 1)).Count;
+			int previousMinionCount = monsterGenerator.mm.GetMinionMapList((NMinionType)(levelType - 1)).Count;
 			//There will be one extra new minions in the map that will be removed in this action down below
 			//Excessive new minions in map will be removed in LoadMinion(type) as they will be loaded
-			for(int j = excessMinionLevel < maxOwnedMinion ? excessMinionLevel : maxOwnedMinion; i < j; i++) {
+			for(int j = previousMinionCount < maxOwnedMinion ? previousMinionCount : maxOwnedMinion; i < j; i++) {
 				GameObject removedMinion = monsterGenerator.mm.UnRegisterMinion((NMinionType)(levelType - 1));
 				MonoSingleton<NPoolManager>.Instance.Despawn(removedMinion);
 			}
@@ -121,7 +121,7 @@ public class DropController : MonoSingleton<DropController> {
 			//Remove upgrade previous minion
 			if(levelType > 1) {
 				i = 0;
-				for(; i < excessMinionLevel; i++) {
+				for(; i < previousMinionCount; i++) {
 					GameObject upgradedMinion = monsterGenerator.mm.UnRegisterUpgradeMinion((NMinionType)(levelType - 1));
 					MonoSingleton<NPoolManager>.Instance.Despawn(upgradedMinion);
 				}
@@ -154,10 +154,10 @@ public class DropController : MonoSingleton<DropController> {
 	public GameObject DropFoodBoss(string group) {
 		GameObject boss = XPoolManager.SpawnFromGroup(MonoSingleton<NPoolManager>.Instance, group, foodSpawnRange.RandomVector3(), Quaternion.identity);
 		//get the boss food sprite
-		PoolObjectGroup cuposGroup = MonoSingleton<PoolManagerFrontend>.Instance[dropManager.GetCurrentFoodGroup()];
+		PoolObjectGroup foodGroup = MonoSingleton<PoolManagerFrontend>.Instance[dropManager.GetCurrentFoodGroup()];
 		boss.transform.localScale = ResizeBoosFood();
-		int fdx = UnityEngine.Random.Range(0, cuposGroup.Count);
-		PoolObject foodItem = cuposGroup.poolObjects[fdx];
+		int foodIndex = UnityEngine.Random.Range(0, foodGroup.Count);
+		PoolObject foodItem = foodGroup.poolObjects[foodIndex];
 		boss.GetComponent<SpriteRenderer>().sprite = foodItem.prefab.GetComponent<SpriteRenderer>().sprite;
 		AudioManager.Play("Large candy drop", "SFX_Main", false, 0.5f);
 		if(onBossFoodDrop != null) {
@@ -299,7 +299,7 @@ public class DropController : MonoSingleton<DropController> {
 	}
 
 	private IEnumerator DropCoinFromPositionCoroutine(int amount, Vector3 position, int value) {
-		float perCoinValue = (float)value / (float)amount;
+		float perCoinValue = (float)value / amount;
 		int intCoinValue = Mathf.FloorToInt(perCoinValue);
 		for(int i = 0; i < amount; i++) {
 			DropCoinBurst(position, false, intCoinValue + (i < amount - 1 ? 0 : value - (intCoinValue * amount)));
@@ -319,7 +319,7 @@ public class DropController : MonoSingleton<DropController> {
 	}
 
 	private IEnumerator DropCoinMultipleCoroutine(int amount, int value) {
-		float perCoinValue = (float)value / (float)amount;
+		float perCoinValue = (float)value / amount;
 		int intCoinValue = Mathf.FloorToInt(perCoinValue);
 		for(int i = 0; i<amount; i++) {
 			DropCoin(false, intCoinValue + (i < amount - 1 ? 0 : value - (intCoinValue * amount)));
