@@ -43,7 +43,7 @@ public class MouthController: EMonoBehaviour
 	private GameObject foodGO = null;
 
 	private int foodBossCount = 0;
-	private int maxFoodBoos = 10;
+	private int maxFoodBossCount = 10;
    
 	void Start()
 	{ 
@@ -161,9 +161,9 @@ public class MouthController: EMonoBehaviour
 		if(foodGO != null)
 		{
 			Vector2 pos = foodGO.transform.position;
-			// Each bite lowers the boss food by half its rendered height divided by maxFoodBoos; a
+			// Each bite lowers the boss food by half its rendered height divided by maxFoodBossCount; a
 			// height of 2 gives 0.1 per bite and 1.0 after ten bites.
-			pos.y -= ( ( foodGO.GetComponent<SpriteRenderer>().bounds.size.y / 2 ) / maxFoodBoos) ;
+			pos.y -= ( ( foodGO.GetComponent<SpriteRenderer>().bounds.size.y / 2 ) / maxFoodBossCount) ;
 			foodGO.transform.position = pos;
 
 			PController.instance.StartEat( true );
@@ -172,7 +172,7 @@ public class MouthController: EMonoBehaviour
 
 			// On the tenth bite the boss food is disabled and all boss state is cleared, so the
 			// count starts again at 0.
-			if(foodBossCount % maxFoodBoos == 0)
+			if(foodBossCount % maxFoodBossCount == 0)
 			{
 				foodGO.GetComponent<DisableGameObject>().DisableGO();
 				foodGO = null;
