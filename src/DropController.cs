@@ -155,7 +155,7 @@ public class DropController : MonoSingleton<DropController> {
 		GameObject boss = XPoolManager.SpawnFromGroup(MonoSingleton<NPoolManager>.Instance, group, foodSpawnRange.RandomVector3(), Quaternion.identity);
 		//get the boss food sprite
 		PoolObjectGroup foodGroup = MonoSingleton<PoolManagerFrontend>.Instance[dropManager.GetCurrentFoodGroup()];
-		boss.transform.localScale = ResizeBoosFood();
+		boss.transform.localScale = ResizeBossFood();
 		int foodIndex = UnityEngine.Random.Range(0, foodGroup.Count);
 		PoolObject foodItem = foodGroup.poolObjects[foodIndex];
 		boss.GetComponent<SpriteRenderer>().sprite = foodItem.prefab.GetComponent<SpriteRenderer>().sprite;
@@ -418,7 +418,7 @@ public class DropController : MonoSingleton<DropController> {
 		}
 	}
 
-	public Vector2 ResizeBoosFood() {
+	public Vector2 ResizeBossFood() {
 		GalvoLor.FoodType type = (GalvoLor.FoodType)dropManager.GetFoodIndex();
 		switch(type) {
 		case GalvoLor.FoodType.Candy:

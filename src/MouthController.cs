@@ -130,7 +130,7 @@ public class MouthController: EMonoBehaviour
 				go.transform.parent = transform;
 				go.transform.localPosition = Vector3.zero;
 				// The Vector2 sum converts to a Vector3 with z set to 0.
-				go.transform.localScale = MonoSingleton<DropController>.Instance.ResizeBoosFood() + Vector2.one;
+				go.transform.localScale = MonoSingleton<DropController>.Instance.ResizeBossFood() + Vector2.one;
 
 				// Only the first capsule becomes foodGO; bites keep targeting it until it is
 				// finished or reset.
