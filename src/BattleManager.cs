@@ -38,7 +38,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
     Transform enemyMonster;
     PController playerPC, enemyPC;
 
-    float pushDistance { get { return ringRadius / (float)tapsToWin; } }
+    float pushDistance { get { return ringRadius / tapsToWin; } }
 
     public Text timerText;
     public string leftName;
@@ -229,9 +229,9 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
 
                 if (Time.frameCount % 6 == 0)
                 {
-                    float delta = Time.time - timeStamp;
+                    float elapsed = Time.time - timeStamp;
                     timeStamp = Time.time;
-                    time -= delta;
+                    time -= elapsed;
 
                     sb.Remove(0, sb.Length);
 
@@ -375,7 +375,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
                 enemyPC.Fight(true, reversed);
             }
 
-            enemyMM = (enemyMonster).gameObject.GetComponent<MonsterManager>();
+            enemyMM = enemyMonster.gameObject.GetComponent<MonsterManager>();
             enemyMM.SetLayer(LayerMask.NameToLayer(reversed ? "RenderTexture1" : "RenderTexture2"));
 
             enemyMonster.parent = enemySlot;
@@ -521,11 +521,11 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
     void ReceiveTaps(Message m)
     {
         byte[] data = m.Get<byte[]>("data");
-        int b64 = BitConverter.ToInt32(data, 0);
+        int receivedTaps = BitConverter.ToInt32(data, 0);
 
         if (!debugMode)
         {
-            if (b64 != enemyTaps)
+            if (receivedTaps != enemyTaps)
             {
                 enemyPC.Move(true, !debugMode ? !reversed : true);
                 enemyPC.PlayParticle(true);
@@ -538,7 +538,7 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
         }
        
 
-        enemyTaps = Mathf.Max(b64, enemyTaps);
+        enemyTaps = Mathf.Max(receivedTaps, enemyTaps);
     }
 
     void Push(int delta)
@@ -786,9 +786,9 @@ public class BattleManager : MonoSingleton<BattleManager>, IRoomManager, IState
 
     #endregion
 
-    public void SetLoaderStatus(string text, bool disableButton)
+    public void SetLoaderStatus(string text, bool enableButton)
     {
         loaderText.text = text;
-        loaderButton.interactable = disableButton;
+        loaderButton.interactable = enableButton;
     }
 }
