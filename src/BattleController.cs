@@ -188,7 +188,7 @@ public class BattleController : EMonoBehaviour
 
     public void Back()
     {
-        messenger.Send("MoveToRoom", "targetID", 8);
+        messenger.Send("MoveToRoom", "targetID", (int)Room.Main);
     }
 
     public void ClearData()
