@@ -113,66 +113,66 @@ public class AchievementManager : MonoSingleton<AchievementManager> {
 	/// goal twice.
 	/// </summary>
 	public void Initialize () {
-		var c = WaitForFoodCount(0);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_FEED"); });
+		var goal = WaitForFoodCount(0);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_FEED"); });
 		// Unlock Minions 1
-		c = GetNumberOfOwnedMinions(1);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_1"); });
-		c = GetNumberOfOwnedMinions(2);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_2"); });
-		c = GetNumberOfOwnedMinions(3);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_3"); });
-		c = GetNumberOfOwnedMinions(4);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_4"); });
-		c = GetNumberOfOwnedMinions(5);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_5"); });
-		c = GetNumberOfOwnedMinions(6);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_6"); });
-		c = GetNumberOfOwnedMinions(7);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_7"); });
-		c = GetNumberOfOwnedMinions(8);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_8"); });
-		c = GetNumberOfOwnedMinions(9);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_9"); });
+		goal = GetNumberOfOwnedMinions(1);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_1"); });
+		goal = GetNumberOfOwnedMinions(2);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_2"); });
+		goal = GetNumberOfOwnedMinions(3);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_3"); });
+		goal = GetNumberOfOwnedMinions(4);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_4"); });
+		goal = GetNumberOfOwnedMinions(5);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_5"); });
+		goal = GetNumberOfOwnedMinions(6);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_6"); });
+		goal = GetNumberOfOwnedMinions(7);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_7"); });
+		goal = GetNumberOfOwnedMinions(8);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_8"); });
+		goal = GetNumberOfOwnedMinions(9);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MINION_9"); });
 		// Unlock All Minions
-		c = GetTotalMinionCount(30);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_ALL_MINIONS"); });
+		goal = GetTotalMinionCount(30);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_ALL_MINIONS"); });
 		// Complete 1 Stage
-		c = CompleteNumberOfStages(1);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_1"); });
+		goal = CompleteNumberOfStages(1);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_1"); });
 		// Complete 10 Stages
-		c = CompleteNumberOfStages(10);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_10"); });
+		goal = CompleteNumberOfStages(10);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_10"); });
 		// Complete 15 Stages
-		c = CompleteNumberOfStages(15);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_15"); });
+		goal = CompleteNumberOfStages(15);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_15"); });
 		// Complete All Stages
-		c = CompleteNumberOfStages(23);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_23"); });
+		goal = CompleteNumberOfStages(23);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_23"); });
 		// Complete Premium Stage
-		c = CompleteNumberOfStages(30);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_30"); });
+		goal = CompleteNumberOfStages(30);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_STAGES_30"); });
 		// Daily Reward Streak
-		c = GetDailyRewardStreak();
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_DAILY_STREAK"); });
+		goal = GetDailyRewardStreak();
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_DAILY_STREAK"); });
 		// Multiplayer Match Won
-		c = GetMultiplayerWinCount(1);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MULTIPLAYER_WIN"); });
+		goal = GetMultiplayerWinCount(1);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_MULTIPLAYER_WIN"); });
 		// Reset
-		c = GetResetCount(1);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_RESET"); });
+		goal = GetResetCount(1);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_RESET"); });
 		// Get 1000000 Coins
-		c = GetCoinCount(1000000);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_COINS"); });
+		goal = GetCoinCount(1000000);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_COINS"); });
 		// Unlock 10 Rare Wardrobe Items
-		c = GetItemCount(true, 10);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_RARE_ITEMS_10"); });
+		goal = GetItemCount(true, 10);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_RARE_ITEMS_10"); });
 		// Unlock 10 Wardrobe Items
-		c = GetItemCount(false, 10);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_ITEMS_10"); });
+		goal = GetItemCount(false, 10);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_ITEMS_10"); });
 		// Unlock 1 Wardrobe Items
-		c = GetItemCount(false, 1);
-		c.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_ITEMS_1"); });
+		goal = GetItemCount(false, 1);
+		goal.OnComplete(() => { UnlockAchievement("YOUR_ACHIEVEMENT_ID_ITEMS_1"); });
 	}
 
 	void Update () {
