@@ -252,8 +252,8 @@ public class GPGTest : GUIBase
 		// Unpackage data
 		byte protocolVersion;
 		string messageCode;
-		byte[] dt;
-		multiplayerHandler.UnpackageData(data, out protocolVersion, out messageCode, out dt);
+		byte[] messageData;
+		multiplayerHandler.UnpackageData(data, out protocolVersion, out messageCode, out messageData);
 		Debug.Log(string.Format("RealTime: (v.{0}) code: {1}", protocolVersion, messageCode));
 
 		// Handle received message based on the 3 character message code

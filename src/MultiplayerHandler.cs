@@ -269,15 +269,15 @@ public class MultiplayerHandler : RealTimeMultiplayerListener
 		// Handle internal messages
 		if (data.Length == 1)
 		{
-			byte dt = data[0];
+			byte pingCode = data[0];
 
 			// Check for ping request
-			if (dt == PING_SEND)
+			if (pingCode == PING_SEND)
 			{
 				// Send acknowledgement
 				PlayGamesPlatform.Instance.RealTime.SendMessage(true, senderId, PING_ACK_DATA); 
 			}
-			else if (dt == PING_ACK) // Check for acknowledge
+			else if (pingCode == PING_ACK) // Check for acknowledge
 			{
 				OnPingReceived(senderId);
 			}
