@@ -37,7 +37,7 @@ public class ScoreManager
     public void ComputeCoin()
     {
         int upgradeTotalCoin = 0;
-        int linupTotalCoin = 0;
+        int levelUpTotalCoin = 0;
 
         for(int x = 0; x < MinionDataManager.instance.MinionCount; x++)
         {
@@ -47,12 +47,12 @@ public class ScoreManager
             {
                 int levelUP = Mathf.RoundToInt(md.BaseLevelUpPrice * Mathf.Pow(minionPriceMultiplier, md.Level));
                 upgradeTotalCoin += Mathf.RoundToInt(md.BaseUpgradePrice * (minionUpgradeMultiplier * md.MinionUpgradeCount));
-                linupTotalCoin += levelUP;
+                levelUpTotalCoin += levelUP;
             }
             
         }
 
-        totalCoin = linupTotalCoin + upgradeTotalCoin;
+        totalCoin = levelUpTotalCoin + upgradeTotalCoin;
 
         if(totalCoin == 0)
         {
@@ -60,9 +60,9 @@ public class ScoreManager
 
             int levelUP = Mathf.RoundToInt(md.BaseLevelUpPrice * Mathf.Pow(minionPriceMultiplier, md.Level));
             upgradeTotalCoin += Mathf.RoundToInt(md.BaseUpgradePrice * (minionUpgradeMultiplier * md.MinionUpgradeCount));
-            linupTotalCoin += levelUP;
+            levelUpTotalCoin += levelUP;
 
-            totalCoin = linupTotalCoin + upgradeTotalCoin;
+            totalCoin = levelUpTotalCoin + upgradeTotalCoin;
         }
     }
 
