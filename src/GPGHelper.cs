@@ -174,8 +174,7 @@ public class GPGHelper : Singleton<GPGHelper>
 	/// <returns>GPGMultiplayerConfig callback methods object</returns>
 	public GPGMultiplayerConfig BuildMultiplayerConfig()
 	{
-		GPGMultiplayerConfig mpConfig = new GPGMultiplayerConfig();
-		return mpConfig;
+		return new GPGMultiplayerConfig();
 	}
 
 	/// <summary>

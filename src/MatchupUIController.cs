@@ -114,7 +114,7 @@ public class MatchupUIController : EMonoBehaviour {
 
         mainCanvas.enabled = true;
         wardrobeCanvas.enabled = true;
-        DG.Tweening.Sequence panelSeq = DG.Tweening.DOTween.Sequence();
+        Sequence panelSeq = DOTween.Sequence();
 		panelSeq.Append(bg.DOFade(0, 0.3f))
 			.Insert(0.1f, centerGroup.DOFade(0, 0.3f))
 			.Insert(0.1f, lightning.DOSizeDelta(new Vector2(1860, 96), 0.3f))

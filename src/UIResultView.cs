@@ -36,7 +36,7 @@ public class UIResultView : MonoBehaviour
 	private void SetText(int code)
 	{
 		txtResult.text = code == 1 ? WIN : code == 0 ? DRAW : LOSE;
-        prizeGO.SetActive(code == 1 ? true : false);
+        prizeGO.SetActive(code == 1);
 	}
 
 	private void SetColor(int code)
