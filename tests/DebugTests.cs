@@ -1,4 +1,4 @@
-// The debug console (G1) and a debug component dropped into the scene (G2), run as the host runs them,
+// The debug console and a debug component dropped into the scene, run as the host runs them,
 // then DebugEx.ParseCommand's argument parsing.
 using System;
 using System.Text.RegularExpressions;

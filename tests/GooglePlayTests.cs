@@ -1,4 +1,4 @@
-// The Google Play jobs (F1-F4) run as the host runs them, on the Play Games stand-in and its one
+// The Google Play jobs run as the host runs them, on the Play Games stand-in and its one
 // opponent (2 taps a second through the round); then the rules beneath: GPGHandler's packet codes
 // turned into messages, MultiplayerHandler's packets, RepeatingAssert firing each goal once.
 using System;

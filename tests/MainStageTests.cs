@@ -1,4 +1,4 @@
-// The main stage's jobs (B1-B7) as a player plays them through the host, and the rules beneath them.
+// The main stage's jobs as a player plays them through the host, and the rules beneath them.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The menus, settings, store, photo and popup jobs (E1-E5), run as the host runs them; the menu's
+// The menus, settings, store, photo and popup jobs, run as the host runs them; the menu's
 // navigation stack and a paid purchase (the billing stand-in set to paid here alone).
 using System.Collections.Generic;
 using System.IO;

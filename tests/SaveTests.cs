@@ -1,4 +1,4 @@
-// The start, save and reset jobs (A1-A3), run as the host runs them.
+// The start, save and reset jobs, run as the host runs them.
 using System.Globalization;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The upgrade and tutorial jobs (C1-C5), run as the host runs them, and the rules they rest on.
+// The upgrade and tutorial jobs, run as the host runs them, and the rules they rest on.
 using System.Linq;
 using System.Text;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The wardrobe and daily-reward jobs (D1-D3), run as the host runs them, then the rules they rest on:
+// The wardrobe and daily-reward jobs, run as the host runs them, then the rules they rest on:
 // the daily streak, the accessory bonuses (one active item per slot) and the rare-set check.
 using System;
 using System.Collections.Generic;
