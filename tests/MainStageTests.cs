@@ -22,7 +22,7 @@ namespace Game.Tests
 		static MainStageManager Stage { get { return MainStageManager.Instance; } }
 
 		[Fact]
-		public void B1_TapsFeedTheKingAndAFinishedFoodPaysCoinsAndADelivery()
+		public void TapsFeedTheKingAndAFinishedFoodPaysCoinsAndADelivery()
 		{
 			TestGame.StartPlayed(("PlayerLevel", 20));
 			List<Message> eaten = Heard("OnFoodEaten");
@@ -41,7 +41,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void B2_MinionsEatEveryIntervalWithoutTapsAndTheMeterShowsIt()
+		public void MinionsEatEveryIntervalWithoutTapsAndTheMeterShowsIt()
 		{
 			TestGame.StartPlayed();
 			TestGame.Run("click MonsterGenerator.SpawnMinion", "click MonsterGenerator.SpawnMinion");
@@ -52,7 +52,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void B3_TapsFillTheMinionBarAndAFullBarSpawnsASavedMinion()
+		public void TapsFillTheMinionBarAndAFullBarSpawnsASavedMinion()
 		{
 			TestGame.StartPlayed();
 			TestGame.Run(TestGame.Taps(10));
@@ -67,7 +67,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void B4_DropsReachTheirCountersWhenSweptOffScreenOrExpired()
+		public void DropsReachTheirCountersWhenSweptOffScreenOrExpired()
 		{
 			TestGame.StartPlayed(("PlayerLevel", 20));
 			List<Message> coins = Heard("OnCoinPickup");
@@ -85,7 +85,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void B5_TheFightButtonStartsTheBossAndBeatingItPaysAndRaisesTheStage()
+		public void TheFightButtonStartsTheBossAndBeatingItPaysAndRaisesTheStage()
 		{
 			TestGame.StartPlayed(("CDelivery", 10), ("PlayerLevel", 30));
 			List<Message> bites = Heard("OnBossFoodEaten");
@@ -106,7 +106,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void B6_ThirtyTapsOpenTheChestForGemsAndTooFewFailIt()
+		public void ThirtyTapsOpenTheChestForGemsAndTooFewFailIt()
 		{
 			TestGame.StartPlayed();
 			string log = TestGame.Run(TestGame.Lines("click BonusModeController.Activate", TestGame.Taps(30), "wait 3", "show"));
@@ -135,7 +135,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void B7_ACapsuleDropsOnItsTimerAndPickingItUpOpensAPrize()
+		public void ACapsuleDropsOnItsTimerAndPickingItUpOpensAPrize()
 		{
 			TestGame.StartPlayed();
 			TestGame.Run("wait 4");
