@@ -239,7 +239,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, AsyncOperation> load in loads.ToArray())
 			{
 				loads.Remove(load);
-				if (load.Value.priority == 1) LoadScene(load.Key, true);
+				if (load.Value.additive) LoadScene(load.Key, true);
 				else LoadScene(load.Key);
 				load.Value.progress = 1f;
 				load.Value.isDone = true;
@@ -298,7 +298,7 @@ namespace UnityEngine
 		{
 			if (name == null || !scenes.ContainsKey(name)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return null; }
 			Application.isLoadingLevel = true;
-			AsyncOperation op = new AsyncOperation { priority = additive ? 1 : 0, progress = 0.9f };
+			AsyncOperation op = new AsyncOperation { additive = additive, progress = 0.9f };
 			loads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
 			return op;
 		}

@@ -276,7 +276,7 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public int priority { get; set; }
+		internal bool additive;
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
