@@ -39,7 +39,7 @@ public class DataManager : MonoSingleton<DataManager> {
     /// Picked by stage / 50 in GetBossXP; integer division makes stages 0 to 49 use 1.3, stages 50
     /// to 99 use 1.25, and so on; stages from 150 on keep the last entry.
     /// </summary>
-    private float[] xpMuliplier = new float[] { 1.3f, 1.25f, 1.2f, 1.2f };
+    private float[] xpMultiplier = new float[] { 1.3f, 1.25f, 1.2f, 1.2f };
 
     private int baseStageXP = 100;
     private int baseCoin = 5;
@@ -190,7 +190,7 @@ public class DataManager : MonoSingleton<DataManager> {
     public int GetBossXP(int stage, bool isboss = false)
     {
         int multiplier = bossXPMultiplier[stage % 5];
-        float xpmul = xpMuliplier[Mathf.Min(Mathf.RoundToInt(stage / 50), xpMuliplier.Length - 1)];
+        float xpmul = xpMultiplier[Mathf.Min(Mathf.RoundToInt(stage / 50), xpMultiplier.Length - 1)];
         int xp = (int)Math.Min(Math.Round(baseStageXP * Mathf.Pow(xpmul, (stage - 1))), int.MaxValue / 10);
         int bossxp = xp * multiplier;
         return isboss ? bossxp : xp;

@@ -41,7 +41,7 @@ public class GPGHandler : MonoSingleton<GPGHandler>
             .OnRoomSetupProgress(OnRoomSetupProgress)
             .OnRoomConnected(OnRoomConnected)
             .OnInvitationReceived(OnInvitationReceived)
-            .OnRealTimeMessageRecived(OnRealTimeMessageReceived)
+            .OnRealTimeMessageReceived(OnRealTimeMessageReceived)
             .OnLeftRoom(OnLeftRoom);
         multiplayerHandler = Singleton<GPGHelper>.Instance.InitializeMultiplayer(config);
     }

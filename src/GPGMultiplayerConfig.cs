@@ -82,7 +82,7 @@ public class GPGMultiplayerConfig
 	/// Callback for when a real time message has been received
 	/// <para>OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data)</para>
 	/// </summary>
-	public GPGMultiplayerConfig OnRealTimeMessageRecived(Action<bool, string, byte[]> onRealTimeMessageReceived)
+	public GPGMultiplayerConfig OnRealTimeMessageReceived(Action<bool, string, byte[]> onRealTimeMessageReceived)
 	{
 		this.onRealTimeMessageReceived = onRealTimeMessageReceived;
 		return this;

@@ -208,7 +208,7 @@ public class GPGTest : GUIBase
 			.OnRoomSetupProgress(OnRoomSetupProgress)
 			.OnRoomConnected(OnRoomConnected)
 			.OnInvitationReceived(OnInvitationReceived)
-			.OnRealTimeMessageRecived(OnRealTimeMessageReceived)
+			.OnRealTimeMessageReceived(OnRealTimeMessageReceived)
 			.OnLeftRoom(OnLeftRoom);
 		
 		multiplayerHandler = Singleton<GPGHelper>.Instance.InitializeMultiplayer(mpc);

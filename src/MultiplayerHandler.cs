@@ -388,8 +388,8 @@ public class MultiplayerHandler : RealTimeMultiplayerListener
 	/// <returns>Player's name</returns>
 	public string GetPlayerName(int index)
 	{
-		List<Participant> partcipants = GetAllPlayers();
-		return partcipants[index].DisplayName;
+		List<Participant> participants = GetAllPlayers();
+		return participants[index].DisplayName;
 	}
 
 	/// <summary>

@@ -26,7 +26,7 @@ public class UIRewardView : EMonoBehaviour
 	
 	public void Initialize()
     {
-		InitiazeRareItemReward();
+		InitializeRareItemReward();
     }
     
     public void ShowRareItemReward(bool show, bool forceClose = false)
@@ -55,7 +55,7 @@ public class UIRewardView : EMonoBehaviour
 		}
 	}
 	
-	GameDataEditor.GDES_AccessoryData RequesRareItem()
+	GameDataEditor.GDES_AccessoryData RequestRareItem()
     {
 		int randomIndex = UnityEngine.Random.Range(0, rareItemList.Count);
 		rareItemList[randomIndex].unlocked = true;
@@ -68,7 +68,7 @@ public class UIRewardView : EMonoBehaviour
 			return;
 
         gameObject.SetActive(true);
-		rewardData = RequesRareItem();
+		rewardData = RequestRareItem();
         txtItemName.text = rewardData.name;
 
 		ResourceManager resourceHandler = ResourceManager.LoadResource(rewardData.resource_name);
@@ -115,7 +115,7 @@ public class UIRewardView : EMonoBehaviour
 		});
 	}
 
-	private void InitiazeRareItemReward()
+	private void InitializeRareItemReward()
 	{
 		rareItemList.Clear();
 		for(int j=0;j<3;j++)
